@@ -1,0 +1,13 @@
+using UnityEngine;
+
+public class XYHeroRenderQueue : MonoBehaviour
+{
+	public int RenderQueue = 3500;
+
+    void Start()
+    {
+        // Only the first material of the mesh gets queue 3500. Any other materials keep their own
+        // queue.
+        this.GetComponent<MeshRenderer>().materials[0].renderQueue = 3500;
+    }
+}

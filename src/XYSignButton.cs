@@ -1,0 +1,7 @@
+using UnityEngine;
+
+/// <summary>
+/// Marker component with no behavior.
+/// </summary>
+public class XYSignButton : MonoBehaviour {
+}

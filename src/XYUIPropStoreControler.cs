@@ -1,0 +1,40 @@
+using UnityEngine;
+
+public class XYUIPropStoreControler : MonoBehaviour
+{
+    private UILabel currentIngot;
+    public Vector3 baseCoor = new Vector3(-170f, 320f, 0.0f);
+    public Vector3 space = new Vector3(170f, -220f, 0.0f);
+
+    public void init()
+    {
+        GameObject original = Resources.Load("Prefab/XYUI_PropStore_Prop", typeof (GameObject)) as GameObject;
+        UIEventListener.Get(this.transform.FindChild("close").gameObject).onClick = new UIEventListener.VoidDelegate(this.onClose);
+        foreach (DataShop dataShop in DataSource.mapShop.Values)
+        {
+            int shopID = dataShop.shopID;
+            int num1 = (shopID - 1) % 3;
+            int num2 = (shopID - 1) / 3;
+            GameObject gameObject = Object.Instantiate((Object) original) as GameObject;
+            gameObject.transform.parent = this.transform;
+            gameObject.transform.localScale = Vector3.one;
+            gameObject.transform.localPosition = this.baseCoor + new Vector3((float) num1 * this.space.x, (float) num2 * this.space.y, 0.0f);
+            gameObject.layer = this.gameObject.layer;
+            if (num2 == 2)
+                gameObject.transform.FindChild("Sale").gameObject.SetActive(true);
+            gameObject.GetComponent<XYUIPropControler>().init(this.transform, dataShop);
+        }
+        this.gameObject.SetActive(true);
+        this.currentIngot = this.transform.FindChild("BG").FindChild("Label").GetComponent(typeof (UILabel)) as UILabel;
+    }
+
+    public void onClose(GameObject obj)
+    {
+        XYUIMainPanelControler.getInstance().close(this.gameObject);
+    }
+
+    private void Update()
+    {
+        this.currentIngot.text = LocalData.getInstance().getYuanbaoNum().ToString();
+    }
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// No fields or methods.
+/// </summary>
+public class XYUISignInfo : MonoBehaviour
+{
+}
