@@ -237,9 +237,8 @@ public class DataSource : MonoBehaviour
             fs = new FileStream (Application.streamingAssetsPath + "/res1.db", FileMode.Create, FileAccess.Write);          
         }
         int offset = 0;
-        // Names are split on a backslash only, so on paths using forward slashes vf.n would keep
-        // the full path and lookups by bare name would miss.
-        char[] sp={'\\'};
+        // Names are split on either slash, so vf.n is the bare file name.
+        char[] sp={'\\', '/'};
         for (int i = 0; i < files.Length; i++)
         {
             // Skips Unity meta files and the two output files themselves, so the archive never

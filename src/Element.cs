@@ -113,7 +113,7 @@ public class Element : Node {
         {
             // The cover is a copy of the node prefab with its sprite animation removed, drawn one
             // depth above the node and showing the skillDistValue sprite.
-            GameObject skillCover = Instantiate(Scene.nodePrefab) as GameObject;
+            GameObject skillCover = Object.Instantiate(Scene.nodePrefab) as GameObject;
             Object.Destroy(skillCover.GetComponent(typeof(UI2DSpriteAnimation)));
             skillCover.transform.parent = node.transform;
             skillCover.tag = "SkillSprite";
@@ -296,7 +296,7 @@ public class Element : Node {
         XYAnimationControler.getInstance().playExploreAnimation(1);
 
         GameObject obj = Resources.Load("Prefab/XYEffect_fly") as GameObject;
-        GameObject effectObj = Instantiate(obj) as GameObject;
+        GameObject effectObj = Object.Instantiate(obj) as GameObject;
         effectObj.transform.parent = node.transform.parent;
         effectObj.transform.localPosition = node.transform.localPosition + new Vector3(0, 45, 0);
         effectObj.transform.localScale = Vector3.one;

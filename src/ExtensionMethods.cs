@@ -7,7 +7,7 @@ public static class ExtensionMethods
     /// The coroutine runs on the widget after waitTIme seconds. A negative startAlpha keeps the
     /// widget's current alpha as the start.
     /// </summary>
-    public static void FadeIn(this UIWidget uiWidget, float fadeTime, AnimationCurve fadeCurve, float startAlpha, Action onComplete, float waitTIme)
+    public static void FadeIn(this UIWidget uiWidget, float fadeTime, AnimationCurve fadeCurve, float startAlpha = -1, Action onComplete = null, float waitTIme = 0)
     {
        uiWidget.StartCoroutine(DoFadeIn(uiWidget, fadeTime, fadeCurve, startAlpha, onComplete, waitTIme));
     }

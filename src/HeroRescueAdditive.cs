@@ -1,4 +1,5 @@
 using UnityEngine;
+using HeroColor = HeroSlideShow.Color;
 
 /// <summary>
 /// Glow child of this object. Each frame its scale pulses between 0 and scaleMax in steps of 0.25,

@@ -311,7 +311,7 @@ public class Panel : MonoBehaviour
 				
 //				random open or not
 				
-				float probability;
+				double probability;
                 // Playing the highest unlocked level uses firstPro, while replaying an earlier
                 // level uses probability.
                 if (_level == LocalData.getInstance().getCurrentMaxLevel())

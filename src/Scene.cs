@@ -5,6 +5,8 @@ using LitJson;
 using System.Collections.Generic;
 using Newtonsoft.Json;
 using System.Linq;
+using HeroColor = HeroSlideShow.Color;
+using PropsType = LocalData.OTHERSENUM;
 
 public enum STAGE
 {

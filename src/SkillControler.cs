@@ -5,6 +5,7 @@ using System.Timers;
 using LitJson;
 using ICSharpCode.SharpZipLib.Zip;
 using System.Security.Cryptography;
+using HeroColor = HeroSlideShow.Color;
 
 /// <summary>
 /// Holds the skill and bomb rules of the 7x7 board. It reads and changes Scene.nodeDatas and the

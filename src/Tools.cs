@@ -3,6 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using LitJson;
 using System;
+using HeroColor = HeroSlideShow.Color;
 
 public class Tools : MonoBehaviour
 {
@@ -160,7 +161,7 @@ sw.Dispose();
         // An exact type test, so subclasses of Element fall through to the default.
         if (node.GetType() == typeof(Element))
         {
-            return ((Element)node).skillStyle;
+            return (SkillStyle)((Element)node).skillStyle;
         }
         return SkillStyle.SkillZero;
     }
@@ -169,14 +170,14 @@ sw.Dispose();
     {
         if (node.GetType() == typeof(Element))
         {
-            return ((Element)node).skillDistValue;
+            return (SkillDistValue)((Element)node).skillDistValue;
         }
         return SkillDistValue.BombZero;
     }
 
     public static MonsterStyle getMonsterStyle(Monster ms)
     {
-        return ms.monsterStyle;
+        return (MonsterStyle)ms.monsterStyle;
     }
 
     public static bool getElementHeroExist(Node node)

@@ -4,6 +4,7 @@ using System.Collections;
 using System.Collections.Generic;
 using ICSharpCode.SharpZipLib.Zip;
 using LitJson;
+using PropsType = LocalData.OTHERSENUM;
 
 
 public class XYAnimationControler : MonoBehaviour

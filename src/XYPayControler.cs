@@ -88,7 +88,7 @@ public class XYPayControler
 
         int payCode = (int)chargeId;
         payCode %= 1000;
-        if (XYParameterControler.dnoType == XYParameterControler.DNO_TYPE.XY1)
+        if (XYParameterControler.dnoType == DNOType.cm)
         {
         }
         else

@@ -113,7 +113,7 @@ public class XYTalkingData : MonoBehaviour
         TDGAMission.OnCompleted(mission);
     }
 
-    public void XYCustomEvent(string eventName,Dictionary<string,object> dic){
+    public void XYCustomEvent(string eventName,Dictionary<string,object> dic = null){
         if (dic == null)
         {
             dic = new Dictionary<string,object>();

@@ -49,7 +49,7 @@ public class XYUIBuyDaojuControler : MonoBehaviour {
         }
     }
 
-    public void init(InformType type, string propsId,string propsNum,string tips, bool isGuider = false){
+    public void init(InformType type, string propsId,string propsNum,string tips = "", bool isGuider = false){
         gameObject.SetActive (true);
         UIEventListener.Get(transform.FindChild("Sure").gameObject).onClick = sure;
 

@@ -19,7 +19,7 @@ public class XYUIIngotStoreControler : MonoBehaviour {
 		}
 
 		// The "Add_29" package is offered only on the baidu channel and is hidden elsewhere.
-		if (XYParameterControler.dnoType == DNOEnum.baidu) 
+		if (XYParameterControler.dnoType == DNOType.baidu) 
 		{
 			transform.FindChild("Add_29").gameObject.SetActive(true);
 			UIEventListener.Get(transform.FindChild("Add_29").FindChild("ButtonAdd").gameObject).onClick = add29;

@@ -94,9 +94,9 @@ public class XYUILevelUpHero : MonoBehaviour {
 				} else {
 						up.FindChild ("ButtonUp").gameObject.SetActive (true);
 						up.FindChild ("ButtonUpOnce").gameObject.SetActive (true);
-						UILabel tips = up.FindChild ("ButtonUpOnce").FindChild ("tips").GetComponent<UILabel>();
-						tips.text = DataSource.mapCharging[114].contents;
-						Tools.setTipsColor(tips);
+						UILabel tipsLabel = up.FindChild ("ButtonUpOnce").FindChild ("tips").GetComponent<UILabel>();
+						tipsLabel.text = DataSource.mapCharging[114].contents;
+						Tools.setTipsColor(tipsLabel);
 				}
 				up.gameObject.SetActive (true);
 				// Portraits for later stages carry a trailing "2" or "3"; stripping it yields the

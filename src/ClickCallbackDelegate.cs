@@ -1,0 +1,6 @@
+using UnityEngine;
+
+/// <summary>
+/// Told which button of a pop-up was tapped.
+/// </summary>
+public delegate void ClickCallbackDelegate(GameObject go);
