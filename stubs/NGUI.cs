@@ -44,7 +44,7 @@ public class UI2DSprite : UIWidget
 	float mFill = 1f;
 	public Sprite sprite2D { get; set; }
 	public float fillAmount { get { return mFill; } set { mFill = Mathf.Clamp(value, 0f, 1f); } }
-	public Type type { get; set; }
+	public Type type { get; private set; }
 }
 
 // Plays frames into the UI2DSprite on the same object at framerate frames a second; framerate 0 stops.
@@ -72,7 +72,7 @@ public class UIButton : MonoBehaviour
 {
 	public List<EventDelegate> onClick = new List<EventDelegate>();
 	public Sprite normalSprite2D { get; set; }
-	void OnClick() { EventDelegate.Execute(onClick); }
+	void OnClick() { if (enabled) EventDelegate.Execute(onClick); }
 }
 
 public class UIToggle : MonoBehaviour

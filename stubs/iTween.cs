@@ -166,8 +166,8 @@ public class iTween : MonoBehaviour
 		if (string.IsNullOrEmpty(method)) return;
 		GameObject target = args[name + "target"] as GameObject ?? gameObject;
 		if (target == null) return;
-		object[] one = { args[name + "params"] };
-		if (one[0] != null ? !EngineHost.Call(target, method, one) && !EngineHost.Call(target, method, null) : !EngineHost.Call(target, method, null) && !EngineHost.Call(target, method, one))
-			Debug.Log("iTween: no receiver for " + name + " '" + method + "' on " + target.name);
+		object p = args[name + "params"];
+		if (p != null && EngineHost.Call(target, method, new object[] { p })) return;
+		if (!EngineHost.Call(target, method, null) && p == null) EngineHost.Call(target, method, new object[] { null });
 	}
 }

@@ -1,0 +1,153 @@
+// The host: it plays Unity's part for the game's scripts. It sets the paths, builds the three scenes (their roots,
+// the components and inspector fields the scenes would hold), loads the first, runs the frame loop and turns typed
+// commands into a player's input.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Text;
+using UnityEngine;
+
+public static class Host
+{
+	public const string FirstScene = "Loading";
+
+	/// <summary>The folder of the game's packed data: GAME_STREAMING_ASSETS, else src/StreamingAssets above this program.</summary>
+	public static string StreamingAssets()
+	{
+		string s = Environment.GetEnvironmentVariable("GAME_STREAMING_ASSETS");
+		if (!string.IsNullOrEmpty(s)) return s;
+		for (DirectoryInfo d = new DirectoryInfo(AppContext.BaseDirectory); d != null; d = d.Parent)
+		{
+			string p = Path.Combine(d.FullName, "src", "StreamingAssets");
+			if (Directory.Exists(p)) return p;
+		}
+		return Path.Combine(Directory.GetCurrentDirectory(), "src", "StreamingAssets");
+	}
+
+	/// <summary>The save folder: GAME_DATA, else ~/.match3-game.</summary>
+	public static string SaveFolder()
+	{
+		string s = Environment.GetEnvironmentVariable("GAME_DATA");
+		if (string.IsNullOrEmpty(s)) s = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), ".match3-game");
+		Directory.CreateDirectory(s);
+		return s;
+	}
+
+	/// <summary>Resets the engine, registers the scenes and loads the first one.</summary>
+	public static void Boot(string saveFolder, string streamingAssets)
+	{
+		EngineHost.Reset();
+		EngineHost.SetPaths(streamingAssets, saveFolder);
+		AndroidHost.Install();
+		Scenes.Register();
+		Application.LoadLevel(FirstScene);
+	}
+
+	/// <summary>A live object by its path from a root ("UIRoot/MainPanel/B_setting"); null if there is none.</summary>
+	public static GameObject Find(string path)
+	{
+		string[] parts = path.Split('/');
+		Transform t = null;
+		foreach (GameObject root in EngineHost.Roots())
+			if (root.name == parts[0]) { t = root.transform; break; }
+		for (int i = 1; t != null && i < parts.Length; i++)
+		{
+			Transform next = null;
+			for (int c = 0; c < t.childCount && next == null; c++)
+				if (t.GetChild(c).name == parts[i]) next = t.GetChild(c);
+			t = next;
+		}
+		return t == null ? null : t.gameObject;
+	}
+
+	/// <summary>The labels and active states under a path, one object a line.</summary>
+	public static string Show(string path)
+	{
+		GameObject go = Find(path);
+		if (go == null) return "no object " + path + "\n";
+		StringBuilder sb = new StringBuilder();
+		show(go.transform, 0, sb);
+		return sb.ToString();
+	}
+
+	static void show(Transform t, int depth, StringBuilder sb)
+	{
+		sb.Append(new string(' ', depth * 2)).Append(t.name);
+		if (!t.gameObject.activeSelf) sb.Append(" [inactive]");
+		foreach (UILabel label in t.GetComponentsInChildren<UILabel>())
+			if (label.gameObject == t.gameObject) sb.Append(" \"").Append(label.text).Append('"');
+		sb.Append('\n');
+		for (int i = 0; i < t.childCount; i++) show(t.GetChild(i), depth + 1, sb);
+	}
+
+	/// <summary>A tap on a UI object: its listeners, its button's delegates and OnClick, then one frame.</summary>
+	public static bool Click(string path)
+	{
+		GameObject go = Find(path);
+		if (go == null || !go.activeInHierarchy) return false;
+		NGUIHost.Click(go);
+		EngineHost.Step();
+		return true;
+	}
+
+	/// <summary>Press on the first object, move over the others, release on the last, through the mouse.</summary>
+	public static bool Drag(params string[] paths)
+	{
+		List<Vector3> points = new List<Vector3>();
+		foreach (string p in paths)
+		{
+			GameObject go = Find(p);
+			if (go == null) return false;
+			Transform root = go.transform.root;
+			Camera cam = null;
+			for (int i = 0; i < root.childCount && cam == null; i++)
+				if (root.GetChild(i).name == "Camera") cam = root.GetChild(i).GetComponent<Camera>();
+			if (cam == null) cam = Camera.main;
+			points.Add(cam.WorldToScreenPoint(go.transform.position));
+		}
+		for (int i = 0; i < points.Count; i++)
+		{
+			EngineHost.SetMouse(points[i], true);
+			EngineHost.Run(0.1f);
+		}
+		EngineHost.SetMouse(points[points.Count - 1], false);
+		EngineHost.Run(0.1f);
+		return true;
+	}
+
+	/// <summary>Runs one typed command; returns false on quit.</summary>
+	public static bool Execute(string line, TextWriter output)
+	{
+		string[] w = line.Trim().Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+		if (w.Length == 0 || w[0].StartsWith("#")) return true;
+		switch (w[0])
+		{
+		case "click":
+			if (!Click(w[1])) output.WriteLine("no active object " + w[1]);
+			break;
+		case "drag":
+			if (!Drag(new List<string>(w).GetRange(1, w.Length - 1).ToArray())) output.WriteLine("no object to drag");
+			break;
+		case "key":
+			EngineHost.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), w[1]));
+			EngineHost.Step();
+			break;
+		case "wait":
+			EngineHost.Run(float.Parse(w[1], System.Globalization.CultureInfo.InvariantCulture));
+			break;
+		case "show":
+			output.Write(Show(w[1]));
+			break;
+		case "pack":
+			DataSource.zipAllData();
+			output.WriteLine("packed " + Application.streamingAssetsPath + "/res.db, res1.db");
+			break;
+		case "quit":
+			return false;
+		default:
+			output.WriteLine("commands: click PATH | drag PATH PATH ... | key NAME | wait SECONDS | show PATH | pack | quit");
+			break;
+		}
+		return !EngineHost.QuitRequested;
+	}
+}

@@ -1,0 +1,134 @@
+// The three scenes as the host builds them: only their roots, the components the code expects on them, the inspector
+// fields it needs and the prefabs' data; the rest appears as placeholders when the code asks for it.
+using UnityEngine;
+
+public static class Scenes
+{
+	public static void Register()
+	{
+		EngineHost.SetAssetType("soundeffect/", typeof(AudioClip));
+		EngineHost.SetAssetType("selection_line_stage", typeof(Texture));
+		EngineHost.RegisterScene(Host.FirstScene, Loading);
+		EngineHost.RegisterScene("MainScene", MainScene);
+		EngineHost.RegisterScene("PlayScene", PlayScene);
+	}
+
+	static GameObject add(string name, Transform parent)
+	{
+		GameObject go = new GameObject(name);
+		if (parent != null) go.transform.parent = parent;
+		return go;
+	}
+
+	static GameObject prefab(string name, params string[] children)
+	{
+		GameObject go = EngineHost.CreatePrefab(name);
+		foreach (string c in children) go.transform.FindChild(c);
+		return go;
+	}
+
+	/// <summary>The loading scene: LoadScene and DataSource on the root with its UITips, and the objects that live across scenes.</summary>
+	static void Loading()
+	{
+		GameObject root = add("Loading", null);
+		root.AddComponent<LoadScene>();
+		root.AddComponent<DataSource>();
+		add("UITips", root.transform).AddComponent<XYUITipsControler>();
+
+		GameObject global = add(AndroidHost.CallbackObject, null);
+		global.AddComponent<MsgNotifyMgr>();
+		global.AddComponent<XYParameterControler>();
+		global.AddComponent<XYTalkingData>();
+		global.AddComponent<XYShareControler>();
+	}
+
+	static void MainScene()
+	{
+		GameObject camera = add("Main Camera", null);
+		camera.tag = "MainCamera";
+		camera.AddComponent<Camera>().orthographicSize = 5;
+		camera.transform.position = new Vector3(0, 0, -10);
+		camera.AddComponent<AudioSource>();
+		SceneRotate rotate = camera.AddComponent<SceneRotate>();
+		rotate.cameraObject = camera.transform;
+		rotate.m3DGroundPrefab = prefab("3DGround", "Ground0", "Ground1", "Ground2", "Ground3", "Ground4", "Ground5");
+		rotate.curve = new AnimationCurve(new Keyframe(0, 0), new Keyframe(9, 1));
+		rotate.skyArr = new GameObject[5];
+		for (int i = 0; i < rotate.skyArr.Length; i++) rotate.skyArr[i] = sky("Sky" + i, camera.transform);
+		rotate.cloud1 = sky("Cloud1", camera.transform);
+		rotate.cloud2 = sky("Cloud2", camera.transform);
+		CreatePoint points = camera.AddComponent<CreatePoint>();
+		points.ActivePoint = marker("ActivePoint");
+		points.UnActivePoint = marker("UnActivePoint");
+		points.CurrentPoint = marker("CurrentPoint");
+		points.FBPoint = marker("FBPoint");
+		points.mScale = Vector3.one;
+
+		GameObject ui = add("UIRoot", null);
+		XYUIMainPanelControler main = ui.AddComponent<XYUIMainPanelControler>();
+		main.MainCamera = camera.GetComponent<Camera>();
+		InitUIPrefab prefabs = ui.AddComponent<InitUIPrefab>();
+		prefabs.UIchoujiang = prefab("UIchoujiang");
+		prefabs.UIPanel = prefab("UIPanel");
+		prefabs.UpPanel = prefab("UpPanel");
+		prefabs.UILevelSelectPanel = prefab("UILevelSelectPanel");
+		ui.AddComponent<XYAnimationControler>();
+		GameObject mainPanel = add("MainPanel", ui.transform);
+		main.timerGift = add("Label", add("B_Timer", mainPanel.transform).transform).AddComponent<UILabel>();
+		add("XYSoundEffectControler", mainPanel.transform).AddComponent<XYSoundEffectControler>();
+		GameObject sign = add("SignPanel", ui.transform);
+		sign.SetActive(false);
+		sign.AddComponent<XYUISignControler>().url = SignServer.Start();
+	}
+
+	/// <summary>A sky or cloud piece of the globe's backdrop.</summary>
+	static GameObject sky(string name, Transform parent)
+	{
+		GameObject go = add(name, parent);
+		go.AddComponent<MeshRenderer>();
+		return go;
+	}
+
+	/// <summary>A level marker prefab: a collider the map's raycast finds.</summary>
+	static GameObject marker(string name)
+	{
+		GameObject go = prefab(name);
+		go.AddComponent<BoxCollider>();
+		return go;
+	}
+
+	static void PlayScene()
+	{
+		GameObject panel = add("Panel", null);
+		panel.AddComponent<Scene>();
+		panel.AddComponent<Panel>();
+		panel.AddComponent<XYAnimationControler>();
+		panel.AddComponent<XYUIEventControler>();
+		panel.AddComponent<SkillControler>();
+		GameObject camera2D = add("Camera", panel.transform);
+		camera2D.AddComponent<Camera>().orthographicSize = 360;
+		camera2D.transform.localPosition = new Vector3(270, 270, -100);
+		add("XYSoundEffectControler", panel.transform).AddComponent<XYSoundEffectControler>();
+
+		GameObject button = prefab("Button", "baozha_da", "baozha_xiao", "ParticleSystem");
+		button.tag = "Button";
+		button.AddComponent<MyButton>();
+		button.AddComponent<BoxCollider>().size = new Vector3(90, 90, 1);
+		button.AddComponent<LineRenderer>();
+		EngineHost.RegisterAsset("Button", button);
+		GameObject node = prefab("Node");
+		node.AddComponent<UI2DSprite>();
+		node.AddComponent<Animation>();
+		node.AddComponent<UI2DSpriteAnimation>();
+		EngineHost.RegisterAsset("Node", node);
+
+		GameObject up = add("UpScene", null);
+		up.AddComponent<SaveCurrentUpScene>();
+		GameObject upCamera = add("CameraForUpLayer", up.transform);
+		upCamera.AddComponent<Camera>();
+		upCamera.AddComponent<AudioSource>();
+		upCamera.AddComponent<TestCameraShake>();
+		add("LayerHero", up.transform).AddComponent<XYSpineAnimationControler>();
+		up.AddComponent<UpSceneMove>().mCamera = upCamera.GetComponent<Camera>();
+	}
+}
