@@ -145,7 +145,9 @@ public static class Host
 		case "quit":
 			return false;
 		default:
-			output.WriteLine("commands: click PATH | drag PATH PATH ... | key NAME | wait SECONDS | show PATH | pack | quit");
+			if (EditorTools.Execute(w, output)) break;
+			output.WriteLine("commands: click PATH | drag PATH PATH ... | key NAME | wait SECONDS | show PATH | pack | quit"
+				+ " | tool NAME | mouse PATH|X Y [right] | gui TEXT | set PATH FIELD VALUE | call PATH METHOD [ARG] | stop");
 			break;
 		}
 		return !EngineHost.QuitRequested;

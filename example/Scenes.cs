@@ -75,6 +75,7 @@ public static class Scenes
 		ui.AddComponent<XYAnimationControler>();
 		GameObject mainPanel = add("MainPanel", ui.transform);
 		main.timerGift = add("Label", add("B_Timer", mainPanel.transform).transform).AddComponent<UILabel>();
+		add("B_shihuiGift", mainPanel.transform);
 		add("XYSoundEffectControler", mainPanel.transform).AddComponent<XYSoundEffectControler>();
 		GameObject sign = add("SignPanel", ui.transform);
 		sign.SetActive(false);

@@ -695,6 +695,12 @@ public class XYUIMainPanelControler : MonoBehaviour {
 			disableTheRotateScene();
 			InitUIPrefab.getInstance().mInstantiate("UIPanel").FindChild("UIPowerStore").GetComponent<XYUIPowerStoreControler>().init(0);
 			break;
+		case "B_shihuiGift":
+			//显示实惠礼包界面
+			XYSoundEffectControler.getInstance().playSound("button",0);
+			disableTheRotateScene();
+			InitUIPrefab.getInstance().mInstantiate("UIPanel").FindChild("UIShihuiGift").GetComponent<XYUIShihuiGiftControler>().init();
+			break;
 		case "yuanbao":
 			//显示商店界面 购买元宝
 			XYSoundEffectControler.getInstance().playSound("button",0);

@@ -44,15 +44,15 @@ namespace UnityEngine
 
     public class Physics
     {
-        // The nearest enabled BoxCollider on an active object that the ray crosses (a ray starting inside a box hits it at its origin).
+        // The nearest enabled collider on an active object that the ray crosses (a ray starting inside a box hits it at its origin).
         public static bool Raycast(Ray ray, out RaycastHit hitInfo)
         {
             hitInfo = new RaycastHit(); float best = float.MaxValue;
             foreach (Component c in EngineHost.all)
             {
-                BoxCollider b = c as BoxCollider;
+                Collider b = c as Collider;
                 if (b == null || !b.enabled || !b.Running) continue;
-                Vector3 ctr = b.transform.position, h = Vector3.Scale(b.transform.lossyScale, b.size) / 2;
+                Vector3 ctr = b.transform.position, h = Vector3.Scale(b.transform.lossyScale, b.Box) / 2;
                 float[] o = { ray.origin.x, ray.origin.y, ray.origin.z }, d = { ray.direction.x, ray.direction.y, ray.direction.z }, m = { ctr.x, ctr.y, ctr.z }, e = { Math.Abs(h.x), Math.Abs(h.y), Math.Abs(h.z) };
                 float t0 = float.MinValue, t1 = float.MaxValue; bool hit = true;
                 for (int i = 0; i < 3 && hit; i++)
@@ -74,12 +74,16 @@ namespace UnityEngine
     {
         bool on = true;
         public bool enabled { get { return on; } set { on = value; } }
+        internal virtual Vector3 Box { get { return Vector3.one; } }
     }
+    // The mesh is the placeholder's: its transform's unit box.
+    public class MeshCollider : Collider { }
 
     public class BoxCollider : Collider
     {
         Vector3 sz = Vector3.one;
         public Vector3 size { get { return sz; } set { sz = value; } }
+        internal override Vector3 Box { get { return sz; } }
     }
 
     public class Renderer : Component
@@ -195,18 +199,19 @@ namespace UnityEngine
     public class GUI
     {
         public static Color color { get; set; }
-        public static bool Button(Rect position, GUIContent content) { return false; }
+        internal static string pressed, next;
+        public static bool Button(Rect position, GUIContent content) { return pressed != null && content.text == pressed; }
     }
     public class GUILayout
     {
-        public static bool Button(string text) { return false; }
+        public static bool Button(string text) { return GUI.pressed != null && text == GUI.pressed; }
         public static void Label(string text) { }
         public static void BeginVertical() { }
         public static void EndVertical() { }
         public static void BeginHorizontal() { }
         public static void EndHorizontal() { }
         public static void Space(float pixels) { }
-        public static int SelectionGrid(int selected, string[] texts, int xCount) { return selected; }
+        public static int SelectionGrid(int selected, string[] texts, int xCount) { int i = Array.IndexOf(texts, GUI.pressed); return GUI.pressed != null && i >= 0 ? i : selected; }
     }
 
     public sealed class HideInInspector : Attribute { }

@@ -28,8 +28,10 @@ namespace UnityEngine
         public static void RegisterScene(string name, Action build) { scenes[name] = build; }
         public static void SetPaths(string streamingAssets, string persistentData) { Application.sa = streamingAssets; Application.pd = persistentData; PlayerPrefs.prefs = null; }
         public static void SetScreen(int w, int h) { Screen.w = w; Screen.h = h; }
-        public static void SetMouse(Vector3 position, bool leftHeld) { Input.nextPos = position; Input.nextHeld = leftHeld; }
+        public static void SetMouse(Vector3 position, bool leftHeld, bool rightHeld = false) { Input.nextPos = position; Input.nextHeld = leftHeld; Input.nextRHeld = rightHeld; }
         public static void PressKey(KeyCode key) { Input.nextKeys.Add(key); }
+        // The next frame's OnGUI pass answers true for the GUI button (or selection grid entry) with this text.
+        public static void PressGUI(string text) { GUI.next = text; }
         public static void SetAxis(string axis, float value) { Input.axes[axis] = value; }
         public static void RegisterAsset(string path, Object asset) { Resources.registered[path] = asset; }
         // An untyped Resources.Load under this path prefix makes a blank of this type (e.g. "soundeffect/" -> AudioClip).
@@ -44,7 +46,7 @@ namespace UnityEngine
             foreach (Object o in Resources.cache.Values) if (o is GameObject || o is Component) MarkDestroyed(o is Component ? ((Component)o).go : (GameObject)o);
             roots.Clear(); building = false; all.RemoveAll(c => c.destroyed); pendingDestroy.Clear(); invokes.Clear(); pendingLoads.Clear(); coroutines.Clear();
             now = 0; frame = 0; LoadedScene = null; QuitRequested = false; Logged.Clear();
-            Input.Clear(); Resources.cache.Clear(); PlayerPrefs.prefs = null;
+            Input.Clear(); GUI.next = null; Resources.cache.Clear(); PlayerPrefs.prefs = null;
         }
         static void MarkDestroyed(GameObject g)
         {
@@ -77,6 +79,7 @@ namespace UnityEngine
             }
             invokes.RemoveAll(v => v.dead);
             Each("LateUpdate");
+            GUI.pressed = GUI.next; GUI.next = null; Each("OnGUI"); GUI.pressed = null;
             // End of frame.
             while (pendingDestroy.Count > 0) { Object[] d = pendingDestroy.ToArray(); pendingDestroy.Clear(); foreach (Object o in d) Kill(o); }
             foreach (AsyncOperation op in pendingLoads.ToArray()) { pendingLoads.Remove(op); Load(op.scene); op.isDone = true; op.progress = 1; }
@@ -308,23 +311,24 @@ namespace UnityEngine
     public class Input
     {
         internal static Vector3 pos, nextPos;
-        internal static bool held, nextHeld, down, up;
+        internal static bool held, nextHeld, down, up, rheld, nextRHeld, rdown, rup;
         internal static HashSet<KeyCode> keys = new HashSet<KeyCode>(), nextKeys = new HashSet<KeyCode>();
         internal static Dictionary<string, float> axes = new Dictionary<string, float>();
         internal static void NextFrame()
         {
             down = nextHeld && !held; up = !nextHeld && held; held = nextHeld; pos = nextPos;
+            rdown = nextRHeld && !rheld; rup = !nextRHeld && rheld; rheld = nextRHeld;
             keys = nextKeys; nextKeys = new HashSet<KeyCode>();
         }
-        internal static void Clear() { pos = nextPos = Vector3.zero; held = nextHeld = down = up = false; keys.Clear(); nextKeys.Clear(); axes.Clear(); }
+        internal static void Clear() { pos = nextPos = Vector3.zero; held = nextHeld = down = up = rheld = nextRHeld = rdown = rup = false; keys.Clear(); nextKeys.Clear(); axes.Clear(); }
         public static Vector3 mousePosition { get { return pos; } }
         public static int touchCount { get { return 0; } }
         public static Touch GetTouch(int index) { throw new ArgumentException("Index out of bounds."); }
         public static float GetAxis(string axisName) { float v; return axes.TryGetValue(axisName, out v) ? v : 0; }
         public static bool GetKeyDown(KeyCode key) { return keys.Contains(key); }
-        public static bool GetMouseButton(int button) { return button == 0 && held; }
-        public static bool GetMouseButtonDown(int button) { return button == 0 && down; }
-        public static bool GetMouseButtonUp(int button) { return button == 0 && up; }
+        public static bool GetMouseButton(int button) { return button == 0 ? held : button == 1 && rheld; }
+        public static bool GetMouseButtonDown(int button) { return button == 0 ? down : button == 1 && rdown; }
+        public static bool GetMouseButtonUp(int button) { return button == 0 ? up : button == 1 && rup; }
     }
 
     public class Debug

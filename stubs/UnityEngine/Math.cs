@@ -77,7 +77,7 @@ namespace UnityEngine
                 return new Vector3(Deg(ax), Deg(ay), Deg(az));
             }
         }
-        static float Deg(double r) { float d = (float)(r * 180 / Math.PI) % 360; if (d < 0) d += 360; return d >= 359.9999f ? 0 : d; }
+        static float Deg(double r) { float d = (float)(r * 180 / Math.PI) % 360; if (d < 0) d += 360; return d >= 359.9999f || d == 0 ? 0 : d; }
         public static Quaternion LookRotation(Vector3 forward, Vector3 upwards)
         {
             Vector3 f = forward.normalized;

@@ -102,10 +102,11 @@ namespace UnityEngine
     {
         internal List<Component> comps = new List<Component>();
         internal Transform tr;
-        internal bool self = true, running, inRoots, keep, dying;
+        internal bool self = true, running, inRoots, keep, dying, made;
         string tg = "Untagged";
         public GameObject() : this("New Game Object") { }
-        public GameObject(string name) : this(name, true) { }
+        // Made by the game's code while it runs: all its content is known, it holds no placeholders.
+        public GameObject(string name) : this(name, true) { made = !EngineHost.building; }
         internal GameObject(string name, bool root)
         {
             nm = name; tr = new Transform(); Attach(tr);
@@ -163,8 +164,8 @@ namespace UnityEngine
             return t != null && typeof(Component).IsAssignableFrom(t) && !t.IsAbstract && !t.IsInterface
                 && t != typeof(Transform) && t != typeof(Component) && t != typeof(Behaviour) && t != typeof(MonoBehaviour);
         }
-        // A missing component is a placeholder for absent scene/prefab content: it is added.
-        public Component GetComponent(Type t) { Component c = Existing(t); return c != null || !Addable(t) ? c : AddComponent(t); }
+        // A missing component is a placeholder for absent scene/prefab content: it is added (not on what code made).
+        public Component GetComponent(Type t) { Component c = Existing(t); return c != null || made || !Addable(t) ? c : AddComponent(t); }
         public T GetComponent<T>() where T : Component { return (T)GetComponent(typeof(T)); }
         public Component GetComponent(string type) { Type t = EngineHost.FindType(type); return t == null ? null : GetComponent(t); }
         public T GetComponentInChildren<T>() where T : Component
@@ -186,8 +187,8 @@ namespace UnityEngine
             string[] segs = name.Split('/');
             foreach (GameObject r in EngineHost.roots.ToArray()) { GameObject g = Search(r, x => Matches(x, segs)); if (g != null) return g; }
             int i = name.StartsWith("/") ? 1 : 0;
-            if (segs.Length - i == 1) return new GameObject(segs[i]);
-            GameObject root = EngineHost.roots.Find(x => !x.destroyed && x.self && x.nm == segs[i]) ?? new GameObject(segs[i]);
+            if (segs.Length - i == 1) return new GameObject(segs[i], true);
+            GameObject root = EngineHost.roots.Find(x => !x.destroyed && x.self && x.nm == segs[i]) ?? new GameObject(segs[i], true);
             return root.tr.Find(string.Join("/", segs, i + 1, segs.Length - i - 1)).go;
         }
         static bool Matches(GameObject g, string[] segs)
@@ -305,7 +306,7 @@ namespace UnityEngine
             foreach (string s in name.Split('/'))
             {
                 Transform n = t.kids.Find(k => k.go.nm == s);
-                if (n == null) { GameObject g = new GameObject(s); g.tr.SetParent(t, false); n = g.tr; }
+                if (n == null) { GameObject g = new GameObject(s, true); g.tr.SetParent(t, false); n = g.tr; }
                 t = n;
             }
             return t;
