@@ -52,7 +52,7 @@ public static class Scenes
 		SceneRotate rotate = camera.AddComponent<SceneRotate>();
 		rotate.cameraObject = camera.transform;
 		rotate.m3DGroundPrefab = prefab("3DGround", "Ground0", "Ground1", "Ground2", "Ground3", "Ground4", "Ground5");
-		rotate.curve = new AnimationCurve(new Keyframe(0, 0), new Keyframe(9, 1));
+		rotate.curve = new AnimationCurve(new Keyframe(0, 1), new Keyframe(9, 0));
 		rotate.skyArr = new GameObject[5];
 		for (int i = 0; i < rotate.skyArr.Length; i++) rotate.skyArr[i] = sky("Sky" + i, camera.transform);
 		rotate.cloud1 = sky("Cloud1", camera.transform);

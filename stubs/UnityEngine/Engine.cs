@@ -318,8 +318,13 @@ namespace UnityEngine
         }
         internal static void Clear() { pos = nextPos = Vector3.zero; held = nextHeld = down = up = false; keys.Clear(); nextKeys.Clear(); axes.Clear(); }
         public static Vector3 mousePosition { get { return pos; } }
-        public static int touchCount { get { return 0; } }
-        public static Touch GetTouch(int index) { throw new ArgumentException("Index out of bounds."); }
+        // The host's pointer is also the phone's one finger: a touch while held and on the frame it lifts.
+        public static int touchCount { get { return held || up ? 1 : 0; } }
+        public static Touch GetTouch(int index)
+        {
+            if (index >= touchCount) throw new ArgumentException("Index out of bounds.");
+            return new Touch { phase = down ? TouchPhase.Began : up ? TouchPhase.Ended : TouchPhase.Moved, position = pos };
+        }
         public static float GetAxis(string axisName) { float v; return axes.TryGetValue(axisName, out v) ? v : 0; }
         public static bool GetKeyDown(KeyCode key) { return keys.Contains(key); }
         public static bool GetMouseButton(int button) { return button == 0 && held; }
