@@ -72,7 +72,12 @@ public static class Scenes
 		prefabs.UIPanel = prefab("UIPanel");
 		prefabs.UpPanel = prefab("UpPanel");
 		prefabs.UILevelSelectPanel = prefab("UILevelSelectPanel");
+		prefabs.UILevelSelectPanel.AddComponent<TweenScale>();
+		foreach (string colour in new[] { "Blue", "Green", "Purple", "Red", "Yellow" })
+			for (int i = 1; i <= 3; i++)
+				prefabs.UILevelSelectPanel.transform.FindChild("Skills/Hero" + colour + "/ScrollView/Grid/Hero" + i).gameObject.AddComponent<UICenterOnClick>();
 		ui.AddComponent<XYAnimationControler>();
+		EngineHost.NotInScene(ui, "UIchoujiang", "UIPanel", "UpPanel", "UILevelSelectPanel");
 		GameObject mainPanel = add("MainPanel", ui.transform);
 		main.timerGift = add("Label", add("B_Timer", mainPanel.transform).transform).AddComponent<UILabel>();
 		add("XYSoundEffectControler", mainPanel.transform).AddComponent<XYSoundEffectControler>();

@@ -42,4 +42,27 @@ public class MapTests
 		Assert.True(LocalData.getInstance().getAngle() > 10);
 		Assert.True(Host.Find("Main Camera").transform.eulerAngles.x > 10);
 	}
+
+	[Fact]
+	public void TheLevelSelectListsTheHeroesAndStartPaysTheStaminaAndLoadsTheLevel()
+	{
+		MapBoot();
+		Host.Drag("3DGround/Ground1/MyNode_1");
+		string panel = "UIRoot/UILevelSelectPanel/";
+		Assert.Equal("第1关：初入江湖", TestGame.Label(panel + "LevelName"));
+		Assert.Equal("5", TestGame.Label(panel + "ButtonStart/Energy/Label"));
+		// the new save owns hero 13, the first red one
+		Assert.Equal(13, Host.Find(panel + "Skills/HeroRed/ScrollView/Grid/Hero1").GetComponent<HeroItem>().heroID);
+		Assert.False(Host.Find(panel + "Skills/HeroRed/ScrollView/Grid/Hero2").activeSelf);
+		Assert.False(Host.Find(panel + "Skills/HeroBlue/ScrollView").activeSelf);
+		Host.Click(panel + "Skills/HeroRed/ScrollView/Grid/Hero1");
+		Assert.StartsWith("等级：1 伤害：", TestGame.Label(panel + "Skills/SkillTips/Tips"));
+
+		UILabel tip = Host.Find("UIRoot").transform.FindChild("UITips/tips").GetComponent<UILabel>();
+		Host.Click(panel + "ButtonStart");
+		Assert.Equal(15, LocalData.getInstance().getBaoziNum());
+		Assert.Contains(13L, LocalData.getInstance().getCurrentHerosID());
+		Assert.Contains(DataSource.mapTips[1], t => t.tipsContents == tip.text);
+		Assert.Equal("PlayScene", EngineHost.LoadedScene);
+	}
 }
