@@ -81,6 +81,9 @@ public static class Scenes
 		GameObject mainPanel = add("MainPanel", ui.transform);
 		main.timerGift = add("Label", add("B_Timer", mainPanel.transform).transform).AddComponent<UILabel>();
 		add("XYSoundEffectControler", mainPanel.transform).AddComponent<XYSoundEffectControler>();
+		GameObject fb = add("FBLevelSelect", ui.transform);
+		for (int i = 1; i <= 10; i++) fb.transform.FindChild("Levels/Point" + i);
+		fb.SetActive(false);
 		GameObject sign = add("SignPanel", ui.transform);
 		sign.SetActive(false);
 		sign.AddComponent<XYUISignControler>().url = SignServer.Start();
