@@ -84,6 +84,7 @@ public static class Scenes
 		GameObject fb = add("FBLevelSelect", ui.transform);
 		for (int i = 1; i <= 10; i++) fb.transform.FindChild("Levels/Point" + i);
 		fb.SetActive(false);
+		foreach (string b in new[] { "B_up", "B_lottery" }) add(b, mainPanel.transform);
 		GameObject sign = add("SignPanel", ui.transform);
 		sign.SetActive(false);
 		sign.AddComponent<XYUISignControler>().url = SignServer.Start();

@@ -815,6 +815,7 @@ public class LocalData
         }
         // id case by index + 1
         curArc.skillLevel[heroID - 1] = level;
+        saveArchive();
         return;
     }
 

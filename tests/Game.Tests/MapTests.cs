@@ -6,7 +6,7 @@ public class MapTests
 {
 	/// <summary>The main menu on a save past the first run's intro, as a second visit of the map in the same run shows it:
 	/// no sign-in panel, the globe and its markers take the player's taps.</summary>
-	static void MapBoot(System.Action<LocalData> prepare = null)
+	internal static void MapBoot(System.Action<LocalData> prepare = null)
 	{
 		TestGame.Boot();
 		EngineHost.Run(10);
