@@ -69,6 +69,7 @@ public static class Scenes
 		main.MainCamera = camera.GetComponent<Camera>();
 		InitUIPrefab prefabs = ui.AddComponent<InitUIPrefab>();
 		prefabs.UIchoujiang = prefab("UIchoujiang");
+		for (int i = 1; i <= 9; i++) prefabs.UIchoujiang.transform.FindChild("choujiang/eggs/egg" + i + "/egg" + i);
 		prefabs.UIPanel = prefab("UIPanel");
 		prefabs.UpPanel = prefab("UpPanel");
 		prefabs.UILevelSelectPanel = prefab("UILevelSelectPanel");

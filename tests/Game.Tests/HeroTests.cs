@@ -65,4 +65,74 @@ public class HeroTests
 		Host.Click(Up + "ButtonUpOnce");
 		Assert.Equal(2, reload().getHeroLevel(13));
 	}
+
+	const string Eggs = "UIRoot/UIchoujiang/choujiang/eggs/";
+
+	[Fact]
+	public void AHammerBreaksAnEggForGoodsAndNineEggsResetTheBoard()
+	{
+		MapTests.MapBoot(s => s.addChuiziNum(9));
+		Host.Click("UIRoot/MainPanel/B_lottery");
+		EngineHost.Run(0.1f);
+		Assert.Equal("9", TestGame.Label("UIRoot/UIchoujiang/choujiang/chuizi/chuiziNum"));
+		LocalData save = LocalData.getInstance();
+		System.Func<DataLotteryGoods, int> have = g => save.getGoodsNum(DataSource.propMap[g.propId].type);
+		System.Collections.Generic.List<int> before = DataSource.lotteryGoodsMap[1].ConvertAll(g => have(g));
+
+		Host.Click(Eggs + "egg1/egg1");
+		EngineHost.Run(1.2f);
+		Assert.Equal(8, save.getChuiziNum());
+		Assert.Equal(1, save.getLotteryNum());
+		// the first draw pays goods of the table's first row set, shown on the egg
+		int row = DataSource.lotteryGoodsMap[1].FindIndex(g => have(g) > before[DataSource.lotteryGoodsMap[1].IndexOf(g)]);
+		DataLotteryGoods paid = DataSource.lotteryGoodsMap[1][row];
+		int got = have(paid) - before[row];
+		Assert.InRange(got, paid.randomFloor, paid.randomUpper);
+		Assert.Equal(got.ToString(), TestGame.Label(Eggs + "egg1/Num"));
+		// a broken egg takes no second hammer
+		Host.Click(Eggs + "egg1/egg1");
+		Assert.Equal(8, save.getChuiziNum());
+
+		for (int i = 2; i <= 9; i++) Host.Click(Eggs + "egg" + i + "/egg" + i);
+		Assert.Equal(0, save.getChuiziNum());
+		EngineHost.Run(3);
+		Assert.False(Host.Find(Eggs + "egg1/egg1").GetComponent<XYUIEasterEgg>().isBreaked);
+		Assert.Equal("", TestGame.Label(Eggs + "egg1/Num"));
+	}
+
+	[Fact]
+	public void WithoutHammersIngotsBuyThreeElseBillingIsOfferedAndStaysUnpaid()
+	{
+		MapTests.MapBoot(s => s.addYuanbaoNum(60));
+		Host.Click("UIRoot/MainPanel/B_lottery");
+		Host.Click("UIRoot/UIchoujiang/choujiang/chuizi");
+		Assert.Equal(3, LocalData.getInstance().getChuiziNum());
+		Assert.Equal(0, LocalData.getInstance().getYuanbaoNum());
+
+		for (int i = 1; i <= 4; i++) Host.Click(Eggs + "egg" + i + "/egg" + i);
+		Assert.Equal(0, LocalData.getInstance().getChuiziNum());
+		Assert.True(Host.Find(Eggs + "XYUI_Buy").activeSelf);
+		Assert.Equal(DataSource.mapCharging[(int)XYPayControler.getPayImmediateType(60)].contents, TestGame.Label(Eggs + "XYUI_Buy/RmbTips"));
+		Host.Click(Eggs + "XYUI_Buy/Buy");
+		Assert.Equal(0, LocalData.getInstance().getChuiziNum());
+		Assert.False(Host.Find(Eggs + "egg4/egg4").GetComponent<XYUIEasterEgg>().isBreaked);
+	}
+
+	[Fact]
+	public void EachDrawCountsAndALockedSkillIsSureOnTheLastDrawOfItsRange()
+	{
+		MapTests.MapBoot();
+		DataLotterySkill skill = null;
+		foreach (DataLotterySkill s in DataSource.lotterySkillMap.Values) if (skill == null || s.lotteryNum < skill.lotteryNum) skill = s;
+		LocalData save = LocalData.getInstance();
+		Assert.False(Lottery.checkSkillGet(skill.skillId));
+		while (save.getLotteryNum() < skill.lotteryNum - 1) Assert.False(Lottery.lottery().bSkill);
+		// inside its range every draw either pays it or goods; the sixth one pays it for sure
+		UnityEngine.Random.seed = 1;
+		Lottery.LotteryRet ret = null;
+		for (int i = 0; i < 6 && (ret == null || !ret.bSkill); i++) ret = Lottery.lottery();
+		Assert.True(ret.bSkill);
+		Assert.Equal(skill.skillId, ret.id);
+		Assert.InRange(save.getLotteryNum(), skill.lotteryNum, skill.lotteryNum + 5);
+	}
 }
