@@ -72,6 +72,8 @@ public static class Scenes
 		for (int i = 1; i <= 9; i++) prefabs.UIchoujiang.transform.FindChild("choujiang/eggs/egg" + i + "/egg" + i);
 		prefabs.UIPanel = prefab("UIPanel");
 		prefabs.UpPanel = prefab("UpPanel");
+		foreach (string colour in new[] { "Blue", "Green", "Purple", "Red", "Yellow" })
+			prefabs.UpPanel.transform.FindChild("Hero" + colour + "/Tips").gameObject.AddComponent<UI2DSprite>();
 		prefabs.UILevelSelectPanel = prefab("UILevelSelectPanel");
 		prefabs.UILevelSelectPanel.AddComponent<TweenScale>();
 		foreach (string colour in new[] { "Blue", "Green", "Purple", "Red", "Yellow" })

@@ -22,6 +22,8 @@ public class HeroTests
 		Assert.Equal("等级：1", TestGame.Label(card + "Skill_bg/Label"));
 		Assert.True(Host.Find(card + "Skill_bg/Up").activeSelf);
 		Assert.True(Host.Find("UIRoot/UpPanel/Heros/Grid/RedHeros/Hero_2/NotGet").activeSelf);
+		Assert.Equal("1", TestGame.Label("UIRoot/UpPanel/HeroRed/Tips/Label"));
+		Assert.False(Host.Find("UIRoot/UpPanel/HeroBlue/Tips").activeSelf);
 
 		Host.Click(card + "Skill_bg/Skill");
 		DataElement cost = DataSource.elementMap[DataSource.heroMap[13].skillId];
@@ -35,6 +37,7 @@ public class HeroTests
 		Assert.Equal(2, save.getHeroLevel(13));
 		Assert.Equal(150 - cost.pantaoNum, save.getPantaoNum());
 		Assert.Equal(10 - cost.xiandanNum, save.getXiandanNum());
+		Assert.DoesNotContain(EngineHost.Logged, l => l.StartsWith("ERROR"));
 	}
 
 	[Fact]

@@ -4,8 +4,8 @@ using Xunit;
 /// <summary>The world map and the way from it into a level (ref/jobs.md J4-J7, J22).</summary>
 public class MapTests
 {
-	/// <summary>The main menu on a save past the first run's intro, as a second visit of the map in the same run shows it:
-	/// no sign-in panel, the globe and its markers take the player's taps.</summary>
+	/// <summary>The main menu on a save past the first run's intro, as the menu shows it again in the same run
+	/// (the sign-in panel already seen): the globe and its markers take the player's taps.</summary>
 	internal static void MapBoot(System.Action<LocalData> prepare = null)
 	{
 		TestGame.Boot();
@@ -14,6 +14,7 @@ public class MapTests
 		LocalData.getInstance().saveArchive();
 		XYParameterControler.isFB = false;
 		TestGame.Boot(TestGame.SaveFolder);
+		XYParameterControler.showedSignPanel = true;
 		EngineHost.Run(0.1f);
 	}
 
