@@ -52,7 +52,7 @@ public static class Scenes
 		SceneRotate rotate = camera.AddComponent<SceneRotate>();
 		rotate.cameraObject = camera.transform;
 		rotate.m3DGroundPrefab = prefab("3DGround", "Ground0", "Ground1", "Ground2", "Ground3", "Ground4", "Ground5");
-		rotate.curve = new AnimationCurve(new Keyframe(0, 0), new Keyframe(9, 1));
+		rotate.curve = new AnimationCurve(new Keyframe(0, 1), new Keyframe(9, 0));
 		rotate.skyArr = new GameObject[5];
 		for (int i = 0; i < rotate.skyArr.Length; i++) rotate.skyArr[i] = sky("Sky" + i, camera.transform);
 		rotate.cloud1 = sky("Cloud1", camera.transform);
@@ -69,14 +69,26 @@ public static class Scenes
 		main.MainCamera = camera.GetComponent<Camera>();
 		InitUIPrefab prefabs = ui.AddComponent<InitUIPrefab>();
 		prefabs.UIchoujiang = prefab("UIchoujiang");
+		for (int i = 1; i <= 9; i++) prefabs.UIchoujiang.transform.FindChild("choujiang/eggs/egg" + i + "/egg" + i);
 		prefabs.UIPanel = prefab("UIPanel");
 		prefabs.UpPanel = prefab("UpPanel");
+		foreach (string colour in new[] { "Blue", "Green", "Purple", "Red", "Yellow" })
+			prefabs.UpPanel.transform.FindChild("Hero" + colour + "/Tips").gameObject.AddComponent<UI2DSprite>();
 		prefabs.UILevelSelectPanel = prefab("UILevelSelectPanel");
+		prefabs.UILevelSelectPanel.AddComponent<TweenScale>();
+		foreach (string colour in new[] { "Blue", "Green", "Purple", "Red", "Yellow" })
+			for (int i = 1; i <= 3; i++)
+				prefabs.UILevelSelectPanel.transform.FindChild("Skills/Hero" + colour + "/ScrollView/Grid/Hero" + i).gameObject.AddComponent<UICenterOnClick>();
 		ui.AddComponent<XYAnimationControler>();
+		EngineHost.NotInScene(ui, "UIchoujiang", "UIPanel", "UpPanel", "UILevelSelectPanel");
 		GameObject mainPanel = add("MainPanel", ui.transform);
 		main.timerGift = add("Label", add("B_Timer", mainPanel.transform).transform).AddComponent<UILabel>();
 		add("B_shihuiGift", mainPanel.transform);
 		add("XYSoundEffectControler", mainPanel.transform).AddComponent<XYSoundEffectControler>();
+		GameObject fb = add("FBLevelSelect", ui.transform);
+		for (int i = 1; i <= 10; i++) fb.transform.FindChild("Levels/Point" + i);
+		fb.SetActive(false);
+		foreach (string b in new[] { "B_up", "B_lottery" }) add(b, mainPanel.transform);
 		GameObject sign = add("SignPanel", ui.transform);
 		sign.SetActive(false);
 		sign.AddComponent<XYUISignControler>().url = SignServer.Start();

@@ -35,6 +35,8 @@ namespace UnityEngine
         public static void SetAxis(string axis, float value) { Input.axes[axis] = value; }
         public static void RegisterAsset(string path, Object asset) { Resources.registered[path] = asset; }
         // An untyped Resources.Load under this path prefix makes a blank of this type (e.g. "soundeffect/" -> AudioClip).
+        // Children that the scene does not hold (prefabs instantiated under parent at run time): Find answers null for them, as in Unity.
+        public static void NotInScene(GameObject parent, params string[] names) { parent.notInScene = new HashSet<string>(names); }
         public static void SetAssetType(string pathPrefix, Type type) { Resources.folderTypes[pathPrefix] = type; }
         // A prefab asset: not in the scene, no lifecycle; Instantiate gives a live copy.
         public static GameObject CreatePrefab(string name) { return new GameObject(name, false); }
@@ -322,8 +324,13 @@ namespace UnityEngine
         }
         internal static void Clear() { pos = nextPos = Vector3.zero; held = nextHeld = down = up = rheld = nextRHeld = rdown = rup = false; keys.Clear(); nextKeys.Clear(); axes.Clear(); }
         public static Vector3 mousePosition { get { return pos; } }
-        public static int touchCount { get { return 0; } }
-        public static Touch GetTouch(int index) { throw new ArgumentException("Index out of bounds."); }
+        // The host's pointer is also the phone's one finger: a touch while held and on the frame it lifts.
+        public static int touchCount { get { return held || up ? 1 : 0; } }
+        public static Touch GetTouch(int index)
+        {
+            if (index >= touchCount) throw new ArgumentException("Index out of bounds.");
+            return new Touch { phase = down ? TouchPhase.Began : up ? TouchPhase.Ended : TouchPhase.Moved, position = pos };
+        }
         public static float GetAxis(string axisName) { float v; return axes.TryGetValue(axisName, out v) ? v : 0; }
         public static bool GetKeyDown(KeyCode key) { return keys.Contains(key); }
         public static bool GetMouseButton(int button) { return button == 0 ? held : button == 1 && rheld; }
