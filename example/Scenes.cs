@@ -8,6 +8,7 @@ public static class Scenes
 	{
 		EngineHost.SetAssetType("soundeffect/", typeof(AudioClip));
 		EngineHost.SetAssetType("selection_line_stage", typeof(Texture));
+		foreach (GiftType t in System.Enum.GetValues(typeof(GiftType))) EngineHost.RegisterAsset("Prefab/XYGiftView" + t, giftView(t));
 		EngineHost.RegisterScene(Host.FirstScene, Loading);
 		EngineHost.RegisterScene("MainScene", MainScene);
 		EngineHost.RegisterScene("PlayScene", PlayScene);
@@ -48,7 +49,7 @@ public static class Scenes
 		camera.tag = "MainCamera";
 		camera.AddComponent<Camera>().orthographicSize = 5;
 		camera.transform.position = new Vector3(0, 0, -10);
-		camera.AddComponent<AudioSource>();
+		camera.AddComponent<AudioSource>().clip = Resources.Load<AudioClip>("soundeffect/bgm");
 		SceneRotate rotate = camera.AddComponent<SceneRotate>();
 		rotate.cameraObject = camera.transform;
 		rotate.m3DGroundPrefab = prefab("3DGround", "Ground0", "Ground1", "Ground2", "Ground3", "Ground4", "Ground5");
@@ -70,15 +71,39 @@ public static class Scenes
 		InitUIPrefab prefabs = ui.AddComponent<InitUIPrefab>();
 		prefabs.UIchoujiang = prefab("UIchoujiang");
 		prefabs.UIPanel = prefab("UIPanel");
+		// The welfare list's items: each holds a background sprite and its pay code in the prefab.
+		PayImmediateType[] gifts = { PayImmediateType.Gift_New, PayImmediateType.Gift_Youhui, PayImmediateType.Null, PayImmediateType.Gift_1mao, PayImmediateType.Gift_hammer, PayImmediateType.Null, PayImmediateType.Null };
+		for (int i = 0; i < gifts.Length; i++)
+		{
+			GameObject item = prefabs.UIPanel.transform.Find("UIGift/Items/Grid/item_1" + i).gameObject;
+			item.AddComponent<UI2DSprite>().sprite2D = Resources.Load<Sprite>("UI/k_bg6");
+			item.AddComponent<XYGiftItem>().payCode = gifts[i];
+		}
 		prefabs.UpPanel = prefab("UpPanel");
 		prefabs.UILevelSelectPanel = prefab("UILevelSelectPanel");
 		ui.AddComponent<XYAnimationControler>();
+		EngineHost.NotInScene(ui, "UIchoujiang", "UIPanel", "UpPanel", "UILevelSelectPanel");
 		GameObject mainPanel = add("MainPanel", ui.transform);
+		foreach (string b in new[] { "B_setting", "B_bag", "B_shop" }) add(b, mainPanel.transform);
 		main.timerGift = add("Label", add("B_Timer", mainPanel.transform).transform).AddComponent<UILabel>();
 		add("XYSoundEffectControler", mainPanel.transform).AddComponent<XYSoundEffectControler>();
 		GameObject sign = add("SignPanel", ui.transform);
 		sign.SetActive(false);
 		sign.AddComponent<XYUISignControler>().url = SignServer.Start();
+		EventDelegate closeSign = new EventDelegate(main, "close");
+		closeSign.parameters[0] = new EventDelegate.Parameter(sign, null);
+		add("close", sign.transform).AddComponent<UIButton>().onClick.Add(closeSign);
+	}
+
+	/// <summary>A gift offer's prefab: the view with its buttons and the content it scales in.</summary>
+	static GameObject giftView(GiftType type)
+	{
+		GameObject go = prefab("XYGiftView" + type);
+		XYGiftView view = go.AddComponent<XYGiftView>();
+		view.btnOK = add("OK", go.transform).AddComponent<UIButton>();
+		view.btnCancle = add("Cancle", go.transform).AddComponent<UIButton>();
+		view.content = add("Content", go.transform).AddComponent<TweenScale>();
+		return go;
 	}
 
 	/// <summary>A sky or cloud piece of the globe's backdrop.</summary>

@@ -33,6 +33,8 @@ namespace UnityEngine
         public static void SetAxis(string axis, float value) { Input.axes[axis] = value; }
         public static void RegisterAsset(string path, Object asset) { Resources.registered[path] = asset; }
         // An untyped Resources.Load under this path prefix makes a blank of this type (e.g. "soundeffect/" -> AudioClip).
+        // Children that the scene does not hold (prefabs instantiated under parent at run time): Find answers null for them, as in Unity.
+        public static void NotInScene(GameObject parent, params string[] names) { parent.notInScene = new HashSet<string>(names); }
         public static void SetAssetType(string pathPrefix, Type type) { Resources.folderTypes[pathPrefix] = type; }
         // A prefab asset: not in the scene, no lifecycle; Instantiate gives a live copy.
         public static GameObject CreatePrefab(string name) { return new GameObject(name, false); }
@@ -180,7 +182,7 @@ namespace UnityEngine
             if (c.owner.destroyed) { c.dead = true; return false; }
             object w = c.wait;
             if (w is WaitForSeconds) return now >= c.until - 1e-6;
-            if (w is WWW) return ((WWW)w).isDone;
+            if (w is WWW) return ((WWW)w).WaitFrame();
             if (w is AsyncOperation) return ((AsyncOperation)w).isDone;
             return true;
         }

@@ -72,10 +72,11 @@ namespace UnityEngine
         volatile bool done;
         byte[] data = new byte[0];
         string err;
+        Task task;
         public WWW(string url) : this(url, null) { }
         public WWW(string url, WWWForm form)
         {
-            if (url.StartsWith("http://") || url.StartsWith("https://")) { Task.Run(() => Request(url, form)); return; }
+            if (url.StartsWith("http://") || url.StartsWith("https://")) { task = Task.Run(() => Request(url, form)); return; }
             string path = url.StartsWith("file://") ? url.Substring(7) : url;
             if (path.Length > 2 && path[0] == '/' && path[2] == ':') path = path.Substring(1);
             try { data = System.IO.File.ReadAllBytes(path); }
@@ -94,6 +95,8 @@ namespace UnityEngine
             done = true;
         }
         public bool isDone { get { return done; } }
+        // A frame with a request in flight takes a frame of real time (0.02 s), as it does in Unity.
+        internal bool WaitFrame() { if (task != null && !done) task.Wait(20); return done; }
         public string error { get { return done ? err : null; } }
         public byte[] bytes { get { return done ? data : new byte[0]; } }
         public string text { get { return Encoding.UTF8.GetString(bytes); } }

@@ -103,6 +103,7 @@ namespace UnityEngine
         internal List<Component> comps = new List<Component>();
         internal Transform tr;
         internal bool self = true, running, inRoots, keep, dying;
+        internal HashSet<string> notInScene;
         string tg = "Untagged";
         public GameObject() : this("New Game Object") { }
         public GameObject(string name) : this(name, true) { }
@@ -305,6 +306,7 @@ namespace UnityEngine
             foreach (string s in name.Split('/'))
             {
                 Transform n = t.kids.Find(k => k.go.nm == s);
+                if (n == null && t.go.notInScene != null && t.go.notInScene.Contains(s)) return null;
                 if (n == null) { GameObject g = new GameObject(s); g.tr.SetParent(t, false); n = g.tr; }
                 t = n;
             }

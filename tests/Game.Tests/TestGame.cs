@@ -23,6 +23,8 @@ public static class TestGame
 		DataSource.isInited = false;
 		typeof(LocalData).GetField("_instance", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
 		XYParameterControler.uiType = UITypes.None;
+		XYParameterControler.showedSignPanel = XYParameterControler.showedGiftPanel = XYParameterControler.hasNewAtlas = false;
+		typeof(GiftController).GetField("giftViewCount", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, 0);
 	}
 
 	public static string NewSaveFolder()
