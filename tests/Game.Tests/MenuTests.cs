@@ -55,4 +55,32 @@ public class MenuTests
 		Assert.True(Host.Find("UIRoot/UIPanel/UISet/About").activeSelf);
 		AndroidHost.Answers["getMobileCode"] = "cm";
 	}
+
+	[Fact]
+	public void BagListsTheOwnedGoodsWithTheirCounts()
+	{
+		LocalData save = Menu();
+		save.addGoods(511, 2);
+		save.addChuiziNum(3);
+		Assert.True(Host.Click("UIRoot/MainPanel/B_bag"));
+		Assert.Equal("chuizi", Host.Find("UIRoot/UIPanel/UIBag/Items/Item1").GetComponent<UI2DSprite>().sprite2D.name);
+		Assert.Equal("3", TestGame.Label("UIRoot/UIPanel/UIBag/Items/Item1/Num"));
+		Assert.Equal("hulu", Host.Find("UIRoot/UIPanel/UIBag/Items/Item2").GetComponent<UI2DSprite>().sprite2D.name);
+		Assert.Equal("2", TestGame.Label("UIRoot/UIPanel/UIBag/Items/Item2/Num"));
+		Assert.False(Host.Find("UIRoot/UIPanel/UIBag/Items/Item3").activeSelf);
+	}
+
+	[Fact]
+	public void TelOpensAndItsSureGivesTheMenuBack()
+	{
+		Menu();
+		Assert.True(Host.Click("UIRoot/MainPanel/B_Tel"));
+		Assert.True(Host.Find("UIRoot/UIPanel/UITel").activeSelf);
+		Host.Click("UIRoot/MainPanel/B_bag");
+		Assert.Null(Host.Find("UIRoot/UIPanel/UIBag"));   // the menu is unbound while it is open
+		Host.Click("UIRoot/UIPanel/UITel/Sure");
+		Assert.False(Host.Find("UIRoot/UIPanel/UITel").activeSelf);
+		Host.Click("UIRoot/MainPanel/B_bag");
+		Assert.True(Host.Find("UIRoot/UIPanel/UIBag").activeSelf);
+	}
 }
