@@ -79,6 +79,20 @@ public static class Scenes
 			item.AddComponent<UI2DSprite>().sprite2D = Resources.Load<Sprite>("UI/k_bg6");
 			item.AddComponent<XYGiftItem>().payCode = gifts[i];
 		}
+		// The atlas's tabs: each toggle of group 1 shows its content, which fills itself when shown.
+		System.Type[] contents = { typeof(XYTujianHero), typeof(XYTujianSkill), typeof(XYTujianMonster), typeof(XYTujianObstacle) };
+		for (int i = 0; i < contents.Length; i++)
+		{
+			GameObject content = prefabs.UIPanel.transform.Find("UITujian/Content" + (i + 1)).gameObject;
+			content.AddComponent(contents[i]);
+			content.SetActive(false);
+			GameObject tab = prefabs.UIPanel.transform.Find("UITujian/Tab" + (i + 1)).gameObject;
+			tab.AddComponent<UIToggle>().group = 1;
+			tab.AddComponent<UIToggledObjects>().activate.Add(content);
+		}
+		for (int i = 1; i <= 5; i++)
+			foreach (string skin in new[] { "hero5", "hero10" })
+				prefabs.UIPanel.transform.Find("UITujian/Content1/Scroll View/Grid/Item" + i + "/" + skin + "/icon").gameObject.AddComponent<UI2DSprite>().sprite2D = Resources.Load<Sprite>("UI/TJ_lockB");
 		prefabs.UpPanel = prefab("UpPanel");
 		prefabs.UILevelSelectPanel = prefab("UILevelSelectPanel");
 		ui.AddComponent<XYAnimationControler>();

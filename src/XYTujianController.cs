@@ -43,7 +43,7 @@ public class XYTujianController : MonoBehaviour {
             case TuJianType.Skill:
                 spriteName += "UI_Daoju";
                 transform.FindChild("Tab2").GetComponent<UIToggle>().value = true;
-                transform.FindChild("Content1").GetComponent<XYTujianSkill>().init();
+                transform.FindChild("Content2").GetComponent<XYTujianSkill>().init();
                 break;
             case TuJianType.Monster:
                 spriteName += "UI_Chongzhi";

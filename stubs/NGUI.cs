@@ -75,9 +75,35 @@ public class UIButton : MonoBehaviour
 	void OnClick() { if (enabled) EventDelegate.Execute(onClick); }
 }
 
+// A tap turns it on and the others of its group off; each change runs onChange (UIToggledObjects shows its objects).
 public class UIToggle : MonoBehaviour
 {
-	public bool value { get; set; }
+	static List<UIToggle> list = new List<UIToggle>();
+	public static UIToggle current;
+	public int group;
+	public List<EventDelegate> onChange = new List<EventDelegate>();
+	bool mValue;
+	public bool value
+	{
+		get { return mValue; }
+		set
+		{
+			if (mValue == value) return;
+			mValue = value;
+			if (value && group != 0) foreach (UIToggle t in list.ToArray()) if (t != this && t.group == group) t.value = false;
+			UIToggle last = current; current = this; EventDelegate.Execute(onChange); current = last;
+		}
+	}
+	void OnEnable() { list.Add(this); }
+	void OnDisable() { list.Remove(this); }
+	void OnClick() { if (enabled && !(mValue && group != 0)) value = !mValue; }
+}
+
+public class UIToggledObjects : MonoBehaviour
+{
+	public List<GameObject> activate = new List<GameObject>();
+	void Awake() { GetComponent<UIToggle>().onChange.Add(new EventDelegate(this, "Toggle")); }
+	public void Toggle() { foreach (GameObject go in activate) go.SetActive(UIToggle.current.value); }
 }
 
 public class UISlider : MonoBehaviour

@@ -83,4 +83,51 @@ public class MenuTests
 		Host.Click("UIRoot/MainPanel/B_bag");
 		Assert.True(Host.Find("UIRoot/UIPanel/UIBag").activeSelf);
 	}
+
+	static string Sprite(string path) { return Host.Find(path).GetComponent<UI2DSprite>().sprite2D.name; }
+
+	[Fact]
+	public void TujianTabsListLockedAndUnlockedEntriesAndATapShowsTheDetails()
+	{
+		LocalData save = Menu();
+		string tj = "UIRoot/UIPanel/UITujian/";
+		Assert.True(Host.Click("UIRoot/MainPanel/B_tujian"));
+		Assert.True(Host.Find(tj + "Content1").activeSelf);
+		Assert.Equal("P_bailongma", Sprite(tj + "Content1/Scroll View/Grid/Item5/hero1/icon"));
+		Assert.Equal("TJ_lockB", Sprite(tj + "Content1/Scroll View/Grid/Item5/hero5/icon"));
+		Host.Click(tj + "Tab2");
+		Assert.False(Host.Find(tj + "Content1").activeSelf);
+		Assert.Equal("TJ_lockS", Sprite(tj + "Content2/skill_blue/skill1/item"));
+		Host.Click(tj + "Tab4");
+		Assert.Equal("TJ_lockS", Sprite(tj + "Content4/Item1/item"));
+		Host.Click(tj + "Tab3");
+		Assert.Equal("TJ_lockB", Sprite(tj + "Content3/Item1/icon"));
+		Host.Click(tj + "Content3/Item1");
+		Assert.Null(Host.Find(tj + "XYUI_TujianPop"));   // a locked monster has no details
+
+		for (int i = 0; i < 3; i++) save.addCurrentMaxLevel();
+		Host.Click(tj + "Tab4");
+		Assert.NotEqual("TJ_lockS", Sprite(tj + "Content4/Item1/item"));
+		Host.Click(tj + "Tab3");
+		Assert.Equal("TJ_niumowang", Sprite(tj + "Content3/Item1/icon"));
+		Host.Click(tj + "Content3/Item1");
+		Assert.Equal("牛魔王", TestGame.Label(tj + "XYUI_TujianPop/Name"));
+	}
+
+	[Fact]
+	public void ANewAtlasEntryMarksTheButtonAndOpensItsTab()
+	{
+		Menu();
+		// as a level's first clear leaves them (XYAnimationControler.shwoTujianAnimation, in the play scene)
+		XYParameterControler.hasNewAtlas = true;
+		XYParameterControler.newAtlasId = DataSource.mapAtlas[401].style;
+		Host.Click("UIRoot/MainPanel/B_bag");
+		Host.Click("UIRoot/UIPanel/UIBag/close");
+		Assert.True(Host.Find("UIRoot/MainPanel/B_tujian/mark").activeSelf);
+		Host.Click("UIRoot/MainPanel/B_tujian");
+		Assert.True(Host.Find("UIRoot/UIPanel/UITujian/Content4").activeSelf);
+		Assert.False(Host.Find("UIRoot/UIPanel/UITujian/Content1").activeSelf);
+		Host.Click("UIRoot/UIPanel/UITujian/close");
+		Assert.False(Host.Find("UIRoot/MainPanel/B_tujian/mark").activeSelf);
+	}
 }
