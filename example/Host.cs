@@ -115,6 +115,9 @@ public static class Host
 		return true;
 	}
 
+	/// <summary>The command's one path, which may hold spaces ("UIMission/Scroll View/Grid").</summary>
+	static string rest(string line) { line = line.Trim(); return line.Substring(line.IndexOf(' ') + 1).Trim(); }
+
 	/// <summary>Runs one typed command; returns false on quit.</summary>
 	public static bool Execute(string line, TextWriter output)
 	{
@@ -123,7 +126,7 @@ public static class Host
 		switch (w[0])
 		{
 		case "click":
-			if (!Click(w[1])) output.WriteLine("no active object " + w[1]);
+			if (!Click(rest(line))) output.WriteLine("no active object " + rest(line));
 			break;
 		case "drag":
 			if (!Drag(new List<string>(w).GetRange(1, w.Length - 1).ToArray())) output.WriteLine("no object to drag");
@@ -136,7 +139,7 @@ public static class Host
 			EngineHost.Run(float.Parse(w[1], System.Globalization.CultureInfo.InvariantCulture));
 			break;
 		case "show":
-			output.Write(Show(w[1]));
+			output.Write(Show(rest(line)));
 			break;
 		case "pack":
 			DataSource.zipAllData();

@@ -79,17 +79,18 @@ public static class Scenes
 			item.AddComponent<UI2DSprite>().sprite2D = Resources.Load<Sprite>("UI/k_bg6");
 			item.AddComponent<XYGiftItem>().payCode = gifts[i];
 		}
-		// The atlas's tabs: each toggle of group 1 shows its content, which fills itself when shown.
-		System.Type[] contents = { typeof(XYTujianHero), typeof(XYTujianSkill), typeof(XYTujianMonster), typeof(XYTujianObstacle) };
-		for (int i = 0; i < contents.Length; i++)
+		Transform tujian = prefabs.UIPanel.transform.Find("UITujian");
+		tabs(tujian, 1, typeof(XYTujianHero), typeof(XYTujianSkill), typeof(XYTujianMonster), typeof(XYTujianObstacle));
+		// The shop's tabs: bundles (named for shop rows 7..9), props (rows 1..6) and ingots (five tiers), and the buying pop-up.
+		Transform shop = prefabs.UIPanel.transform.Find("UIShop");
+		tabs(shop, 2, null, null, null);
+		for (int i = 0; i <= 6; i++)
 		{
-			GameObject content = prefabs.UIPanel.transform.Find("UITujian/Content" + (i + 1)).gameObject;
-			content.AddComponent(contents[i]);
-			content.SetActive(false);
-			GameObject tab = prefabs.UIPanel.transform.Find("UITujian/Tab" + (i + 1)).gameObject;
-			tab.AddComponent<UIToggle>().group = 1;
-			tab.AddComponent<UIToggledObjects>().activate.Add(content);
+			if (i <= 2) shop.Find("Content1/Item" + i).gameObject.AddComponent<XYCuxiaoItem>();
+			if (i >= 1) shop.Find("Content2/Item" + i).gameObject.AddComponent<XYPropItem>();
+			if (i >= 1 && i <= 5) shop.Find("Content3/Item" + i).gameObject.AddComponent<XYIngotItem>();
 		}
+		shop.Find("XYUI_BuyProp").gameObject.SetActive(false);
 		for (int i = 1; i <= 5; i++)
 			foreach (string skin in new[] { "hero5", "hero10" })
 				prefabs.UIPanel.transform.Find("UITujian/Content1/Scroll View/Grid/Item" + i + "/" + skin + "/icon").gameObject.AddComponent<UI2DSprite>().sprite2D = Resources.Load<Sprite>("UI/TJ_lockB");
@@ -107,6 +108,20 @@ public static class Scenes
 		EventDelegate closeSign = new EventDelegate(main, "close");
 		closeSign.parameters[0] = new EventDelegate.Parameter(sign, null);
 		add("close", sign.transform).AddComponent<UIButton>().onClick.Add(closeSign);
+	}
+
+	/// <summary>A panel's tabs Tab1..n: toggles of one group, each showing its Content (with the component given, if any).</summary>
+	static void tabs(Transform panel, int group, params System.Type[] contents)
+	{
+		for (int i = 0; i < contents.Length; i++)
+		{
+			GameObject content = panel.Find("Content" + (i + 1)).gameObject;
+			if (contents[i] != null) content.AddComponent(contents[i]);
+			content.SetActive(false);
+			GameObject tab = panel.Find("Tab" + (i + 1)).gameObject;
+			tab.AddComponent<UIToggle>().group = group;
+			tab.AddComponent<UIToggledObjects>().activate.Add(content);
+		}
 	}
 
 	/// <summary>A gift offer's prefab: the view with its buttons and the content it scales in.</summary>

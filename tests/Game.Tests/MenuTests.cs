@@ -1,13 +1,15 @@
+using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
 /// <summary>The main menu's panels, each from its button.</summary>
 public class MenuTests
 {
-	/// <summary>A first run to the open menu: the intro, the sign-in panel closed, the offers it chains put away.</summary>
-	static LocalData Menu()
+	/// <summary>A run to the open menu (a first run on a new save): the sign-in panel closed, the offers it chains put away.</summary>
+	static LocalData Menu(string saveFolder = null)
 	{
-		TestGame.Boot();
+		TestGame.Boot(saveFolder);
 		Assert.True(TestGame.RunUntil(() => Host.Find("UIRoot/SignPanel").activeSelf, 12));
 		EngineHost.Run(0.5f);
 		Assert.True(Host.Click("UIRoot/SignPanel/close"));
@@ -129,5 +131,118 @@ public class MenuTests
 		Assert.False(Host.Find("UIRoot/UIPanel/UITujian/Content1").activeSelf);
 		Host.Click("UIRoot/UIPanel/UITujian/close");
 		Assert.False(Host.Find("UIRoot/MainPanel/B_tujian/mark").activeSelf);
+	}
+
+	const string Missions = "UIRoot/UIPanel/UIMission/Scroll View/Grid/";
+
+	[Fact]
+	public void MissionsAreDrawnDailyCountedClaimedAndGoWhereTheyName()
+	{
+		LocalData save = Menu();
+		Dictionary<int, int> drawn = save.getMissionsId();
+		Assert.Equal(5, drawn.Count);
+		Assert.Equal(5, drawn.Keys.Select(id => DataSource.mapMission[id].missionType).Distinct().Count());
+		Assert.Equal(Tools.getXYDate(), save.getLastPlayDate());
+
+		save.setMissionsId(new List<int> { 1, 3, 4, 12, 14 });
+		save = Menu(TestGame.SaveFolder);
+		Tools.fulfilMission(MissionType.UseHammer, 3);
+		Host.Click("UIRoot/MainPanel/B_mission");
+		Assert.Equal("砸金蛋3次(3/3)", TestGame.Label(Missions + "Mission_02/Tips"));
+		Assert.Equal("击败妖怪2次(0/2)", TestGame.Label(Missions + "Mission_11/Tips"));
+		int pantao = save.getPantaoNum();
+		Host.Click(Missions + "Mission_02/Go");
+		Assert.Equal(pantao + 200, save.getPantaoNum());
+		Assert.False(save.getMissionsId().ContainsKey(4));
+		Assert.False(Host.Find(Missions + "Mission_02").activeSelf);
+
+		Host.Click(Missions + "Mission_13/Go");   // buy a prop: gowhere 9, the prop store
+		Assert.False(Host.Find("UIRoot/UIPanel/UIMission").activeSelf);
+		Assert.True(Host.Find("UIRoot/UIPanel/UIShop").activeSelf);
+
+		// the next day draws five new ones
+		save.setLastPlayDate(Tools.getXYDate() - 1);
+		save.saveArchive();
+		save = Menu(TestGame.SaveFolder);
+		Assert.Equal(5, save.getMissionsId().Count);
+		Assert.Equal(0, save.getMissionsId().Values.Sum());
+		Assert.Equal(Tools.getXYDate(), save.getLastPlayDate());
+	}
+
+	[Fact]
+	public void RefreshingMissionsCostsTenIngotsAndTooFewSaySo()
+	{
+		LocalData save = Menu();
+		save.setMissionsId(new List<int> { 1, 3, 4, 12, 14 });
+		save = Menu(TestGame.SaveFolder);
+		Tools.fulfilMission(MissionType.UseHammer, 3);
+		Host.Click("UIRoot/MainPanel/B_mission");
+		Host.Click("UIRoot/UIPanel/UIMission/B_refresh");
+		Assert.Equal("元宝不足！", TestGame.Label("UIRoot/GuidePanel/PopFrame"));
+		Assert.Equal(new[] { 1, 3, 4, 12, 14 }, save.getMissionsId().Keys.ToArray());
+
+		save.addYuanbaoNum(15);
+		Host.Click("UIRoot/UIPanel/UIMission/B_refresh");
+		Assert.Equal(5, save.getYuanbaoNum());
+		Assert.Equal(5, save.getMissionsId().Count);
+		Assert.Equal(3, save.getMissionsId()[4]);   // the finished one stays
+		Assert.Equal(3, save.getMissionsId().Values.Sum());
+	}
+
+	const string Shop = "UIRoot/UIPanel/UIShop/";
+
+	[Fact]
+	public void ShopSellsPropsAndBundlesForIngotsAndTheIngotTabAsksBilling()
+	{
+		LocalData save = Menu();
+		save.addYuanbaoNum(100);
+		Assert.True(Host.Click("UIRoot/MainPanel/B_shop"));
+		Assert.True(Host.Find(Shop + "Content1").activeSelf);
+		Host.Click(Shop + "Tab2");
+		Host.Click(Shop + "Content2/Item6");
+		Assert.Equal("紫金红葫芦", TestGame.Label(Shop + "XYUI_BuyProp/DaojuName"));
+		Assert.Equal("40", TestGame.Label(Shop + "XYUI_BuyProp/material_num"));
+		Host.Click(Shop + "XYUI_BuyProp/Sure");
+		Assert.Equal(60, save.getYuanbaoNum());
+		Assert.Equal(3, save.getDaojuHuluNum());
+		Assert.False(Host.Find(Shop + "XYUI_BuyProp").activeSelf);
+
+		Host.Click(Shop + "Tab1");
+		Host.Click(Shop + "Content1/Item0");
+		Host.Click(Shop + "XYUI_BuyProp/Sure");
+		Assert.Equal(30, save.getYuanbaoNum());
+		Assert.Equal(500, save.getPantaoNum());
+		Assert.Equal(50, save.getXiandanNum());
+		Assert.Equal("30", TestGame.Label(Shop + "BG/Gold/Label"));
+
+		Host.Click(Shop + "Tab3");
+		Assert.Equal("￥5.00", TestGame.Label(Shop + "Content3/Item2/Button/Label"));
+		Host.Click(Shop + "Content3/Item2/Button");
+		EngineHost.Run(0.1f);
+		Assert.Contains("pay(104)", AndroidHost.Calls);
+		Assert.Equal(30, save.getYuanbaoNum());
+	}
+
+	[Fact]
+	public void WithTooFewIngotsTheShopOffersBillingWhichPaysOnlyWhenPaid()
+	{
+		LocalData save = Menu();
+		save.addYuanbaoNum(60);
+		Host.Click("UIRoot/MainPanel/B_shop");
+		Host.Click(Shop + "Content1/Item1");   // 120 ingots
+		Assert.Equal("资费5元，获得60元宝", TestGame.Label(Shop + "XYUI_BuyProp/Tips1"));
+		Host.Click(Shop + "XYUI_BuyProp/Sure");
+		EngineHost.Run(0.1f);
+		Assert.Contains("pay(104)", AndroidHost.Calls);
+		Assert.Equal(60, save.getYuanbaoNum());
+		Assert.Equal(0, save.getChuiziNum());
+		Assert.True(Host.Find(Shop + "XYUI_BuyProp").activeSelf);
+
+		AndroidHost.AnswerPaid(true);
+		Host.Click(Shop + "XYUI_BuyProp/Sure");
+		EngineHost.Run(0.1f);
+		Assert.Equal(0, save.getYuanbaoNum());   // 60 bought, then 120 paid
+		Assert.Equal(5, save.getChuiziNum());
+		Assert.Equal(2, save.getDaojuBajiaoshan());
 	}
 }
