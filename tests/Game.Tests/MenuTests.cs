@@ -9,14 +9,69 @@ public class MenuTests
 	/// <summary>A run to the open menu (a first run on a new save): the sign-in panel closed, the offers it chains put away.</summary>
 	static LocalData Menu(string saveFolder = null)
 	{
-		TestGame.Boot(saveFolder);
-		Assert.True(TestGame.RunUntil(() => Host.Find("UIRoot/SignPanel").activeSelf, 12));
-		EngineHost.Run(0.5f);
+		SignPanel(saveFolder);
 		Assert.True(Host.Click("UIRoot/SignPanel/close"));
 		Assert.True(Host.Click("TopPanel/XYGiftViewLukcGift(Clone)/Cancle"));
 		Assert.True(Host.Click("UIRoot/UIPanel/UIGift/close"));
 		EngineHost.Run(0.5f);
 		return LocalData.getInstance();
+	}
+
+	/// <summary>A run to the sign-in panel as it opens by itself, with the sign server's answer in.</summary>
+	static LocalData SignPanel(string saveFolder = null, System.Action beforeItOpens = null)
+	{
+		TestGame.Boot(saveFolder);
+		if (beforeItOpens != null) beforeItOpens();
+		Assert.True(TestGame.RunUntil(() => Host.Find("UIRoot/SignPanel").activeSelf, 12));
+		EngineHost.Run(0.5f);
+		return LocalData.getInstance();
+	}
+
+	const string Sign = "UIRoot/SignPanel/";
+
+	[Fact]
+	public void SigningInPaysTheDaysRewardOnceADay()
+	{
+		LocalData save = SignPanel();
+		Assert.Equal("今天", TestGame.Label(Sign + "SignItem1/Label"));
+		Assert.True(Host.Click(Sign + "SignItem1/Button"));
+		Assert.Equal(100, save.getPantaoNum());
+		Assert.Equal(Tools.getXYDate(), save.getLastSignDate());
+		Assert.True(Host.Find(Sign + "SignItem1/got").activeSelf);
+		Host.Click(Sign + "close");
+		Assert.False(Host.Find("UIRoot/SignPanel").activeSelf);
+		Assert.True(Host.Find("UIRoot/UIPanel/UIGift").activeSelf);
+		Assert.NotNull(Host.Find("TopPanel/XYGiftViewLukcGift(Clone)"));
+
+		// the next run the same day: the panel from B_sign, today's day already taken
+		TestGame.Boot(TestGame.SaveFolder);
+		EngineHost.Run(0.5f);
+		Assert.True(Host.Click("UIRoot/MainPanel/B_sign"));
+		EngineHost.Run(0.5f);
+		Assert.False(Host.Find(Sign + "SignItem1/Button").activeSelf);
+		Assert.True(Host.Find(Sign + "SignItem1/got").activeSelf);
+		Assert.Equal(100, LocalData.getInstance().getPantaoNum());
+	}
+
+	[Fact]
+	public void TheSeventhDayInARowPaysASkill()
+	{
+		int today = Tools.getXYDate();
+		LocalData save = SignPanel(null, () => { for (int d = 6; d >= 1; d--) LocalData.getInstance().setLastSignDate(today - d); });
+		Assert.True(Host.Click(Sign + "SignItem7/Button"));
+		Assert.Equal(10, save.getLevelWithID(10222));
+		Assert.Equal(7, save.getNumOfSignDays());
+	}
+
+	[Fact]
+	public void WithoutTheServersReplySigningIsRefused()
+	{
+		LocalData save = SignPanel(null, () => Host.Find("UIRoot/SignPanel").GetComponent<XYUISignControler>().url = "http://127.0.0.1:1/xiyou/process");
+		Assert.Equal("请连接网络后再签到！", TestGame.Label("UIRoot/GuidePanel/PopFrame"));
+		Host.Click(Sign + "SignItem1/Button");
+		Assert.Equal("抱歉当前不符合签到条件！", TestGame.Label("UIRoot/GuidePanel/PopFrame"));
+		Assert.Equal(0, save.getPantaoNum());
+		Assert.NotEqual(Tools.getXYDate(), save.getLastSignDate());
 	}
 
 	[Fact]
