@@ -300,4 +300,51 @@ public class MenuTests
 		Assert.Equal(5, save.getChuiziNum());
 		Assert.Equal(2, save.getDaojuBajiaoshan());
 	}
+
+	const string Gifts = "UIRoot/UIPanel/UIGift/Items/Grid/";
+
+	[Fact]
+	public void TheWelfareListPaysAFreeGiftAndLeavesAPaidOneUnpaid()
+	{
+		LocalData save = Menu();
+		for (int i = 0; i < 20; i++) save.addCurrentMaxLevel();
+		Assert.True(Host.Click("UIRoot/MainPanel/B_newhandGift"));
+		Assert.Equal("资费6元，技能+10级，黄金锤x6", TestGame.Label(Gifts + "item_10/Tips"));
+		Host.Click(Gifts + "item_12/Button");   // free above level 20
+		Assert.Equal(10, save.getLevelWithID(10202));
+		Assert.True(save.isTriger20LevelGift());
+		Assert.False(Host.Find(Gifts + "item_12").activeSelf);
+
+		Host.Click(Gifts + "item_10/Button");
+		EngineHost.Run(0.1f);
+		Assert.Contains("pay(113)", AndroidHost.Calls);
+		Assert.Equal(0, save.getLevelWithID(10442));
+		Assert.Equal(0, save.getChuiziNum());
+		Assert.True(Host.Find(Gifts + "item_10").activeSelf);
+	}
+
+	[Fact]
+	public void GiftOffersShowWhereTheSwitchAllowsAndPayOnlyWhenBillingPays()
+	{
+		LocalData save = SignPanel(null, () => EngineHost.SendMessage(GameObject.Find("MsgNotifyMgr"), "isLuckShowCallback", "false"));
+		Host.Click(Sign + "close");
+		Assert.True(Host.Find("UIRoot/UIPanel/UIGift").activeSelf);
+		Assert.Null(Host.Find("TopPanel/XYGiftViewLukcGift(Clone)"));
+
+		string offer = "TopPanel/XYGiftViewTimerGift(Clone)";
+		Assert.True(Host.Click("UIRoot/MainPanel/B_Timer"));
+		Host.Click(offer + "/OK");
+		EngineHost.Run(0.1f);
+		Assert.Contains("pay(122)", AndroidHost.Calls);
+		Assert.Equal(20, save.getBaoziMaxNum());
+		Assert.NotNull(Host.Find(offer));
+
+		AndroidHost.AnswerPaid(true);
+		Host.Click(offer + "/OK");
+		EngineHost.Run(0.5f);
+		Assert.Equal(70, save.getBaoziMaxNum());
+		Assert.Equal(5, save.getChuiziNum());
+		Assert.True(save.isTrigerTimerGift());
+		Assert.Null(Host.Find(offer));
+	}
 }
