@@ -347,4 +347,51 @@ public class MenuTests
 		Assert.True(save.isTrigerTimerGift());
 		Assert.Null(Host.Find(offer));
 	}
+
+	[Fact]
+	public void StaminaGrowsByOneEverySixMinutesUpToItsMaximum()
+	{
+		LocalData save = Menu();
+		save.addBaoziNum(-2);
+		EngineHost.Run(XYParameterControler.getInstance().deltaTime + 0.1f);
+		Assert.Equal("19/20", TestGame.Label("UIRoot/baozi/Label"));
+		Assert.True(Host.Find("UIRoot/baozi/time").activeSelf);
+		EngineHost.Run(359);
+		Assert.Equal(19, save.getBaoziNum());
+		EngineHost.Run(1.1f);
+		Assert.Equal(20, save.getBaoziNum());
+		EngineHost.Run(360);
+		Assert.Equal("20/20", TestGame.Label("UIRoot/baozi/Label"));
+		Assert.False(Host.Find("UIRoot/baozi/time").activeSelf);
+
+		// the next run counts the minutes away: 13 minutes are two
+		save.addBaoziNum(-10);
+		save.setLastGetPowerTime(Tools.getXYMinute() - 13);
+		Assert.Equal(12, Menu(TestGame.SaveFolder).getBaoziNum());
+	}
+
+	[Fact]
+	public void ThePowerStoresButtonsAskBillingWhichLeavesStaminaUnpaid()
+	{
+		LocalData save = Menu();
+		save.addBaoziNum(-5);
+		string store = "UIRoot/UIPanel/UIPowerStore/";
+		Assert.True(Host.Click("UIRoot/baozi"));
+		Assert.Equal("15/20", TestGame.Label(store + "Power/PowerNum"));
+		Assert.Equal("￥6.00", TestGame.Label(store + "AddMax/Money/Label"));
+		Host.Click(store + "AddAll/ButtonAddAll");
+		Host.Click(store + "AddMax/ButtonAddMax");
+		EngineHost.Run(0.1f);
+		Assert.Equal(new[] { "pay(102)", "pay(103)" }, AndroidHost.Calls.FindAll(c => c.StartsWith("pay")));
+		Assert.Equal(15, save.getBaoziNum());
+		Assert.Equal(20, save.getBaoziMaxNum());
+
+		// full: no billing, the code says so
+		save.addBaoziNum(5);
+		Host.Click(store + "AddAll/ButtonAddAll");
+		Assert.Equal("体力已经补充满！", TestGame.Label("UIRoot/GuidePanel/PopFrame"));
+		Assert.Equal(2, AndroidHost.Calls.FindAll(c => c.StartsWith("pay")).Count);
+		Host.Click(store + "close");
+		Assert.False(Host.Find("UIRoot/UIPanel/UIPowerStore").activeSelf);
+	}
 }
