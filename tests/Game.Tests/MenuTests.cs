@@ -359,15 +359,16 @@ public class MenuTests
 		EngineHost.Run(359);
 		Assert.Equal(19, save.getBaoziNum());
 		EngineHost.Run(1.1f);
-		Assert.Equal(20, save.getBaoziNum());
-		EngineHost.Run(360);
 		Assert.Equal("20/20", TestGame.Label("UIRoot/baozi/Label"));
 		Assert.False(Host.Find("UIRoot/baozi/time").activeSelf);
 
-		// the next run counts the minutes away: 13 minutes are two
+		// the next run counts the minutes away: 13 minutes are two, an hour is capped at the maximum
 		save.addBaoziNum(-10);
 		save.setLastGetPowerTime(Tools.getXYMinute() - 13);
-		Assert.Equal(12, Menu(TestGame.SaveFolder).getBaoziNum());
+		save = Menu(TestGame.SaveFolder);
+		Assert.Equal(12, save.getBaoziNum());
+		save.setLastGetPowerTime(Tools.getXYMinute() - 60);
+		Assert.Equal(20, Menu(TestGame.SaveFolder).getBaoziNum());
 	}
 
 	[Fact]
@@ -393,5 +394,41 @@ public class MenuTests
 		Assert.Equal(2, AndroidHost.Calls.FindAll(c => c.StartsWith("pay")).Count);
 		Host.Click(store + "close");
 		Assert.False(Host.Find("UIRoot/UIPanel/UIPowerStore").activeSelf);
+	}
+
+	[Fact]
+	public void EscapeOffersTheRichGiftThenExits()
+	{
+		Menu();
+		EngineHost.PressKey(KeyCode.Escape);
+		EngineHost.Step();
+		Assert.NotNull(Host.Find("TopPanel/XYGiftViewRichGift(Clone)"));
+		Assert.False(EngineHost.QuitRequested);
+		Host.Click("TopPanel/XYGiftViewRichGift(Clone)/Cancle");
+		EngineHost.Run(0.5f);
+		Assert.Contains("exitGame()", AndroidHost.Calls);
+		Assert.True(EngineHost.QuitRequested);
+	}
+
+	[Fact]
+	public void TheMenusRedDotsFollowTheSave()
+	{
+		string[] dots = { "B_sign", "B_mission", "B_newhandGift", "B_up", "B_lottery" };
+		System.Func<string> lit = () => string.Join(" ", dots.Where(b => Host.Find("UIRoot/MainPanel/" + b + "/mark").activeSelf));
+		LocalData save = SignPanel();
+		Assert.Equal("B_sign", lit());
+		Host.Click(Sign + "SignItem1/Button");
+		Host.Click(Sign + "close");
+		Assert.Equal("", lit());
+
+		int mission = save.getMissionsId().Keys.First();
+		save.setMissionFinish(mission, DataSource.mapMission[mission].amount);
+		for (int i = 0; i < 20; i++) save.addCurrentMaxLevel();
+		save.addPantaoNum(100000);
+		save.addXiandanNum(100000);
+		save.addChuiziNum(1);
+		Host.Click("UIRoot/MainPanel/B_bag");
+		Host.Click("UIRoot/UIPanel/UIBag/close");
+		Assert.Equal("B_mission B_newhandGift B_up B_lottery", lit());
 	}
 }
