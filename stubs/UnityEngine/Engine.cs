@@ -32,9 +32,9 @@ namespace UnityEngine
         public static void PressKey(KeyCode key) { Input.nextKeys.Add(key); }
         public static void SetAxis(string axis, float value) { Input.axes[axis] = value; }
         public static void RegisterAsset(string path, Object asset) { Resources.registered[path] = asset; }
-        // An untyped Resources.Load under this path prefix makes a blank of this type (e.g. "soundeffect/" -> AudioClip).
         // Children that the scene does not hold (prefabs instantiated under parent at run time): Find answers null for them, as in Unity.
         public static void NotInScene(GameObject parent, params string[] names) { parent.notInScene = new HashSet<string>(names); }
+        // An untyped Resources.Load under this path prefix makes a blank of this type (e.g. "soundeffect/" -> AudioClip).
         public static void SetAssetType(string pathPrefix, Type type) { Resources.folderTypes[pathPrefix] = type; }
         // A prefab asset: not in the scene, no lifecycle; Instantiate gives a live copy.
         public static GameObject CreatePrefab(string name) { return new GameObject(name, false); }
