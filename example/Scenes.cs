@@ -8,6 +8,7 @@ public static class Scenes
 	{
 		EngineHost.SetAssetType("soundeffect/", typeof(AudioClip));
 		EngineHost.SetAssetType("selection_line_stage", typeof(Texture));
+		foreach (GiftType t in System.Enum.GetValues(typeof(GiftType))) EngineHost.RegisterAsset("Prefab/XYGiftView" + t, giftView(t));
 		EngineHost.RegisterScene(Host.FirstScene, Loading);
 		EngineHost.RegisterScene("MainScene", MainScene);
 		EngineHost.RegisterScene("PlayScene", PlayScene);
@@ -48,7 +49,7 @@ public static class Scenes
 		camera.tag = "MainCamera";
 		camera.AddComponent<Camera>().orthographicSize = 5;
 		camera.transform.position = new Vector3(0, 0, -10);
-		camera.AddComponent<AudioSource>();
+		camera.AddComponent<AudioSource>().clip = Resources.Load<AudioClip>("soundeffect/bgm");
 		SceneRotate rotate = camera.AddComponent<SceneRotate>();
 		rotate.cameraObject = camera.transform;
 		rotate.m3DGroundPrefab = prefab("3DGround", "Ground0", "Ground1", "Ground2", "Ground3", "Ground4", "Ground5");
@@ -71,6 +72,29 @@ public static class Scenes
 		prefabs.UIchoujiang = prefab("UIchoujiang");
 		for (int i = 1; i <= 9; i++) prefabs.UIchoujiang.transform.FindChild("choujiang/eggs/egg" + i + "/egg" + i);
 		prefabs.UIPanel = prefab("UIPanel");
+		// The welfare list's items: each holds a background sprite and its pay code in the prefab.
+		PayImmediateType[] gifts = { PayImmediateType.Gift_New, PayImmediateType.Gift_Youhui, PayImmediateType.Null, PayImmediateType.Gift_1mao, PayImmediateType.Gift_hammer, PayImmediateType.Null, PayImmediateType.Null };
+		for (int i = 0; i < gifts.Length; i++)
+		{
+			GameObject item = prefabs.UIPanel.transform.Find("UIGift/Items/Grid/item_1" + i).gameObject;
+			item.AddComponent<UI2DSprite>().sprite2D = Resources.Load<Sprite>("UI/k_bg6");
+			item.AddComponent<XYGiftItem>().payCode = gifts[i];
+		}
+		Transform tujian = prefabs.UIPanel.transform.Find("UITujian");
+		tabs(tujian, 1, typeof(XYTujianHero), typeof(XYTujianSkill), typeof(XYTujianMonster), typeof(XYTujianObstacle));
+		// The shop's tabs: bundles (named for shop rows 7..9), props (rows 1..6) and ingots (five tiers), and the buying pop-up.
+		Transform shop = prefabs.UIPanel.transform.Find("UIShop");
+		tabs(shop, 2, null, null, null);
+		for (int i = 0; i <= 6; i++)
+		{
+			if (i <= 2) shop.Find("Content1/Item" + i).gameObject.AddComponent<XYCuxiaoItem>();
+			if (i >= 1) shop.Find("Content2/Item" + i).gameObject.AddComponent<XYPropItem>();
+			if (i >= 1 && i <= 5) shop.Find("Content3/Item" + i).gameObject.AddComponent<XYIngotItem>();
+		}
+		shop.Find("XYUI_BuyProp").gameObject.SetActive(false);
+		for (int i = 1; i <= 5; i++)
+			foreach (string skin in new[] { "hero5", "hero10" })
+				prefabs.UIPanel.transform.Find("UITujian/Content1/Scroll View/Grid/Item" + i + "/" + skin + "/icon").gameObject.AddComponent<UI2DSprite>().sprite2D = Resources.Load<Sprite>("UI/TJ_lockB");
 		prefabs.UpPanel = prefab("UpPanel");
 		foreach (string colour in new[] { "Blue", "Green", "Purple", "Red", "Yellow" })
 			prefabs.UpPanel.transform.FindChild("Hero" + colour + "/Tips").gameObject.AddComponent<UI2DSprite>();
@@ -82,16 +106,44 @@ public static class Scenes
 		ui.AddComponent<XYAnimationControler>();
 		EngineHost.NotInScene(ui, "UIchoujiang", "UIPanel", "UpPanel", "UILevelSelectPanel");
 		GameObject mainPanel = add("MainPanel", ui.transform);
+		foreach (string b in new[] { "B_setting", "B_bag", "B_shop", "B_up", "B_lottery" }) add(b, mainPanel.transform);
 		main.timerGift = add("Label", add("B_Timer", mainPanel.transform).transform).AddComponent<UILabel>();
 		add("B_shihuiGift", mainPanel.transform);
 		add("XYSoundEffectControler", mainPanel.transform).AddComponent<XYSoundEffectControler>();
 		GameObject fb = add("FBLevelSelect", ui.transform);
 		for (int i = 1; i <= 10; i++) fb.transform.FindChild("Levels/Point" + i);
 		fb.SetActive(false);
-		foreach (string b in new[] { "B_up", "B_lottery" }) add(b, mainPanel.transform);
 		GameObject sign = add("SignPanel", ui.transform);
 		sign.SetActive(false);
 		sign.AddComponent<XYUISignControler>().url = SignServer.Start();
+		EventDelegate closeSign = new EventDelegate(main, "close");
+		closeSign.parameters[0] = new EventDelegate.Parameter(sign, null);
+		add("close", sign.transform).AddComponent<UIButton>().onClick.Add(closeSign);
+	}
+
+	/// <summary>A panel's tabs Tab1..n: toggles of one group, each showing its Content (with the component given, if any).</summary>
+	static void tabs(Transform panel, int group, params System.Type[] contents)
+	{
+		for (int i = 0; i < contents.Length; i++)
+		{
+			GameObject content = panel.Find("Content" + (i + 1)).gameObject;
+			if (contents[i] != null) content.AddComponent(contents[i]);
+			content.SetActive(false);
+			GameObject tab = panel.Find("Tab" + (i + 1)).gameObject;
+			tab.AddComponent<UIToggle>().group = group;
+			tab.AddComponent<UIToggledObjects>().activate.Add(content);
+		}
+	}
+
+	/// <summary>A gift offer's prefab: the view with its buttons and the content it scales in.</summary>
+	static GameObject giftView(GiftType type)
+	{
+		GameObject go = prefab("XYGiftView" + type);
+		XYGiftView view = go.AddComponent<XYGiftView>();
+		view.btnOK = add("OK", go.transform).AddComponent<UIButton>();
+		view.btnCancle = add("Cancle", go.transform).AddComponent<UIButton>();
+		view.content = add("Content", go.transform).AddComponent<TweenScale>();
+		return go;
 	}
 
 	/// <summary>A sky or cloud piece of the globe's backdrop.</summary>
