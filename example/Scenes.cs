@@ -115,6 +115,9 @@ public static class Scenes
 		button.AddComponent<MyButton>();
 		button.AddComponent<BoxCollider>().size = new Vector3(90, 90, 1);
 		button.AddComponent<LineRenderer>();
+		// the cell's explosion: a burst that ends by itself, in the colour's material "<colour>_gai"
+		button.transform.FindChild("ParticleSystem").gameObject.AddComponent<ParticleSystem>().loop = false;
+		for (int colour = 1; colour <= 6; colour++) EngineHost.SetAssetType(colour + "_gai", typeof(Material));
 		EngineHost.RegisterAsset("Button", button);
 		GameObject node = prefab("Node");
 		node.AddComponent<UI2DSprite>();

@@ -61,7 +61,7 @@ namespace UnityEngine
             foreach (Component c in s.comps)
             {
                 if (c is Transform) continue;
-                Component n = (Component)Activator.CreateInstance(c.GetType(), true);
+                Component n = Component.Create(c.GetType());
                 if (c is Behaviour) ((Behaviour)n).en = ((Behaviour)c).en;
                 g.Attach(n); map[c] = n; pairs.Add(c);
             }
@@ -148,7 +148,7 @@ namespace UnityEngine
             { Debug.LogError("Can't add component '" + t + "' to " + nm); return null; }
             foreach (RequireComponent r in t.GetCustomAttributes(typeof(RequireComponent), true))
                 if (r.m_Type0 != null && Existing(r.m_Type0) == null) AddComponent(r.m_Type0);
-            Component c = (Component)Activator.CreateInstance(t, true);
+            Component c = Component.Create(t);
             Attach(c);
             if (running) c.Activate(true);
             return c;
@@ -220,6 +220,17 @@ namespace UnityEngine
     public class Component : Object
     {
         internal GameObject go;
+        // Unity makes a script whose only constructors take arguments too: it runs none of them.
+        internal static Component Create(Type t)
+        {
+            if (t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null)
+                return (Component)Activator.CreateInstance(t, true);
+            Component c = (Component)System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(t);
+            Type b = t.BaseType;
+            while (b.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) == null) b = b.BaseType;
+            b.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null).Invoke(c, null);
+            return c;
+        }
         public Transform transform { get { return go.tr; } }
         public GameObject gameObject { get { return go; } }
         public Renderer renderer { get { return go.renderer; } }
