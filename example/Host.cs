@@ -4,6 +4,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Text;
 using UnityEngine;
 
@@ -80,6 +81,29 @@ public static class Host
 		for (int i = 0; i < t.childCount; i++) show(t.GetChild(i), depth + 1, sb);
 	}
 
+	/// <summary>The play scene's board as the screen shows it: each cell's sprite, the top row first (row x, column y as in the cells' ButtonX_Y).</summary>
+	public static string Board()
+	{
+		GameObject layer = Find("Panel/PlayField/LayerNode");
+		if (layer == null) return "no board\n";
+		string[,] cells = new string[7, 7];
+		foreach (UI2DSprite s in layer.GetComponentsInChildren<UI2DSprite>())
+		{
+			Vector3 p = s.transform.localPosition;
+			int x = (int)Math.Round(p.y / 90), y = (int)Math.Round(p.x / 90);
+			if (s.transform.parent != layer.transform || !s.gameObject.activeSelf || s.sprite2D == null || x < 0 || x > 6 || y < 0 || y > 6 || Math.Abs(p.y - x * 90) > 1 || Math.Abs(p.x - y * 90) > 1) continue;
+			cells[x, y] = cells[x, y] == null ? s.sprite2D.name : cells[x, y] + "+" + s.sprite2D.name;
+		}
+		StringBuilder sb = new StringBuilder();
+		for (int x = 6; x >= 0; x--)
+		{
+			sb.Append(x);
+			for (int y = 0; y < 7; y++) sb.Append(' ').Append((cells[x, y] ?? "-").PadRight(9));
+			sb.Append('\n');
+		}
+		return sb.Append("  ").Append(string.Join(" ", new[] { "0", "1", "2", "3", "4", "5", "6" }.Select(c => c.PadRight(9)))).Append('\n').ToString();
+	}
+
 	/// <summary>A tap on a UI object: its listeners, its button's delegates and OnClick, then one frame.</summary>
 	public static bool Click(string path)
 	{
@@ -138,6 +162,9 @@ public static class Host
 		case "show":
 			output.Write(Show(w[1]));
 			break;
+		case "board":
+			output.Write(Board());
+			break;
 		case "pack":
 			DataSource.zipAllData();
 			output.WriteLine("packed " + Application.streamingAssetsPath + "/res.db, res1.db");
@@ -145,7 +172,7 @@ public static class Host
 		case "quit":
 			return false;
 		default:
-			output.WriteLine("commands: click PATH | drag PATH PATH ... | key NAME | wait SECONDS | show PATH | pack | quit");
+			output.WriteLine("commands: click PATH | drag PATH PATH ... | key NAME | wait SECONDS | show PATH | board | pack | quit");
 			break;
 		}
 		return !EngineHost.QuitRequested;

@@ -101,7 +101,10 @@ public static class Scenes
 	{
 		GameObject panel = add("Panel", null);
 		panel.AddComponent<Scene>();
-		panel.AddComponent<Panel>();
+		Panel goals = panel.AddComponent<Panel>();
+		goals.goalFinishAnimator1 = add("goal1", add("moves", panel.transform).transform).AddComponent<Animator>();
+		goals.goalFinishAnimator2 = add("goal2", Host.Find("Panel/moves").transform).AddComponent<Animator>();
+		goals.goalFinishAnimator3 = add("goal3", Host.Find("Panel/moves").transform).AddComponent<Animator>();
 		panel.AddComponent<XYAnimationControler>();
 		panel.AddComponent<XYUIEventControler>();
 		panel.AddComponent<SkillControler>();
@@ -109,6 +112,9 @@ public static class Scenes
 		camera2D.AddComponent<Camera>().orthographicSize = 360;
 		camera2D.transform.localPosition = new Vector3(270, 270, -100);
 		add("XYSoundEffectControler", panel.transform).AddComponent<XYSoundEffectControler>();
+		// the fail screen's buttons to grow stronger: XYUIFail listens on every child of Strong
+		GameObject strong = add("Strong", add("Fail", add("UIFail", panel.transform).transform).transform);
+		foreach (string b in new[] { "Fuli", "Lottery", "Up" }) add(b, strong.transform);
 
 		GameObject button = prefab("Button", "baozha_da", "baozha_xiao", "ParticleSystem");
 		button.tag = "Button";
