@@ -180,6 +180,7 @@ public static class Scenes
 		// the fail screen's buttons to grow stronger: XYUIFail listens on every child of Strong
 		GameObject strong = add("Strong", add("Fail", add("UIFail", panel.transform).transform).transform);
 		foreach (string b in new[] { "Fuli", "Lottery", "Up" }) add(b, strong.transform);
+		playButtons(panel.GetComponent<Scene>());
 
 		GameObject button = prefab("Button", "baozha_da", "baozha_xiao", "ParticleSystem");
 		button.tag = "Button";
@@ -204,5 +205,37 @@ public static class Scenes
 		upCamera.AddComponent<TestCameraShake>();
 		add("LayerHero", up.transform).AddComponent<XYSpineAnimationControler>();
 		up.AddComponent<UpSceneMove>().mCamera = upCamera.GetComponent<Camera>();
+	}
+
+	/// <summary>The play scene's buttons that no code binds, as the inspector points them at Scene: the five items (each passing
+	/// its id from XYDaojuControler, -1 while locked), pause, and the pause and fail screens' continue, restart and back.</summary>
+	static void playButtons(Scene scene)
+	{
+		Transform daoju = add("LayerDaoju", add("PlayField", scene.transform).transform).transform;
+		XYDaojuControler ids = daoju.gameObject.AddComponent<XYDaojuControler>();
+		foreach (string item in new[] { "hulu", "yinyangping", "linglongta", "bajiaoshan", "huangjinsheng" })
+			button(item, daoju, scene, "onDaojuClick", ids, (item == "bajiaoshan" ? "bajiaoshang" : item) + "Id");
+		// the item's tips: its panels in this order (the tap items', linglongta's colours "1".."5" in ColorType order, the button of fan and rope)
+		GameObject tips = add("Tips", add("XYUIDaojuTips", daoju).transform);
+		tips.transform.parent.gameObject.AddComponent<XYUIDaojuTips>();
+		foreach (string t in new[] { "Tips1", "Tips2", "Tips3/Button" }) tips.transform.FindChild(t);
+		string[] colours = { "blue", "purple", "red", "green", "yellow" };
+		for (int i = 0; i < colours.Length; i++)
+			add((i + 1).ToString(), tips.transform.FindChild("Tips2/BG")).AddComponent<UI2DSprite>().sprite2D = Resources.Load<Sprite>("elementbasic/" + colours[i]);
+		tips.SetActive(false);
+		button("XYButtonPause", scene.transform, scene, "onPause");
+		GameObject pause = add("Pause", add("UIPause", scene.transform).transform);
+		button("XYButtonContinue", pause.transform, scene, "onContinue");
+		button("XYButtonRestart", pause.transform, scene, "onRestart");
+		button("XYButtonBack", pause.transform, scene, "onBackMainScene");
+		pause.SetActive(false);
+		button("XYButtonRestart", Host.Find("Panel/UIFail/Fail").transform, scene, "onRestart");
+	}
+
+	static void button(string name, Transform parent, MonoBehaviour target, string method, Object argument = null, string field = null)
+	{
+		EventDelegate click = new EventDelegate(target, method);
+		if (argument != null) click.parameters[0] = new EventDelegate.Parameter(argument, field);
+		add(name, parent).AddComponent<UIButton>().onClick.Add(click);
 	}
 }

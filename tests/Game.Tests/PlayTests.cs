@@ -25,7 +25,7 @@ public class PlayTests
 	}
 
 	/// <summary>A chain of the plain elements the test wants, as long as it goes on; null if none.</summary>
-	static List<Node> Chain(Func<Node, bool> which)
+	internal static List<Node> Chain(Func<Node, bool> which)
 	{
 		List<Node> cells = new List<Node>();
 		foreach (Node n in Scene.nodeDatas)
@@ -43,7 +43,7 @@ public class PlayTests
 	}
 
 	/// <summary>Drags over the cells' buttons as a player does and runs until the board waits for the next move or the level is over.</summary>
-	static void Drag(IEnumerable<Node> cells)
+	internal static void Drag(IEnumerable<Node> cells)
 	{
 		Assert.True(Host.Drag(cells.Select(n => "Panel/PlayField/LayerButton/Button" + n.x + "_" + n.y).ToArray()));
 		Assert.True(TestGame.RunUntil(() => Scene.getInstance().stage == STAGE.PLAY_STAGE
