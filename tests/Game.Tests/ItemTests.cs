@@ -131,4 +131,176 @@ public class ItemTests
 		Assert.Equal(STAGE.PLAY_STAGE, Scene.getInstance().stage);
 		Assert.Null(Host.Find("Panel/ParticalPanel"));
 	}
+
+	[Fact]
+	public void TheGoldBoxDropsAtTenMovesBreaksOnTheBoardAndItsRewardIsSaved()
+	{
+		// level 2 played for the first time drops it (firstPro 1); blue is its goal, so chains avoid blue
+		LocalData save = Enter(2, s => { s.addCurrentMaxLevel(); for (int i = 1; i < 4; i++) s.addCurrentGuideStage(); });
+		while (Panel.getInstance().Moves_n > 10)
+			PlayTests.Drag(PlayTests.Chain(n => n.colorType != 1) ?? PlayTests.Chain(n => true));
+		Node box = Board().Single(n => n.id == 20022);
+		Assert.Equal("goldbox", box.node.GetComponent<UI2DSprite>().sprite2D.name);
+
+		// a hulu on its neighbour breaks it, and it opens with the first box's rewards: 50-100 peaches, maybe a hammer
+		int pantao = save.getPantaoNum(), chuizi = save.getChuiziNum();
+		save.addDaojuHuluNum(1);
+		Assert.True(Host.Click(Daoju + "hulu"));
+		Tap(Board().First(n => n.GetType() == typeof(Element) && System.Math.Abs(n.x - box.x) + System.Math.Abs(n.y - box.y) == 1));
+		Assert.True(TestGame.RunUntil(() => Scene.getInstance().isOpeningBox, 10));
+		Assert.True(TestGame.RunUntil(() => !Scene.getInstance().isOpeningBox, 10));
+		Assert.True(box.isEmpty);
+		save = Saved();
+		Assert.Equal(1, save.getGoldBoxNum());
+		Assert.InRange(save.getPantaoNum() - pantao, 50, 100);
+		Assert.InRange(save.getChuiziNum() - chuizi, 0, 1);
+	}
+
+	[Fact]
+	public void TheDropRollsFirstProOnTheHighestLevelAndProbabilityOnAReplayOnlyAtTenFourOrOneOnce()
+	{
+		Enter(2, s => { s.addCurrentMaxLevel(); for (int i = 1; i < 4; i++) s.addCurrentGuideStage(); });
+		Panel panel = Panel.getInstance();
+		DataGoldBoxDrop drop = DataSource.mapGoldBoxDrop[2];
+		drop.firstPro = 1;
+		drop.probability = 0;
+		panel.checkDropBox(9);
+		Assert.False(panel.needDropBox);
+		panel.checkDropBox(10);
+		Assert.True(panel.needDropBox);
+		panel.needDropBox = false;
+		panel.checkDropBox(4);
+		Assert.False(panel.needDropBox);
+
+		// replayed (the highest level is past it): its probability, here none
+		LocalData.getInstance().addCurrentMaxLevel();
+		typeof(Panel).GetField("dropedBox", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(panel, false);
+		panel.checkDropBox(1);
+		Assert.False(panel.needDropBox);
+		drop.probability = 1;
+		panel.checkDropBox(1);
+		Assert.True(panel.needDropBox);
+	}
+
+	[Fact]
+	public void PauseShowsTheLevelAndItsCostContinueResumesRestartPaysAndReloadsBackLeaves()
+	{
+		LocalData save = Enter(3, s => { s.addCurrentMaxLevel(); s.addCurrentMaxLevel(); });
+		Assert.False(Host.Find(Pause.TrimEnd('/')).activeSelf);
+		Assert.True(Host.Click("Panel/XYButtonPause"));
+		Assert.Equal(STAGE.PAUSA_STATG, Scene.getInstance().stage);
+		Assert.Equal("3:牛魔王", TestGame.Label(Pause + "LevelName"));
+		Assert.Equal("5", TestGame.Label(Pause + "Money/Label"));
+		Assert.True(Host.Click(Pause + "XYButtonContinue"));
+		Assert.Equal(STAGE.PLAY_STAGE, Scene.getInstance().stage);
+		Assert.False(Host.Find(Pause.TrimEnd('/')).activeSelf);
+
+		int baozi = save.getBaoziNum();
+		Scene before = Scene.getInstance();
+		Assert.True(Host.Click("Panel/XYButtonPause"));
+		Assert.True(Host.Click(Pause + "XYButtonRestart"));
+		Assert.Equal(baozi - 5, Saved().getBaoziNum());
+		Assert.True(Until(STAGE.PLAY_STAGE, 20));
+		Assert.NotSame(before, Scene.getInstance());
+		Assert.Equal(25, Panel.getInstance().Moves_n);
+
+		Assert.True(Host.Click("Panel/XYButtonPause"));
+		Assert.True(Host.Click(Pause + "XYButtonBack"));
+		Assert.Equal("MainScene", EngineHost.LoadedScene);
+	}
+
+	[Fact]
+	public void RestartWithTooFewStaminaOffersTheUnpaidRefillAndStays()
+	{
+		LocalData save = Enter(3, s => { s.addCurrentMaxLevel(); s.addCurrentMaxLevel(); });
+		save.addBaoziNum(-save.getBaoziNum() + 4);
+		Assert.True(Host.Click("Panel/XYButtonPause"));
+		Assert.True(Host.Click(Pause + "XYButtonRestart"));
+		Assert.Equal("资费2元，立即补满体力", TestGame.Label("Panel/ParticalPanel/XYUI_BuyTili/Tips"));
+		Assert.True(Host.Click("Panel/ParticalPanel/XYUI_BuyTili/Sure"));
+		Assert.False(Host.Find("Panel/ParticalPanel/XYUI_BuyTili").activeSelf);
+		Assert.Equal(4, save.getBaoziNum());
+		Assert.Equal(STAGE.PAUSA_STATG, Scene.getInstance().stage);
+		Assert.True(Host.Find(Pause.TrimEnd('/')).activeSelf);
+	}
+
+	[Fact]
+	public void AnFBLevelsDramaPlaysItsLinesOnTheFirstEntryThenTheLevelRunsAndARestartPaysItsKeys()
+	{
+		MapTests.MapBoot(s => { for (int i = 1; i < 16; i++) s.addCurrentMaxLevel(); s.setCurrentLevel(15); s.addKeyNum(2); });
+		Host.Drag("3DGround/Ground1/FB_1");
+		Host.Click("UIRoot/FBLevelSelect/Levels/Point1");
+		Host.Click("UIRoot/UILevelSelectPanel/ButtonStart");
+		Assert.True(Until(STAGE.TALK_STATE, 20));
+		Assert.True(TestGame.RunUntil(() => Host.Find("Panel/UIDrama/End") != null, 10));
+		List<DramaData> lines = DataSource.mapDramas[201];
+		Assert.Equal(3, lines.Count);
+		for (int i = 0; i < lines.Count; i++)
+		{
+			Assert.Equal(lines[i].talker, TestGame.Label("Panel/UIDrama/Drama_" + i));
+			Assert.Equal(lines[i].contents, TestGame.Label("Panel/UIDrama/Drama_" + i + "/Text0"));
+		}
+		Assert.Equal(STAGE.TALK_STATE, Scene.getInstance().stage);
+		Assert.True(Host.Click("Panel/UIDrama/End"));
+		Assert.False(Host.Find("Panel/UIDrama").activeSelf);
+		Assert.True(Until(STAGE.PLAY_STAGE, 1));
+
+		// level 201 costs no key: a restart keeps both, and the chapter not yet cleared tells its drama again
+		Assert.True(Host.Click("Panel/XYButtonPause"));
+		Assert.Equal("0", TestGame.Label(Pause + "Money/Label"));
+		Assert.True(Host.Click(Pause + "XYButtonRestart"));
+		Assert.Equal(2, LocalData.getInstance().getKeyNum());
+		Assert.True(Until(STAGE.TALK_STATE, 20));
+	}
+
+	[Fact]
+	public void TheHuluTutorialTakesOnlyTheGuidedItemAndCellAndSavesTheNextStage()
+	{
+		// guide stage 3 in level 2: the first hulu is free
+		LocalData save = Enter(2, s => { s.addCurrentMaxLevel(); s.addCurrentGuideStage(); s.addCurrentGuideStage(); });
+		Tap(Cell(2, 3), Cell(3, 4), Cell(4, 5));
+		Assert.Equal(20, Panel.getInstance().Moves_n);
+		Assert.True(Host.Click(Daoju + "hulu"));
+		Assert.Equal(" 首次免费！", TestGame.Label(Buy + "Tips"));
+		Assert.Equal("0", TestGame.Label(Buy + "material_num"));
+		Assert.True(Host.Click(Buy + "Sure"));
+		Assert.Equal(2, save.getDaojuHuluNum());
+		Assert.True(Host.Click(Daoju + "hulu"));
+		Assert.Equal(STAGE.DAOJU_STAGE, Scene.getInstance().stage);
+		GameObject other = Cell(0, 0).node, guided = Cell(2, 3).node;
+		Tap(Cell(0, 0));
+		Assert.Equal(STAGE.DAOJU_STAGE, Scene.getInstance().stage);
+		Tap(Cell(2, 3));
+		Assert.True(Until(STAGE.PLAY_STAGE, 15));
+		Assert.Same(other, Cell(0, 0).node);
+		Assert.True(guided == null);
+		Assert.Equal(1, Saved().getDaojuHuluNum());
+		Assert.Equal(4, LocalData.getInstance().getCurrentGuideStage());
+	}
+
+	[Fact]
+	public void TheFirstAndFourthTutorialsTakeOnlyTheGuidedChains()
+	{
+		// stage 1 in level 1: the goal's pointer, then (4,2)-(4,4), then (3,1),(3,2) on to (4,3),(4,4)
+		Enter(1, s => { });
+		Assert.True(Host.Click("Panel/GuidePanel/XYUI_Guider(Clone)"));
+		Tap(Cell(3, 1), Cell(3, 2), Cell(3, 3));
+		Assert.Equal(20, Panel.getInstance().Moves_n);
+		Tap(Cell(4, 2), Cell(4, 3), Cell(4, 4));
+		Assert.True(Until(STAGE.PLAY_STAGE, 15));
+		Assert.Equal(1, LocalData.getInstance().getCurrentGuideStage());
+		Tap(Cell(3, 1), Cell(3, 2), Cell(4, 3), Cell(4, 4));
+		Assert.True(Until(STAGE.PLAY_STAGE, 15));
+		Assert.Equal(18, Panel.getInstance().Moves_n);
+		Assert.Equal(2, Saved().getCurrentGuideStage());
+
+		// stage 4 in level 4: (6,3)-(4,3) only
+		Enter(4, s => { for (int i = 1; i < 4; i++) { s.addCurrentMaxLevel(); s.addCurrentGuideStage(); } s.setHeroLevel(1, 3); });
+		Tap(Cell(3, 3), Cell(2, 3), Cell(1, 3));
+		Assert.Equal(25, Panel.getInstance().Moves_n);
+		Tap(Cell(6, 3), Cell(5, 3), Cell(4, 3));
+		Assert.True(Until(STAGE.PLAY_STAGE, 15));
+		Assert.Equal(24, Panel.getInstance().Moves_n);
+		Assert.Equal(5, Saved().getCurrentGuideStage());
+	}
 }
