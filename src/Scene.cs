@@ -1194,7 +1194,7 @@ public class Scene : MonoBehaviour
         if (currentBoss == null)
         {
             
-            if (currentHeroSkillIndex>0&&heroArray[currentHeroSkillIndex].getHeroExist())
+            if (currentHeroSkillIndex>=0&&heroArray[currentHeroSkillIndex].getHeroExist())
             {
                 skillObjArr[currentHeroSkillIndex].GetComponent<FinishAnim>().setReplaceSkillState(true);
             }

@@ -7,10 +7,10 @@ using Xunit;
 /// <summary>Playing a level (PlayScene) through its board: the drags a player makes, and the rules they rest on.</summary>
 public class PlayTests
 {
-	const int Red = 3;
+	const int Red = 3, Purple = 2;
 
 	/// <summary>Boots on a new save past the first level's tutorial, with the red hero 13 in the team, and starts the level.</summary>
-	static LocalData StartLevel(int level)
+	static LocalData StartLevel(int level, Action<LocalData> prepare = null)
 	{
 		TestGame.Boot();
 		EngineHost.Run(0.1f);
@@ -19,6 +19,7 @@ public class PlayTests
 		save.setCurrentRedHeroID(13);
 		save.addCurrentGuideStage();
 		save.addCurrentGuideStage();
+		if (prepare != null) prepare(save);
 		Application.LoadLevel("PlayScene");
 		Assert.True(TestGame.RunUntil(() => Scene.getInstance().stage == STAGE.PLAY_STAGE, 20));
 		return save;
@@ -235,6 +236,37 @@ public class PlayTests
 		Node target = Scene.nodeDatas[key.x, key.y];
 		Assert.IsType<Element>(target);
 		Assert.Equal(Scene.nodeDatas.Cast<Node>().Where(n => n.x < 7 && n is Element && !n.isEmpty && n.skillStyle == 0).Max(links), links(target));
+	}
+
+	[Fact]
+	public void AHerosEmptiedBarPutsItsSkillBallOnTheTopRowAndTheBallBombsItsRow()
+	{
+		// level 2 past its tutorial, with the purple hero 4 (row bomb 10162, 12 exp) in the team
+		StartLevel(2, save => { save.addCurrentGuideStage(); save.setHeroLevel(4, 1); save.setCurrentPurpleHeroID(4); });
+		DataWeight weight = DataSource.weightMap[2];
+		weight.redweight = weight.blueweight = weight.yellowweight = weight.greenweight = 0;
+		Func<Node, bool> isBall = n => n.x < 7 && !n.isEmpty && n.skillStyle != 0;
+		while (!Scene.nodeDatas.Cast<Node>().Any(isBall) && Panel.getInstance().Moves_n > 16)
+			Drag(Chain(n => n.colorType == Purple) ?? Chain(n => true));
+		Node ball = Scene.nodeDatas.Cast<Node>().Single(isBall);
+		Assert.Equal(10162, ball.id);
+		Assert.Equal(6, ball.x);
+		Assert.StartsWith("skilld", Host.Board().Split('\n')[0].Substring(2 + 10 * ball.y));
+		Assert.Equal(1f, Host.Find("Panel/SkillTrayPurple/SkillTrayPurple/SkillBG1").GetComponent<UI2DSprite>().fillAmount);
+
+		// a purple, the ball, a purple: the ball moves on to the last one and bombs its row one cell each way
+		List<Node> purples = Scene.nodeDatas.Cast<Node>().Where(n => n.x < 7 && n is Element && !n.isEmpty && n.skillStyle == 0
+			&& n.colorType == Purple && Math.Abs(n.x - ball.x) < 2 && Math.Abs(n.y - ball.y) < 2).ToList();
+		Node first = purples[0], last = purples.First(n => n != first && new[] { n.y - 1, n.y + 1 }.Any(y => y >= 0 && y < 7
+			&& (n.x != first.x || y != first.y) && (n.x != ball.x || y != ball.y) && Scene.nodeDatas[n.x, y] is Element));
+		Node bystander = new[] { last.y - 1, last.y + 1 }.Select(y => y < 0 || y > 6 ? null : Scene.nodeDatas[last.x, y])
+			.First(n => n != null && n != first && n != ball && n is Element);
+		GameObject hit = bystander.node;
+		int moves = Panel.getInstance().Moves_n;
+		Drag(new[] { first, ball, last });
+		Assert.True(hit == null);
+		Assert.Equal(moves - 1, Panel.getInstance().Moves_n);
+		Assert.DoesNotContain(Scene.nodeDatas.Cast<Node>(), n => isBall(n));
 	}
 
 	[Fact]
