@@ -7,7 +7,7 @@ using Xunit;
 /// <summary>Playing a level (PlayScene) through its board: the drags a player makes, and the rules they rest on.</summary>
 public class PlayTests
 {
-	const int Red = 3, Purple = 2;
+	const int Red = 3, Purple = 2, Green = 4;
 
 	/// <summary>Boots on a new save past the first level's tutorial, with the red hero 13 in the team, and starts the level.</summary>
 	static LocalData StartLevel(int level, Action<LocalData> prepare = null)
@@ -112,6 +112,44 @@ public class PlayTests
 		Assert.Equal(1, LocalData.getInstance().getCurrentMaxLevel());
 		Assert.True(Host.Click("Panel/UIFail/Fail/Strong/Up"));
 		Assert.Equal("MainScene", EngineHost.LoadedScene);
+	}
+
+	[Fact]
+	public void AboveLevelTenFiveMovesCostIngotsAndWithTooFewTheBillingOfferStaysUnpaid()
+	{
+		// FB level 203 (20 green, 25 moves): the level played counts, and it is above 10
+		LocalData save = StartLevel(1, s => { XYParameterControler.isFB = true; XYParameterControler.fbLevel = 1; s.setCurrentFBLevel(203); });
+		try
+		{
+			DataSource.weightMap[203].greenweight = 0;
+			while (Panel.getInstance().Moves_n > 0)
+				Drag(Chain(n => n.colorType != Green));
+			Assert.True(TestGame.RunUntil(() => Shown("Panel/UIOverStep/OverStep"), 1));
+			Assert.Equal("20", TestGame.Label("Panel/UIOverStep/OverStep/Money/Label"));
+
+			// 19 ingots: the offer to buy ingots asks billing, which stays unpaid
+			save.addYuanbaoNum(19 - save.getYuanbaoNum());
+			Assert.True(Host.Click("Panel/UIOverStep/OverStep/XYButtonAdd5Step"));
+			Assert.Equal("元宝不足，直接购买元宝？", TestGame.Label("Panel/ParticalPanel/XYUI_PopInfo/Content"));
+			Assert.True(Host.Click("Panel/ParticalPanel/XYUI_PopInfo/Sure"));
+			EngineHost.Run(1);
+			Assert.Contains(AndroidHost.Calls, c => c.StartsWith("pay("));
+			Assert.Equal(19, save.getYuanbaoNum());
+			Assert.Equal(0, Panel.getInstance().Moves_n);
+			Assert.True(Shown("Panel/UIOverStep/OverStep"));
+
+			// 20 ingots pay for five moves
+			save.addYuanbaoNum(1);
+			Assert.True(Host.Click("Panel/UIOverStep/OverStep/XYButtonAdd5Step"));
+			Assert.Equal(0, save.getYuanbaoNum());
+			Assert.Equal(5, Panel.getInstance().Moves_n);
+			Assert.False(Shown("Panel/UIOverStep/OverStep"));
+			Assert.Equal("30", TestGame.Label("Panel/UIOverStep/OverStep/Money/Label"));
+		}
+		finally
+		{
+			XYParameterControler.isFB = false;
+		}
 	}
 
 	[Fact]
