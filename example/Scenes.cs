@@ -170,7 +170,9 @@ public static class Scenes
 		goals.goalFinishAnimator1 = add("goal1", add("moves", panel.transform).transform).AddComponent<Animator>();
 		goals.goalFinishAnimator2 = add("goal2", Host.Find("Panel/moves").transform).AddComponent<Animator>();
 		goals.goalFinishAnimator3 = add("goal3", Host.Find("Panel/moves").transform).AddComponent<Animator>();
-		panel.AddComponent<XYAnimationControler>();
+		// the new atlas entry's pop-up after a first clear
+		panel.AddComponent<XYAnimationControler>().UIBOOM = add("UIBOOM", panel.transform);
+		Host.Find("Panel/UIBOOM").SetActive(false);
 		panel.AddComponent<XYUIEventControler>();
 		panel.AddComponent<SkillControler>();
 		GameObject camera2D = add("Camera", panel.transform);

@@ -170,7 +170,8 @@ public class PlayTests
 	[Fact]
 	public void TheBossThrowsItsMonsterAndDiesWithItsRewardSavedAndShared()
 	{
-		LocalData save = StartLevel(3);
+		// a first clear: the level's new atlas entry pops up before the success screen
+		LocalData save = StartLevel(3, s => { s.addCurrentMaxLevel(); s.addCurrentMaxLevel(); });
 		int pantao = save.getPantaoNum(), chuizi = save.getChuiziNum();
 		Assert.True(Shown("Panel/PlayField/LayerDaoju/BloodBar"));
 		bool thrown = false;
@@ -188,9 +189,12 @@ public class PlayTests
 		int movesLeft = Panel.getInstance().Moves_n;
 		Assert.Equal(pantao + 100 + movesLeft, save.getPantaoNum());
 		Assert.Equal(chuizi + 1, save.getChuiziNum());
-		Assert.True(TestGame.RunUntil(() => Shown("Panel/UISuccess/Success"), 2 + 0.6f * movesLeft + 1));
+		Assert.True(TestGame.RunUntil(() => Shown("Panel/UIBOOM"), 2 + 0.6f * movesLeft + 1));
+		Assert.True(TestGame.RunUntil(() => Shown("Panel/UISuccess/Success"), 3.1f));
+		Assert.False(Shown("Panel/UIBOOM"));
 		Assert.Equal((100 + movesLeft).ToString(), TestGame.Label("Panel/UISuccess/Success/jiangli/jiangli/pantao"));
-		Assert.Equal("1", TestGame.Label("Panel/UISuccess/Success/jiangli/jiangli/chuizi"));
+		Assert.Equal("3", TestGame.Label("Panel/UISuccess/Success/jiangli/jiangli/chuizi"));
+		Assert.Equal(4, save.getCurrentMaxLevel());
 		// the first share pays 50 ingots, a second nothing
 		int yuanbao = save.getYuanbaoNum();
 		Assert.True(Host.Click("Panel/UISuccess/Success/XYButtonShare"));
