@@ -303,4 +303,82 @@ public class ItemTests
 		Assert.Equal(24, Panel.getInstance().Moves_n);
 		Assert.Equal(5, Saved().getCurrentGuideStage());
 	}
+
+	/// <summary>A save at the given level and guide stage, owning the blue change-skill hero and one of each item.</summary>
+	static System.Action<LocalData> At(int level, int stage)
+	{
+		return s =>
+		{
+			for (int i = 1; i < level; i++) s.addCurrentMaxLevel();
+			for (int i = 1; i < stage; i++) s.addCurrentGuideStage();
+			s.setHeroLevel(3, 1);
+			s.addDaojuHuluNum(1); s.addDaojuYinyangping(1); s.addDaojuLinglongta(1); s.addDaojuBajiaoshan(1); s.addDaojuHuangjinsheng(1);
+		};
+	}
+
+	[Fact]
+	public void TheLaterTutorialsTakeOnlyTheGuidedCellsAndItemsAndEachSavesTheNextStage()
+	{
+		// stage 6 in level 6: the pointer, then (2,3) onto the change-skill ball (3,3); the next move saves stage 7
+		LocalData save = Enter(6, At(6, 6));
+		Assert.True(Host.Click("Panel/GuidePanel/XYUI_Guider(Clone)"));
+		Tap(Cell(4, 5), Cell(3, 4), Cell(2, 3));
+		Tap(Cell(2, 3), Cell(3, 3));
+		Assert.Equal(20, Panel.getInstance().Moves_n);
+		Assert.Equal(6, save.getCurrentGuideStage());
+		PlayTests.Drag(PlayTests.Chain(n => true));
+		Assert.Equal(7, save.getCurrentGuideStage());
+
+		// stage 7: the won level's Back, then on the menu only the pointers to the upgrade, the blue hero and its Up
+		while (Panel.getInstance().Goal1_n > 0 && Panel.getInstance().Moves_n > 0)
+			PlayTests.Drag(PlayTests.Chain(n => n.colorType == 2) ?? PlayTests.Chain(n => true));
+		Assert.True(TestGame.RunUntil(() => Host.Find("Panel/UISuccess/Success") != null && Host.Find("Panel/UISuccess/Success").activeInHierarchy, 20));
+		Assert.NotNull(Host.Find("Panel/GuidePanel/XYUI_Guider2(Clone)"));
+		Assert.True(Host.Click("Panel/UISuccess/Success/XYButtonBack"));
+		Assert.True(TestGame.RunUntil(() => Host.Find("UIRoot/GuidePanel/guider_B_up") != null, 10));
+		Assert.True(Host.Click("UIRoot/MainPanel/B_setting"));
+		Assert.Null(Host.Find("UIRoot/UIPanel"));
+		Assert.True(Host.Click("UIRoot/GuidePanel/guider_B_up"));
+		Assert.True(Host.Click("UIRoot/GuidePanel/guider_HeroBlue"));
+		Assert.True(Host.Click("UIRoot/UpPanel/Heros/Grid/BlueHeros/Hero_3/XYUI_Guider(Clone)"));
+		Assert.True(Host.Click("UIRoot/UpPanel/LevelUpPanel/ButtonUp"));
+		Assert.Equal(8, Saved().getCurrentGuideStage());
+
+		// stage 8 in level 15: only the yinyangping, then only (4,4), which turns into a skill ball; the next move saves stage 9
+		save = Enter(15, At(15, 8));
+		Assert.True(Host.Click(Daoju + "hulu"));
+		Assert.Equal(STAGE.PLAY_STAGE, Scene.getInstance().stage);
+		Tap(PlayTests.Chain(n => n.x > 0).ToArray());
+		Assert.Equal(20, Panel.getInstance().Moves_n);
+		Assert.True(Host.Click(Daoju + "yinyangping"));
+		Tap(Cell(3, 3));
+		Assert.Equal(STAGE.DAOJU_STAGE, Scene.getInstance().stage);
+		Tap(Cell(4, 4));
+		Assert.True(Until(STAGE.PLAY_STAGE, 15));
+		Assert.NotEqual(0, Cell(4, 4).skillStyle);
+		Assert.Equal(0, save.getDaojuYinyangping());
+		PlayTests.Drag(PlayTests.Chain(n => true));
+		Assert.Equal(9, save.getCurrentGuideStage());
+
+		// stage 9 in level 18: the linglongta's guided colour (the third) saves stage 10, another colour does nothing
+		save = Enter(18, At(18, 9));
+		Assert.True(Host.Click(Daoju + "linglongta"));
+		Assert.True(Host.Click(Daoju + "XYUIDaojuTips/Tips/Tips2/BG/1"));
+		Assert.Equal(9, save.getCurrentGuideStage());
+		Assert.True(Host.Click(Daoju + "XYUIDaojuTips/Tips/Tips2/BG/3"));
+		Assert.True(Until(STAGE.PLAY_STAGE, 15));
+		Assert.Equal(10, Saved().getCurrentGuideStage());
+
+		// stages 10 and 11 in levels 20 and 22: another item is refused, the guided one saves the next stage
+		save = Enter(20, At(20, 10));
+		Assert.True(Host.Click(Daoju + "hulu"));
+		Assert.Equal(STAGE.PLAY_STAGE, Scene.getInstance().stage);
+		Assert.True(Host.Click(Daoju + "huangjinsheng"));
+		Assert.Equal(11, save.getCurrentGuideStage());
+		Assert.True(Host.Click(Daoju + "XYUIDaojuTips/Tips/Tips3/Button"));
+		Assert.Equal(6, Field(Scene.getInstance(), "bossLockTime"));
+		save = Enter(22, At(22, 11));
+		Assert.True(Host.Click(Daoju + "bajiaoshan"));
+		Assert.Equal(12, Saved().getCurrentGuideStage());
+	}
 }
