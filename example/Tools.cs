@@ -43,7 +43,12 @@ public static class EditorTools
 		case "set":
 		case "call":
 			GameObject go = Host.Find(w[1]);
-			if (go == null) { output.WriteLine("no object " + w[1]); break; }
+			// The inspector of a tool's own scene only: not the game's objects that live across scenes (the Android bridge).
+			if (go == null || !EngineHost.LoadedScene.StartsWith("Tool_") || go.transform.root.name == AndroidHost.CallbackObject)
+			{
+				output.WriteLine("no tool object " + w[1]);
+				break;
+			}
 			// A method's optional parameter, left out, takes its default ("").
 			if (!(w[0] == "set" ? set(go, w[2], string.Join(" ", w, 3, w.Length - 3))
 				: EngineHost.Call(go, w[2], w.Length > 3 ? new object[] { w[3] } : null) || w.Length == 3 && EngineHost.Call(go, w[2], new object[] { "" })))
