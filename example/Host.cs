@@ -61,7 +61,7 @@ public static class Host
 		return t == null ? null : t.gameObject;
 	}
 
-	/// <summary>The labels and active states under a path, one object a line.</summary>
+	/// <summary>The labels, active states and playing sounds under a path, one object a line.</summary>
 	public static string Show(string path)
 	{
 		GameObject go = Find(path);
@@ -77,6 +77,8 @@ public static class Host
 		if (!t.gameObject.activeSelf) sb.Append(" [inactive]");
 		foreach (UILabel label in t.GetComponentsInChildren<UILabel>())
 			if (label.gameObject == t.gameObject) sb.Append(" \"").Append(label.text).Append('"');
+		foreach (AudioSource audio in t.GetComponentsInChildren<AudioSource>())
+			if (audio.gameObject == t.gameObject && audio.isPlaying) sb.Append(" [playing ").Append(audio.clip.name).Append(']');
 		sb.Append('\n');
 		for (int i = 0; i < t.childCount; i++) show(t.GetChild(i), depth + 1, sb);
 	}

@@ -6,6 +6,8 @@ public static class Scenes
 {
 	public static void Register()
 	{
+		// the project's Script Execution Order: the sound controller awakes before the rest of its scene (the panels' Awake use it)
+		EngineHost.SetExecutionOrder(typeof(XYSoundEffectControler), -100);
 		EngineHost.SetAssetType("soundeffect/", typeof(AudioClip));
 		EngineHost.SetAssetType("selection_line_stage", typeof(Texture));
 		foreach (GiftType t in System.Enum.GetValues(typeof(GiftType))) EngineHost.RegisterAsset("Prefab/XYGiftView" + t, giftView(t));
@@ -50,6 +52,7 @@ public static class Scenes
 		camera.AddComponent<Camera>().orthographicSize = 5;
 		camera.transform.position = new Vector3(0, 0, -10);
 		camera.AddComponent<AudioSource>().clip = Resources.Load<AudioClip>("soundeffect/bgm");
+		camera.GetComponent<AudioSource>().loop = true;
 		SceneRotate rotate = camera.AddComponent<SceneRotate>();
 		rotate.cameraObject = camera.transform;
 		rotate.m3DGroundPrefab = prefab("3DGround", "Ground0", "Ground1", "Ground2", "Ground3", "Ground4", "Ground5");
@@ -203,7 +206,8 @@ public static class Scenes
 		up.AddComponent<SaveCurrentUpScene>();
 		GameObject upCamera = add("CameraForUpLayer", up.transform);
 		upCamera.AddComponent<Camera>();
-		upCamera.AddComponent<AudioSource>();
+		upCamera.AddComponent<AudioSource>().clip = Resources.Load<AudioClip>("soundeffect/bgm");
+		upCamera.GetComponent<AudioSource>().loop = true;
 		upCamera.AddComponent<TestCameraShake>();
 		add("LayerHero", up.transform).AddComponent<XYSpineAnimationControler>();
 		up.AddComponent<UpSceneMove>().mCamera = upCamera.GetComponent<Camera>();

@@ -1,6 +1,7 @@
 // Stand-in for the game's Android activity (com.bf.bfgame1.UnityPlayerNativeActivity), which MsgNotifyMgr reaches
 // through AndroidJavaClass.CallStatic("invokeJava", method, arg, ""). It answers each method as the activity does and,
 // as the activity's UnitySendMessage does, calls back the matching method on the MsgNotifyMgr object the next frame.
+// The first time the game calls it, it sends its sound switch (soundOn or soundOff), as the activity does at its start.
 // Billing is not rebuilt: "pay" answers payFailed; only a test's own call to AnswerPaid makes it answer paySuccess.
 using System.Collections;
 using System.Collections.Generic;
@@ -14,7 +15,9 @@ public static class AndroidHost
 	/// <summary>The answers of the getters and switches.</summary>
 	public static readonly Dictionary<string, string> Answers = new Dictionary<string, string>();
 	public static readonly List<string> Calls = new List<string>();
-	static bool paid;
+	/// <summary>The activity's sound switch: GAME_SOUND, on unless "off".</summary>
+	public static bool SoundOn;
+	static bool paid, soundSent;
 
 	static readonly Dictionary<string, string> callbacks = new Dictionary<string, string> {
 		{ "getTDChannelId", "getTDChannelID_cb" }, { "getMobileCode", "getMobileCode_cb" }, { "getTelShow", "getTelShow_cb" },
@@ -24,7 +27,8 @@ public static class AndroidHost
 
 	public static void Install()
 	{
-		paid = false;
+		paid = soundSent = false;
+		SoundOn = System.Environment.GetEnvironmentVariable("GAME_SOUND") != "off";
 		Calls.Clear();
 		Answers.Clear();
 		Answers["getTDChannelId"] = "xy_local";
@@ -46,6 +50,11 @@ public static class AndroidHost
 		if (cls != ActivityClass || name != "invokeJava") { Debug.LogError("no Java method " + cls + "." + name); return null; }
 		string method = (string)args[0], arg = (string)args[1];
 		Calls.Add(method + "(" + arg + ")");
+		if (!soundSent)
+		{
+			soundSent = true;
+			later(SoundOn ? "soundOn" : "soundOff", string.Empty);
+		}
 		if (method == "pay")
 		{
 			later(paid ? "paySuccess" : "payFailed", arg);

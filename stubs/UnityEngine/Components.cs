@@ -153,7 +153,8 @@ namespace UnityEngine
         public AudioClip clip { get; set; }
         public float volume { get { return vol; } set { vol = value; } }
         public float pitch { get { return pit; } set { pit = value; } }
-        public bool isPlaying { get { return playing && clip != null && EngineHost.now < since + clip.length; } }
+        public bool loop { get; set; }
+        public bool isPlaying { get { return playing && clip != null && (loop || EngineHost.now < since + clip.length); } }
         public void Play() { playing = true; since = EngineHost.now; }
         public void Stop() { playing = false; }
         public void Pause() { playing = false; }

@@ -2,6 +2,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 
 namespace UnityEngine
@@ -255,12 +256,23 @@ namespace UnityEngine
             foreach (GameObject r in roots.ToArray()) if (!r.keep) Kill(r);
             all.RemoveAll(c => c.destroyed);
             LoadedScene = name;
-            // As a scene load: the whole scene is built, then Awake/OnEnable run.
+            // As a scene load: the whole scene is built, then Awake/OnEnable run, in the scripts' execution order.
             building = true;
             try { build(); } finally { building = false; }
-            foreach (GameObject r in roots.ToArray()) r.Refresh();
+            awakening = new List<Component>();
+            try { foreach (GameObject r in roots.ToArray()) r.Refresh(); }
+            finally
+            {
+                List<Component> woken = awakening; awakening = null;
+                foreach (Component c in woken.OrderBy(c => { int o; return order.TryGetValue(c.GetType(), out o) ? o : 0; }))
+                    if (c.Running && !(c is Behaviour && ((Behaviour)c).awoken)) c.Activate(true);
+            }
         }
         internal static bool building;
+        internal static List<Component> awakening;
+        static Dictionary<Type, int> order = new Dictionary<Type, int>();
+        // The project's Script Execution Order: a script with a lower number awakes first when a scene loads (default 0).
+        public static void SetExecutionOrder(Type script, int value) { order[script] = value; }
         internal static bool Known(string name) { return scenes.ContainsKey(name); }
     }
 

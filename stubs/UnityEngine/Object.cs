@@ -132,7 +132,12 @@ namespace UnityEngine
             if (now != running)
             {
                 running = now;
-                foreach (Component c in comps.ToArray()) { if (running != now) break; if (c.go == this && !c.destroyed) c.Activate(now); }
+                foreach (Component c in comps.ToArray())
+                {
+                    if (running != now) break;
+                    if (c.go != this || c.destroyed) continue;
+                    if (now && EngineHost.awakening != null) EngineHost.awakening.Add(c); else c.Activate(now);
+                }
             }
             foreach (Transform ch in tr.kids.ToArray()) ch.go.Refresh();
         }

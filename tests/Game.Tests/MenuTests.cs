@@ -76,26 +76,44 @@ public class MenuTests
 	[Fact]
 	public void SettingsTogglesAreSavedAndDriveTheAudio()
 	{
-		LocalData save = Menu();
+		LocalData save = Menu();   // the activity's sound switch (on) turned both on
 		AudioSource bgm = Host.Find("Main Camera").GetComponent<AudioSource>();
 		AudioSource effects = Host.Find(M + "XYSoundEffectControler").GetComponent<AudioSource>();
+		Assert.True(save.isBGMOn() && save.isSoundOn() && bgm.isPlaying);
 		Assert.True(Host.Click(M + "B_setting"));
-		Assert.False(save.isBGMOn());
 		Assert.False(On(Panel + "UISet/ButtonAbout"));
 
 		Host.Click(Panel + "UISet/ButtonBGM");
+		Assert.False(save.isBGMOn());
+		Assert.False(bgm.isPlaying);
+		Host.Click(Panel + "UISet/ButtonBGM");
 		Assert.True(save.isBGMOn());
 		Assert.True(bgm.isPlaying);
-		Host.Click(Panel + "UISet/ButtonSound");
-		Assert.True(save.isSoundOn());
 		Host.Click(Panel + "UISet/close");
 		Assert.False(On(Panel + "UISet"));
+		EngineHost.Run(0.1f);
 		Assert.Equal(10f, effects.volume);   // the close sound played
+		Host.Click(M + "B_setting");
+		Host.Click(Panel + "UISet/ButtonSound");
+		Assert.False(save.isSoundOn());
 
-		// the next run reads both from the save and starts the music
+		// the next start, a new process: the sound controller awakes first, the menu's Awake runs through to B_Tel
+		EngineHost.Logged.Clear();
 		TestGame.Boot(TestGame.SaveFolder);
-		Assert.True(LocalData.getInstance().isSoundOn());
+		Assert.DoesNotContain(EngineHost.Logged, l => l.Contains("Exception"));
+		Assert.True(On(M + "B_Tel"));
 		Assert.True(Host.Find("Main Camera").GetComponent<AudioSource>().isPlaying);
+	}
+
+	[Fact]
+	public void TheActivitysSoundSwitchOffStartsANewSaveSilent()
+	{
+		System.Environment.SetEnvironmentVariable("GAME_SOUND", "off");
+		try { TestGame.Boot(); }
+		finally { System.Environment.SetEnvironmentVariable("GAME_SOUND", null); }
+		Assert.False(LocalData.getInstance().isBGMOn());
+		Assert.False(LocalData.getInstance().isSoundOn());
+		Assert.False(Host.Find("Main Camera").GetComponent<AudioSource>().isPlaying);
 	}
 
 	[Fact]

@@ -12,7 +12,7 @@ public static class TestGame
 {
 	public static string SaveFolder;
 
-	/// <summary>Forgets what a previous boot left in the game's statics (loaded tables, the save).</summary>
+	/// <summary>Forgets what a previous boot left in the game's statics (loaded tables, the save, the last scene's sound controller), as a new process.</summary>
 	public static void ResetStatics()
 	{
 		foreach (FieldInfo f in typeof(DataSource).GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
@@ -22,6 +22,7 @@ public static class TestGame
 		}
 		DataSource.isInited = false;
 		typeof(LocalData).GetField("_instance", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
+		typeof(XYSoundEffectControler).GetField("_instance", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
 		XYParameterControler.uiType = UITypes.None;
 		XYParameterControler.showedSignPanel = XYParameterControler.showedGiftPanel = XYParameterControler.hasNewAtlas = false;
 		typeof(GiftController).GetField("giftViewCount", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, 0);
