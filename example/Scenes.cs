@@ -73,7 +73,9 @@ public static class Scenes
 		main.MainCamera = camera.GetComponent<Camera>();
 		InitUIPrefab prefabs = ui.AddComponent<InitUIPrefab>();
 		prefabs.UIchoujiang = prefab("UIchoujiang");
-		for (int i = 1; i <= 9; i++) prefabs.UIchoujiang.transform.FindChild("choujiang/eggs/egg" + i + "/egg" + i);
+		// each egg beside its prize label; the skill card holds no distance cover until the game adds one
+		for (int i = 1; i <= 9; i++) prefabs.UIchoujiang.transform.FindChild("choujiang/eggs/egg" + i + "/egg" + i).parent.FindChild("Num").gameObject.AddComponent<UILabel>();
+		EngineHost.NotInScene(prefabs.UIchoujiang.transform.FindChild("choujiang/eggs/skillTips/skill").gameObject, "cover");
 		prefabs.UIPanel = prefab("UIPanel");
 		// The welfare list's items: each holds a background sprite and its pay code in the prefab.
 		PayImmediateType[] gifts = { PayImmediateType.Gift_New, PayImmediateType.Gift_Youhui, PayImmediateType.Null, PayImmediateType.Gift_1mao, PayImmediateType.Gift_hammer, PayImmediateType.Null, PayImmediateType.Null };
@@ -108,6 +110,8 @@ public static class Scenes
 				prefabs.UILevelSelectPanel.transform.FindChild("Skills/Hero" + colour + "/ScrollView/Grid/Hero" + i).gameObject.AddComponent<UICenterOnClick>();
 		ui.AddComponent<XYAnimationControler>();
 		EngineHost.NotInScene(ui, "UIchoujiang", "UIPanel", "UpPanel", "UILevelSelectPanel");
+		// the tutorial's layer: the level-up pointer "guider" is there only once the game makes it
+		EngineHost.NotInScene(add("GuidePanel", ui.transform), "guider");
 		GameObject mainPanel = add("MainPanel", ui.transform);
 		foreach (string b in new[] { "B_setting", "B_bag", "B_shop", "B_up", "B_lottery" }) add(b, mainPanel.transform);
 		main.timerGift = add("Label", add("B_Timer", mainPanel.transform).transform).AddComponent<UILabel>();
@@ -209,7 +213,10 @@ public static class Scenes
 		upCamera.AddComponent<AudioSource>().clip = Resources.Load<AudioClip>("soundeffect/bgm");
 		upCamera.GetComponent<AudioSource>().loop = true;
 		upCamera.AddComponent<TestCameraShake>();
-		add("LayerHero", up.transform).AddComponent<XYSpineAnimationControler>();
+		// the heroes are instantiated into LayerHero by the level (Tools.initHero, checkHero for those not in the team)
+		GameObject heroes = add("LayerHero", up.transform);
+		heroes.AddComponent<XYSpineAnimationControler>();
+		EngineHost.NotInScene(heroes, System.Enum.GetNames(typeof(HeroName)));
 		up.AddComponent<UpSceneMove>().mCamera = upCamera.GetComponent<Camera>();
 	}
 

@@ -55,7 +55,7 @@ namespace UnityEngine
         static GameObject CloneTree(GameObject s, Dictionary<object, object> map, List<Component> pairs)
         {
             GameObject g = new GameObject(s.nm, false);
-            g.tag = s.tag; g.layer = s.layer; g.self = s.self;
+            g.tag = s.tag; g.layer = s.layer; g.self = s.self; g.notInScene = s.notInScene;
             g.tr.lp = s.tr.lp; g.tr.lr = s.tr.lr; g.tr.ls = s.tr.ls;
             map[s] = g; map[s.tr] = g.tr;
             foreach (Component c in s.comps)

@@ -49,8 +49,9 @@ public class HeroTests
 		DataElement cost = DataSource.elementMap[DataSource.heroMap[13].skillId];
 		int price = (cost.pantaoNum * DataSource.propMap[501].price + cost.xiandanNum * DataSource.propMap[502].price + 99) / 100;
 
-		// no ingots: the panel offers a billing package, which stays unpaid
+		// no ingots: the panel offers a billing package, which stays unpaid; with no guide pointer the tap is no tutorial step
 		Host.Click(Up + "ButtonUp");
+		Assert.Equal(1, LocalData.getInstance().getCurrentGuideStage());
 		Assert.True(Host.Find(Up + "XYUI_Inform").activeSelf);
 		Assert.Equal(price.ToString(), TestGame.Label(Up + "XYUI_Inform/material_num"));
 		Assert.True(Host.Find(Up + "XYUI_Inform/Tips").activeSelf);

@@ -330,6 +330,8 @@ public class ItemTests
 		Assert.Equal(7, save.getCurrentGuideStage());
 
 		// stage 7: the won level's Back, then on the menu only the pointers to the upgrade, the blue hero and its Up
+		DataWeight weight = DataSource.weightMap[6];   // purple refills: the goal is won by the chains, not by chance
+		weight.redweight = weight.blueweight = weight.yellowweight = weight.greenweight = weight.goldweight = 0;
 		while (Panel.getInstance().Goal1_n > 0 && Panel.getInstance().Moves_n > 0)
 			PlayTests.Drag(PlayTests.Chain(n => n.colorType == 2) ?? PlayTests.Chain(n => true));
 		Assert.True(TestGame.RunUntil(() => Host.Find("Panel/UISuccess/Success") != null && Host.Find("Panel/UISuccess/Success").activeInHierarchy, 20));
