@@ -694,8 +694,9 @@ public class XYAnimationControler : MonoBehaviour
         Panel.getInstance().BloodRemain2 = Panel.getInstance().BloodRemain;
         if(isDaoju)
         {
-            // Only item damage triggers the boss check here, after the bar has caught up.
-            if( Panel.getInstance().BloodRemain2 <= 0f)
+            // Only item damage triggers the boss check here, after the bar has caught up. With no
+            // boss the bar is 0 but the explosions' end moves the stage on, as after a normal move.
+            if( Panel.getInstance().BloodRemain2 <= 0f && Scene.getInstance().currentBoss != null)
             {
                 Scene.getInstance().operateBoss(isDaoju);
             }

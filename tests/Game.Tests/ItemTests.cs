@@ -304,6 +304,19 @@ public class ItemTests
 		Assert.Equal(5, Saved().getCurrentGuideStage());
 	}
 
+	[Fact]
+	public void ALinglongtaOnALevelWithNoBossEndsWithAFullBoardAndTheNextMoveIsTaken()
+	{
+		// level 18 has no boss: the stage moves on at the explosions' end, not at the blood bar's
+		Enter(18, At(18, 1));
+		Assert.True(Host.Click(Daoju + "linglongta"));
+		Assert.True(Host.Click(Daoju + "XYUIDaojuTips/Tips/Tips2/BG/1"));
+		Assert.True(Until(STAGE.PLAY_STAGE, 15));
+		Assert.Equal(49, Board().Count(n => n.node != null));
+		PlayTests.Drag(PlayTests.Chain(n => true));
+		Assert.Equal(19, Panel.getInstance().Moves_n);
+	}
+
 	/// <summary>A save at the given level and guide stage, owning the blue change-skill hero and one of each item.</summary>
 	static System.Action<LocalData> At(int level, int stage)
 	{
