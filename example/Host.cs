@@ -144,11 +144,18 @@ public static class Host
 	/// <summary>The command's one path, which may hold spaces ("UIMission/Scroll View/Grid").</summary>
 	static string rest(string line) { line = line.Trim(); return line.Substring(line.IndexOf(' ') + 1).Trim(); }
 
-	/// <summary>Runs one typed command; returns false on quit.</summary>
+	/// <summary>The words each command needs at least, its own name counted.</summary>
+	static readonly Dictionary<string, int> words = new Dictionary<string, int> {
+		{ "click", 2 }, { "drag", 2 }, { "key", 2 }, { "wait", 2 }, { "show", 2 }, { "tool", 2 }, { "mouse", 2 }, { "gui", 2 }, { "set", 3 }, { "call", 3 } };
+
+	/// <summary>Runs one typed command (a malformed one is refused with a line saying so); returns false on quit.</summary>
 	public static bool Execute(string line, TextWriter output)
 	{
 		string[] w = line.Trim().Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
 		if (w.Length == 0 || w[0].StartsWith("#")) return true;
+		if (words.ContainsKey(w[0]) && w.Length < words[w[0]]) { output.WriteLine(w[0] + ": missing argument"); return true; }
+		KeyCode key;
+		float seconds;
 		switch (w[0])
 		{
 		case "click":
@@ -158,11 +165,17 @@ public static class Host
 			if (!Drag(new List<string>(w).GetRange(1, w.Length - 1).ToArray())) output.WriteLine("no object to drag");
 			break;
 		case "key":
-			EngineHost.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), w[1]));
+			if (!Enum.TryParse(w[1], out key)) { output.WriteLine("no key " + w[1]); break; }
+			EngineHost.PressKey(key);
 			EngineHost.Step();
 			break;
 		case "wait":
-			EngineHost.Run(float.Parse(w[1], System.Globalization.CultureInfo.InvariantCulture));
+			if (!float.TryParse(w[1], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out seconds))
+			{
+				output.WriteLine("wait takes seconds, not " + w[1]);
+				break;
+			}
+			EngineHost.Run(seconds);
 			break;
 		case "show":
 			output.Write(Show(rest(line)));

@@ -236,6 +236,8 @@ public static class Scenes
 		button("XYButtonBack", pause.transform, scene, "onBackMainScene");
 		pause.SetActive(false);
 		button("XYButtonRestart", Host.Find("Panel/UIFail/Fail").transform, scene, "onRestart");
+		// hidden until a lost level's XYUIFail.init shows it
+		Host.Find("Panel/UIFail/Fail").SetActive(false);
 	}
 
 	static void button(string name, Transform parent, MonoBehaviour target, string method, Object argument = null, string field = null)

@@ -25,10 +25,11 @@ public static class EditorTools
 			break;
 		case "mouse":
 			bool right = w[w.Length - 1] == "right";
-			float x;
+			float x, y;
 			Vector3 at;
-			if (float.TryParse(w[1], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out x))
-				at = new Vector3(x, float.Parse(w[2], System.Globalization.CultureInfo.InvariantCulture), 0);
+			if (float.TryParse(w[1], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out x)
+				&& w.Length > 2 && float.TryParse(w[2], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out y))
+				at = new Vector3(x, y, 0);
 			else if (Host.Find(w[1]) != null) at = Camera.main.WorldToScreenPoint(Host.Find(w[1]).transform.position);
 			else { output.WriteLine("no object " + w[1]); break; }
 			EngineHost.SetMouse(at, !right, right);

@@ -78,6 +78,7 @@ public class CreatePoint : MonoBehaviour
             }
 
             sw = new StreamWriter(Application.streamingAssetsPath + "/point2.json", false);
+            sw.NewLine = "\r\n";
         }
         else
         {

@@ -32,6 +32,7 @@ public class SaveCurrentUpScene : MonoBehaviour
         // overwritten. It is only closed at the end, so if the method throws partway, the writer
         // is left open with a partial file.
         StreamWriter fw = new StreamWriter(Application.streamingAssetsPath + "/" + UpScene + ".txt", false);
+        fw.NewLine = "\r\n";
         //第一层 第二层 第三层  特效层
         for(int i = 0;i< layersName.Length;i++)
         {

@@ -44,6 +44,18 @@ public class BootTests
 	}
 
 	[Fact]
+	public void AMalformedCommandIsRefusedWithALineAndTheHostGoesOn()
+	{
+		TestGame.Boot();
+		foreach (string command in new[] { "drag", "key", "key Nokey", "wait", "wait soon", "mouse 640", "set UpScene" })
+		{
+			StringWriter output = new StringWriter();
+			Assert.True(Host.Execute(command, output));
+			Assert.NotEqual("", output.ToString());
+		}
+	}
+
+	[Fact]
 	public void ATweenChainEndsInTheGamesCallback()
 	{
 		TestGame.Boot();

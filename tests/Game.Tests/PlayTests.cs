@@ -90,6 +90,8 @@ public class PlayTests
 	{
 		// level 4: clear the mud (6) and 15 yellow; no chain here touches the mud
 		StartLevel(4);
+		// the fail screen and its restart stay hidden during play
+		Assert.False(Host.Click("Panel/UIFail/Fail/XYButtonRestart"));
 		for (int round = 0; round < 2; round++)
 		{
 			while (Panel.getInstance().Moves_n > 0)
@@ -286,7 +288,7 @@ public class PlayTests
 		// level 2 past its tutorial, with the purple hero 4 (row bomb 10162, 12 exp) in the team
 		StartLevel(2, save => { save.addCurrentGuideStage(); save.setHeroLevel(4, 1); save.setCurrentPurpleHeroID(4); });
 		DataWeight weight = DataSource.weightMap[2];
-		weight.redweight = weight.blueweight = weight.yellowweight = weight.greenweight = 0;
+		weight.redweight = weight.blueweight = weight.yellowweight = weight.greenweight = weight.goldweight = 0;
 		Func<Node, bool> isBall = n => n.x < 7 && !n.isEmpty && n.skillStyle != 0;
 		while (!Scene.nodeDatas.Cast<Node>().Any(isBall) && Panel.getInstance().Moves_n > 16)
 			Drag(Chain(n => n.colorType == Purple) ?? Chain(n => true));

@@ -7,14 +7,23 @@ using Xunit;
 /// <summary>The makers' tools and the data pack, run through the host's commands as the example takes them.</summary>
 public class ToolTests
 {
-	/// <summary>Boots the game, then points the data folder at a new empty one for the tools to write into.</summary>
+	/// <summary>Boots the game, then points the data folder at a new copy of the shipped tables for the tools to write into.</summary>
 	static string bootForTool()
 	{
 		TestGame.Boot();
 		string assets = Path.Combine(Path.GetTempPath(), "game-tool-" + Guid.NewGuid().ToString("N"));
 		Directory.CreateDirectory(assets);
+		foreach (string file in Directory.GetFiles(Host.StreamingAssets()))
+			if (!file.EndsWith(".db")) File.Copy(file, Path.Combine(assets, Path.GetFileName(file)));
 		EngineHost.SetPaths(assets, TestGame.SaveFolder);
 		return assets;
+	}
+
+	/// <summary>Packs the data folder as `pack` does and starts the game again on it.</summary>
+	static void packAndBoot(string assets)
+	{
+		Host.Execute("pack", new StringWriter());
+		TestGame.Boot(null, assets);
 	}
 
 	static void run(params string[] commands)
@@ -55,6 +64,16 @@ public class ToolTests
 		Assert.StartsWith("{\"name\":\"MyNode_1\",\"isShow\":true,\"mPosX\":0.0,\"mPosY\":0.0,\"mPosZ\":-0.5,", lines[0]);
 		Assert.EndsWith("\"parentName\":\"ground0\"}", lines[1]);
 		Assert.StartsWith("{\"name\":\"MyNode_1\",\"isShow\":false,", lines[2]);
+	}
+
+	[Fact]
+	public void MarkersWrittenByTheToolArePackedAndAllShownOnTheMap()
+	{
+		string assets = bootForTool();
+		run("tool point", "mouse 640 360", "mouse 800 500", "mouse 500 300", "stop");
+		File.Copy(Path.Combine(assets, "point2.json"), Path.Combine(assets, "point.json"), true);
+		packAndBoot(assets);
+		for (int i = 1; i <= 3; i++) Assert.NotNull(Host.Find("ground0/MyNode_" + i));
 	}
 
 	[Fact]
@@ -99,6 +118,11 @@ public class ToolTests
 		run("call UpScene import");
 		Assert.Equal(5f, Host.Find("UpScene/LayerBackground/BG").transform.localPosition.x);
 		Assert.Equal("scene01_bg", Host.Find("UpScene/LayerBackground/BG").GetComponent<SpriteRenderer>().sprite.name);
+		// packed, the game imports it by name, every layer
+		packAndBoot(assets);
+		run("tool upscene", "call UpScene import edited.txt");
+		Assert.Equal(5f, Host.Find("UpScene/LayerBackground/BG").transform.localPosition.x);
+		Assert.NotNull(Host.Find("UpScene/LayerFourthground/Right"));
 	}
 
 	[Fact]
