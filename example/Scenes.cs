@@ -75,7 +75,9 @@ public static class Scenes
 		prefabs.UIchoujiang = prefab("UIchoujiang");
 		// each egg beside its prize label; the skill card holds no distance cover until the game adds one
 		for (int i = 1; i <= 9; i++) prefabs.UIchoujiang.transform.FindChild("choujiang/eggs/egg" + i + "/egg" + i).parent.FindChild("Num").gameObject.AddComponent<UILabel>();
-		EngineHost.NotInScene(prefabs.UIchoujiang.transform.FindChild("choujiang/eggs/skillTips/skill").gameObject, "cover");
+		Transform skillCard = prefabs.UIchoujiang.transform.FindChild("choujiang/eggs/skillTips");
+		EngineHost.NotInScene(skillCard.FindChild("skill").gameObject, "cover");
+		skillCard.gameObject.SetActive(false);
 		prefabs.UIPanel = prefab("UIPanel");
 		// The welfare list's items: each holds a background sprite and its pay code in the prefab.
 		PayImmediateType[] gifts = { PayImmediateType.Gift_New, PayImmediateType.Gift_Youhui, PayImmediateType.Null, PayImmediateType.Gift_1mao, PayImmediateType.Gift_hammer, PayImmediateType.Null, PayImmediateType.Null };
