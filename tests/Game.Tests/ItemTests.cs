@@ -270,9 +270,10 @@ public class ItemTests
 		GameObject other = Cell(0, 0).node, guided = Cell(2, 3).node;
 		Tap(Cell(0, 0));
 		Assert.Equal(STAGE.DAOJU_STAGE, Scene.getInstance().stage);
+		EngineHost.Run(1);
+		Assert.Same(other, Cell(0, 0).node);
 		Tap(Cell(2, 3));
 		Assert.True(Until(STAGE.PLAY_STAGE, 15));
-		Assert.Same(other, Cell(0, 0).node);
 		Assert.True(guided == null);
 		Assert.Equal(1, Saved().getDaojuHuluNum());
 		Assert.Equal(4, LocalData.getInstance().getCurrentGuideStage());
