@@ -264,7 +264,7 @@ namespace UnityEngine
             finally
             {
                 List<Component> woken = awakening; awakening = null;
-                foreach (Component c in woken.OrderBy(c => { int o; return order.TryGetValue(c.GetType(), out o) ? o : 0; }))
+                foreach (Component c in woken.OrderBy(x => { int o; return order.TryGetValue(x.GetType(), out o) ? o : 0; }))
                     if (c.Running && !(c is Behaviour && ((Behaviour)c).awoken)) c.Activate(true);
             }
         }
