@@ -55,7 +55,9 @@ public static class Scenes
 		camera.GetComponent<AudioSource>().loop = true;
 		SceneRotate rotate = camera.AddComponent<SceneRotate>();
 		rotate.cameraObject = camera.transform;
-		rotate.m3DGroundPrefab = prefab("3DGround", "Ground0", "Ground1", "Ground2", "Ground3", "Ground4", "Ground5");
+		// the globe: the road three levels below 3DGround that the marker tool places on, as in the tool's scene
+		rotate.m3DGroundPrefab = prefab("3DGround", "Ground0/Nation0/ground0", "Ground1", "Ground2", "Ground3", "Ground4", "Ground5");
+		rotate.m3DGroundPrefab.transform.FindChild("Ground0/Nation0/ground0").localScale = new Vector3(8, 8, 1);
 		rotate.curve = new AnimationCurve(new Keyframe(0, 1), new Keyframe(9, 0));
 		rotate.skyArr = new GameObject[5];
 		for (int i = 0; i < rotate.skyArr.Length; i++) rotate.skyArr[i] = sky("Sky" + i, camera.transform);
@@ -66,7 +68,8 @@ public static class Scenes
 		points.UnActivePoint = marker("UnActivePoint");
 		points.CurrentPoint = marker("CurrentPoint");
 		points.FBPoint = marker("FBPoint");
-		points.mScale = Vector3.one;
+		// a marker's scale on the road (scale 8): the size the marker tool gives it there
+		points.mScale = new Vector3(0.125f, 0.125f, 1);
 
 		GameObject ui = add("UIRoot", null);
 		XYUIMainPanelControler main = ui.AddComponent<XYUIMainPanelControler>();
@@ -99,6 +102,9 @@ public static class Scenes
 			if (i >= 1 && i <= 5) shop.Find("Content3/Item" + i).gameObject.AddComponent<XYIngotItem>();
 		}
 		shop.Find("XYUI_BuyProp").gameObject.SetActive(false);
+		// the atlas and the shop open when their code opens them
+		tujian.gameObject.SetActive(false);
+		shop.gameObject.SetActive(false);
 		for (int i = 1; i <= 5; i++)
 			foreach (string skin in new[] { "hero5", "hero10" })
 				prefabs.UIPanel.transform.Find("UITujian/Content1/Scroll View/Grid/Item" + i + "/" + skin + "/icon").gameObject.AddComponent<UI2DSprite>().sprite2D = Resources.Load<Sprite>("UI/TJ_lockB");

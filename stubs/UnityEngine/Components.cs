@@ -26,18 +26,18 @@ namespace UnityEngine
         public float orthographicSize { get { return size; } set { size = value; } }
         public Rect rect { get { return r; } set { r = value; } }
         public float aspect { get { return Screen.width * r.width / (Screen.height * r.height); } }
-        // Orthographic, looking along +z; the camera's rotation is ignored.
+        // Orthographic, looking along the camera's forward (its rotation turns the view).
         public Vector3 ScreenToWorldPoint(Vector3 p)
         {
-            Vector3 c = transform.position;
+            Quaternion q = transform.rotation;
             float vx = (p.x - r.x * Screen.width) / (r.width * Screen.width) * 2 - 1, vy = (p.y - r.y * Screen.height) / (r.height * Screen.height) * 2 - 1;
-            return new Vector3(c.x + vx * size * aspect, c.y + vy * size, c.z + p.z);
+            return transform.position + q * new Vector3(vx * size * aspect, vy * size, p.z);
         }
         public Vector3 WorldToScreenPoint(Vector3 w)
         {
-            Vector3 c = transform.position;
-            return new Vector3(((w.x - c.x) / (size * aspect) + 1) / 2 * r.width * Screen.width + r.x * Screen.width,
-                ((w.y - c.y) / size + 1) / 2 * r.height * Screen.height + r.y * Screen.height, w.z - c.z);
+            Vector3 d = Quaternion.Inverse(transform.rotation) * (w - transform.position);
+            return new Vector3((d.x / (size * aspect) + 1) / 2 * r.width * Screen.width + r.x * Screen.width,
+                (d.y / size + 1) / 2 * r.height * Screen.height + r.y * Screen.height, d.z);
         }
         public Ray ScreenPointToRay(Vector3 p) { return new Ray(ScreenToWorldPoint(new Vector3(p.x, p.y, 0)), transform.forward); }
     }

@@ -192,6 +192,7 @@ public class MenuTests
 		XYParameterControler.hasNewAtlas = true;
 		XYParameterControler.newAtlasId = DataSource.mapAtlas[201].style;
 		Host.Click(M + "B_bag");
+		Assert.False(On(Panel + "UITujian") || On(Panel + "UIShop"));   // shut until their buttons open them
 		Host.Click(Panel + "UIBag/close");
 		Assert.True(On(M + "B_tujian/mark"));
 		Host.Click(M + "B_tujian");

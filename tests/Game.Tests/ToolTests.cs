@@ -73,7 +73,10 @@ public class ToolTests
 		run("tool point", "mouse 640 360", "mouse 800 500", "mouse 500 300", "stop");
 		File.Copy(Path.Combine(assets, "point2.json"), Path.Combine(assets, "point.json"), true);
 		packAndBoot(assets);
-		for (int i = 1; i <= 3; i++) Assert.NotNull(Host.Find("ground0/MyNode_" + i));
+		string road = "3DGround/Ground0/Nation0/ground0/";
+		for (int i = 1; i <= 3; i++) Assert.NotNull(Host.Find(road + "MyNode_" + i));
+		run("wait 10", "click UIRoot/SignPanel/close", "wait 2", "click UIRoot/UIPanel/UIGift/close", "wait 2", "mouse " + road + "MyNode_1");
+		Assert.Equal("第1关：初入江湖", TestGame.Label("UIRoot/UILevelSelectPanel/LevelName"));
 	}
 
 	[Fact]
