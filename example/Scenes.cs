@@ -57,7 +57,8 @@ public static class Scenes
 		rotate.cameraObject = camera.transform;
 		// the globe: the road three levels below 3DGround that the marker tool places on, as in the tool's scene
 		rotate.m3DGroundPrefab = prefab("3DGround", "Ground0/Nation0/ground0", "Ground1", "Ground2", "Ground3", "Ground4", "Ground5");
-		rotate.m3DGroundPrefab.transform.FindChild("Ground0/Nation0/ground0").localScale = new Vector3(8, 8, 1);
+		Transform road = rotate.m3DGroundPrefab.transform.FindChild("Ground0/Nation0/ground0");
+		road.localScale = new Vector3(8, 8, 1);
 		rotate.curve = new AnimationCurve(new Keyframe(0, 1), new Keyframe(9, 0));
 		rotate.skyArr = new GameObject[5];
 		for (int i = 0; i < rotate.skyArr.Length; i++) rotate.skyArr[i] = sky("Sky" + i, camera.transform);
@@ -68,8 +69,8 @@ public static class Scenes
 		points.UnActivePoint = marker("UnActivePoint");
 		points.CurrentPoint = marker("CurrentPoint");
 		points.FBPoint = marker("FBPoint");
-		// a marker's scale on the road (scale 8): the size the marker tool gives it there
-		points.mScale = new Vector3(0.125f, 0.125f, 1);
+		// a marker's scale on the road: the size the marker tool gives it there
+		points.mScale = new Vector3(1 / road.localScale.x, 1 / road.localScale.y, 1);
 
 		GameObject ui = add("UIRoot", null);
 		XYUIMainPanelControler main = ui.AddComponent<XYUIMainPanelControler>();

@@ -29,9 +29,8 @@ namespace UnityEngine
         // Orthographic, looking along the camera's forward (its rotation turns the view).
         public Vector3 ScreenToWorldPoint(Vector3 p)
         {
-            Quaternion q = transform.rotation;
             float vx = (p.x - r.x * Screen.width) / (r.width * Screen.width) * 2 - 1, vy = (p.y - r.y * Screen.height) / (r.height * Screen.height) * 2 - 1;
-            return transform.position + q * new Vector3(vx * size * aspect, vy * size, p.z);
+            return transform.position + transform.rotation * new Vector3(vx * size * aspect, vy * size, p.z);
         }
         public Vector3 WorldToScreenPoint(Vector3 w)
         {
