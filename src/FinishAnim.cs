@@ -101,9 +101,8 @@ public class FinishAnim : MonoBehaviour {
 		_skillAvatar.transform.Find("SkillSprite").GetComponent<UI2DSprite>().depth=3;
 		TweenPosition tweenPos =_skillAvatar.AddComponent<TweenPosition>();
 		tweenPos.from=_skillAvatar.transform.localPosition;
-		// A transform's own position mapped into its own space is its origin, so this target is
-		// about Vector3.zero in the avatar's parent space.
-		tweenPos.to=callNode.node.transform.InverseTransformPoint(callNode.node.transform.position);
+		// The replaced node's position mapped into the avatar's parent space.
+		tweenPos.to=_skillAvatar.transform.parent.InverseTransformPoint(callNode.node.transform.position);
 		tweenPos.delay=0.05f;
 		tweenPos.duration=0.3f;
 		tweenPos.method=UITweener.Method.BounceIn;
@@ -124,7 +123,7 @@ public class FinishAnim : MonoBehaviour {
 		skillAvatar.tag="skillAvatar";
 		skillAvatar.GetComponent<UI2DSprite>().sprite2D=usHeroskill.usSkillObjReal.GetComponent<UI2DSprite>().sprite2D;
 		usHeroskill.getSkillChildShow(skillAvatar,false,false);
-		skillAvatar.transform.localPosition=usHeroskill.usHero.hero.transform.position+new Vector3(0,80,0);
+		skillAvatar.transform.localPosition=this.transform.InverseTransformPoint(usHeroskill.usHero.hero.transform.position)+new Vector3(0,80,0);
 		skillAvatar.transform.localScale=new Vector3(40,40,1);
 		skillAvatar.transform.localRotation = Quaternion.Euler(Vector3.zero);
 		TweenScale tweenScale=skillAvatar.AddComponent<TweenScale>();

@@ -65,13 +65,12 @@ public class Hero {
     public float needExp { get; set; }
     
     /// <summary>
-    /// Derives display names and stats from the hero and its leveled element. It throws if heroId
-    /// or any looked-up key is missing from the maps.
+    /// Derives display names and stats from the hero and its leveled element, then marks the hero
+    /// as existing. It throws, and the hero stays not existing, if heroId or any looked-up key is
+    /// missing from the maps.
     /// </summary>
     private void setAtlasSpriteName()
     {
-        isHeroExist = true;
-
         dh = DataSource.heroMap[heroId];
         // The element id is the skill id plus the color's level offset, the same rule used for
         // elements.
@@ -110,6 +109,7 @@ public class Hero {
         DataMonster dm = DataSource.monsterMap[20004];
         diamondAtlas = dm.atlas;
         diamondSprite = dm.icon;
+        isHeroExist = true;
     }
     public bool getHeroExist()
     {

@@ -23,8 +23,7 @@ public class KeyNode : System.IComparable
 
     public List<StackNode> stackDataList { get; set; }
     /// <summary>
-    /// Never returns -1 or equal. It gives 0 when this attackNum is lower and 1 otherwise,
-    /// including for equal values, so sort order is not reliable.
+    /// Orders by attackNum: -1 when this attackNum is lower, 0 when equal and 1 when higher.
     /// </summary>
     public int CompareTo(object obj)
     {
@@ -36,11 +35,11 @@ public class KeyNode : System.IComparable
             KeyNode TempInfo = obj as KeyNode;
             if (attackNum < TempInfo.attackNum)
             {
-                Res = 0;
+                Res = -1;
             }
             else
             {
-                Res = 1;
+                Res = attackNum == TempInfo.attackNum ? 0 : 1;
             }
             return Res;
         }

@@ -24,14 +24,15 @@ public class Monster : Node
 			return;
 		}
 
-		// This writes the random grass name back into the shared DataSource entry, so later
-		// monsters with this id no longer match "grass" and reuse the same name.
-		if (data.icon.Contains ("grass")) {
+		// The random grass name is kept for this monster only; the shared DataSource entry
+		// keeps its own icon for the next monster and the atlas.
+		string icon = data.icon;
+		if (icon.Contains ("grass")) {
 			string str = Tools.produceRandomGressName (LocalData.getInstance ().getCurrentGress ());
-			data.icon = str;
+			icon = str;
 		}
 		mAtlas = data.atlas;
-		mSprite = data.icon;	
+		mSprite = icon;	
 
 		localInit (parent, data, _x, _y, isMap);				
 
@@ -230,12 +231,10 @@ public class Monster : Node
 				} else if (aiType == AIType.multiEat.ToString ()) {
 					XYAnimationControler.getInstance().playXiaochuAnimation(x, y, "xiaochu_zhizhu");
 				} else if (monsterStyle == 11) {
-					// The mission is credited once before and once after the box animation, so one
-					// box counts 2.
+					// The mission is credited once a box.
 					Tools.fulfilMission (MissionType.UseBaoxiang, 1);
 
 					XYAnimationControler.getInstance().goldBoxXiaochuAnimation(x, y);	
-					Tools.fulfilMission (MissionType.UseBaoxiang, 1);
 				} else if (monsterStyle == 14) {
 					XYAnimationControler.getInstance().playXiaochuAnimation(x, y, "xiaochu_yuni");
 				} else if (monsterStyle == 13) {

@@ -2397,8 +2397,8 @@ public class Scene : MonoBehaviour
 
                 //连上删除
                 case 2:
-                    // Backtracking pops the last cell. Its damage is not undone here, so the blood
-                    // stays as it was.
+                    // Backtracking pops the last cell. Its damage was already undone by the cell's
+                    // onDrag, before it returned 2.
                     ClickRecordTop--;
                     if (ClickRecordTop > 0)
                     {

@@ -473,8 +473,8 @@ public class SkillControler : MonoBehaviour
                                     tempNodeDatas[x + i, y + j].node.GetComponent<UI2DSprite>().color = new Color(1f, 1f, 1f, 1f);
                                     tempNodeDatas[x + i, y + j].isCurrent = true;
                                 }
-                                else {
-                                    // Undo rebuilds the cell from sId and then sets sId to -1.
+                                else if (tempNodeDatas[x + i, y + j].aNode == firstNode) {
+                                    // Undo rebuilds only the cells this centre claimed from sId and then sets sId to -1.
                                     // This keeps the saved id from being used twice.
                                     long tempId = tempNodeDatas[x + i, y + j].sId;
                                         ChangeElementForSkill(tempNodeDatas[x + i, y + j], tempId, ReplaceSkillState.elementState, hero, heroSkill);
@@ -509,9 +509,9 @@ public class SkillControler : MonoBehaviour
         switch (shape)
         {
             case SkillDistValue.BombRow:
-                // Row and column test only the i offset against the board, with i added to y for
-                // rows and to x for columns. j is not tested here.
-                if ((y + i) > 6 || (y + i) < 0)
+                // A row keeps the centre's x (i is 0) and a column its y (j is 0); the other offset
+                // is tested against the board.
+                if ((y + j) > 6 || (y + j) < 0 || i != 0)
                 {
                     return false;
                 }
@@ -520,7 +520,7 @@ public class SkillControler : MonoBehaviour
                 }
             case SkillDistValue.BombCol:
 
-                if ((x + i) > 6 || (x + i) < 0)
+                if ((x + i) > 6 || (x + i) < 0 || j != 0)
                 {
                     return false;
                 }
@@ -588,7 +588,7 @@ public class SkillControler : MonoBehaviour
     public void PrizeDiamondFoeElement(bool isAddIn,int clickRecordTop)
     {
         int min = 0;
-        int max =0;
+        int max = -1;
         ButtonCoor[] clickRecord = Scene.clickRecord;
         Node[,] nodeDatas = Scene.nodeDatas;
         if (isAddIn)

@@ -72,10 +72,11 @@ public class WallFallAnimation : MonoBehaviour {
         for (int i = 0; i < 3; i++)
         {
 
-            // Before initWallBreaks runs the array is empty, so Update does nothing.
+            // A piece already destroyed is skipped and the others go on falling; once all three
+            // are gone the component removes itself.
             if ( wallArr[i] == null)
             {
-                return ;
+                continue ;
             }
                 // Each frame piece i moves 20i left and 10(i+1) down, so piece 0 falls straight.
                 // Piece 2, at 30 per frame, passes -350 after 12 frames.
@@ -89,11 +90,11 @@ public class WallFallAnimation : MonoBehaviour {
                   Destroy(wallArr[i]);
             }
         }
-        if ( wallArr[0].transform.localPosition.y <= -350)
+        if ( wallArr[0] == null)
         {
-            if ( wallArr[1].transform.localPosition.y <= -350)
+            if ( wallArr[1] == null)
             {
-                if ( wallArr[2].transform.localPosition.y <= -350)
+                if ( wallArr[2] == null)
                 {
                     Destroy(gameObject.GetComponent(typeof(WallFallAnimation)));
                 }

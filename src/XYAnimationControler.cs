@@ -732,11 +732,10 @@ public class XYAnimationControler : MonoBehaviour
         if (list.Count < num) {
             Debug.LogError (" element list is less than "+num);
         } else {
-            // Indices are drawn from 0 to Count-1, with num of them picked; the result is used
-            // directly to index list.
-            var randomNum = Tools.getRandomNums (list.Count-1, num);
+            // Indices 1 to Count are drawn, num of them, and each is used one lower to index list.
+            var randomNum = Tools.getRandomNums (list.Count, num);
             for (int i = 0; i< randomNum.Count; i++) {
-                tempList.Add (list [randomNum [i]]);
+                tempList.Add (list [randomNum [i] - 1]);
             }
         }
 
@@ -752,10 +751,9 @@ public class XYAnimationControler : MonoBehaviour
     public IEnumerator gameOverExplosion(int moves, Node[,] nodeDatas)
     {
         GameObject prefab =Resources.Load("Prefab/XYEffect_point",typeof(GameObject)) as GameObject;
+        // One pointer a move, and no more pointers than the board holds elements.
+        moves = Mathf.Min(moves, XYAIControler.getInstance().getElementList(nodeDatas).Count);
         List<Node> nodeList=getRandomElement(moves,nodeDatas);
-        // The loop runs up to moves times but reads nodeList[i]; getRandomElement returns an empty
-        // list when fewer elements exist than moves, so the board must hold at least moves
-        // elements.
         for (int i = 0; i < moves; i++)
         {
             yield return new WaitForSeconds(0.4f);
@@ -874,11 +872,12 @@ public class XYAnimationControler : MonoBehaviour
         node.transform.parent = starter.transform.parent;
         node.transform.localPosition = starter.transform.localPosition;
         node.transform.name = "tempBox";
-        // Draws one random element and redraws until it has a live, unlocked, settled tile; if no
-        // such tile exists this loop never ends.
+        // Draws one random element and redraws a frame later until it has a live, unlocked,
+        // settled tile.
         Node destNode = getRandomElement(1, Scene.nodeDatas).ToArray()[0];
         while (destNode.node == null || destNode.isLocked || destNode.isEmpty || destNode.isMoving)
         {
+            yield return null;
             destNode = getRandomElement(1, Scene.nodeDatas).ToArray()[0];
         }
         // The callback receives a detached copy holding only coordinates and the view object,

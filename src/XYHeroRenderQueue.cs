@@ -6,8 +6,8 @@ public class XYHeroRenderQueue : MonoBehaviour
 
     void Start()
     {
-        // Only the first material of the mesh gets queue 3500. Any other materials keep their own
-        // queue.
-        this.GetComponent<MeshRenderer>().materials[0].renderQueue = 3500;
+        // Only the first material of the mesh gets the RenderQueue value. Any other materials keep
+        // their own queue.
+        this.GetComponent<MeshRenderer>().materials[0].renderQueue = RenderQueue;
     }
 }

@@ -164,7 +164,7 @@ public class XYSpineAnimationControler : MonoBehaviour {
     public void playBossAnimation(string boss,string animationName,bool stop = false)
     {
         skeletonAnimation = this.transform.FindChild("monster").FindChild("monster_" + boss).GetComponent(typeof(SkeletonAnimation)) as SkeletonAnimation;
-        StartCoroutine(bossAnimation(animationName,stop));
+        StartCoroutine(bossAnimation(animationName,stop,skeletonAnimation));
     }
 
     public void playBossEffectAnimation(string effectName)
@@ -187,10 +187,10 @@ public class XYSpineAnimationControler : MonoBehaviour {
        
     }
 
-    public IEnumerator bossAnimation(string animationName,bool stop)
+    public IEnumerator bossAnimation(string animationName,bool stop,SkeletonAnimation skeletonAnimation)
     {
-         // The 0.1s delay runs before the switch, so the field set by playBossAnimation is read
-         // only then; a second call in that window retargets this coroutine too.
+         // The 0.1s delay runs before the switch, on the boss skeleton that playBossAnimation
+         // found and handed in, so a hero animation in that window does not retarget it.
          yield return new WaitForSeconds(0.1f);
         skeletonAnimation.AnimationName = animationName;
         if (stop)

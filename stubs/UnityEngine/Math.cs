@@ -159,6 +159,7 @@ namespace UnityEngine
         public static float Sign(float f) { return f >= 0 ? 1 : -1; }
         public static float Clamp(float v, float min, float max) { return v < min ? min : v > max ? max : v; }
         public static int Clamp(int v, int min, int max) { return v < min ? min : v > max ? max : v; }
+        public static int Min(int a, int b) { return Math.Min(a, b); }
         public static float Lerp(float a, float b, float t) { return a + (b - a) * Clamp(t, 0, 1); }
     }
 

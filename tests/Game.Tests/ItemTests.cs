@@ -136,7 +136,8 @@ public class ItemTests
 	public void TheGoldBoxDropsAtTenMovesBreaksOnTheBoardAndItsRewardIsSaved()
 	{
 		// level 2 played for the first time drops it (firstPro 1); blue is its goal, so chains avoid blue
-		LocalData save = Enter(2, s => { s.addCurrentMaxLevel(); for (int i = 1; i < 4; i++) s.addCurrentGuideStage(); });
+		// mission 5 asks for two boxes opened
+		LocalData save = Enter(2, s => { s.addCurrentMaxLevel(); for (int i = 1; i < 4; i++) s.addCurrentGuideStage(); s.setMissionsId(new List<int> { 1, 2, 3, 4, 5 }); });
 		while (Panel.getInstance().Moves_n > 10)
 			PlayTests.Drag(PlayTests.Chain(n => n.colorType != 1) ?? PlayTests.Chain(n => true));
 		Node box = Board().Single(n => n.id == 20022);
@@ -154,6 +155,20 @@ public class ItemTests
 		Assert.Equal(1, save.getGoldBoxNum());
 		Assert.InRange(save.getPantaoNum() - pantao, 50, 100);
 		Assert.InRange(save.getChuiziNum() - chuizi, 0, 1);
+		Assert.Equal(1, save.getMissionsId()[5]);
+	}
+
+	[Fact]
+	public void ADroppedGoldBoxWaitsForTheBoardToSettleBeforeItLands()
+	{
+		Enter(2, s => { s.addCurrentMaxLevel(); for (int i = 1; i < 4; i++) s.addCurrentGuideStage(); });
+		foreach (Node n in Scene.nodeDatas) n.isMoving = true;
+		XYAnimationControler.getInstance().playDropBoxAnimation();
+		// the frames go on while every element still moves (run aside, so that a frame that never ends fails the test)
+		Assert.True(System.Threading.Tasks.Task.Run(() => EngineHost.Run(1.5f)).Wait(10000));
+		Assert.DoesNotContain(Board(), n => n.id == 20022);
+		foreach (Node n in Scene.nodeDatas) n.isMoving = false;
+		Assert.True(TestGame.RunUntil(() => Board().Any(n => n.id == 20022), 5));
 	}
 
 	[Fact]

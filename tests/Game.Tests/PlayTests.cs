@@ -52,6 +52,17 @@ public class PlayTests
 				|| Panel.getInstance().Goal1_n <= 0 && Panel.getInstance().Goal2_n <= 0 && Panel.getInstance().Goal3_n <= 0), 15));
 	}
 
+	/// <summary>Presses on the first cell and moves over the others, holding the chain without releasing it.</summary>
+	static void Hold(params Node[] cells)
+	{
+		foreach (Node n in cells)
+		{
+			Transform button = Host.Find("Panel/PlayField/LayerButton/Button" + n.x + "_" + n.y).transform;
+			EngineHost.SetMouse(Host.Find("Panel/Camera").GetComponent<Camera>().WorldToScreenPoint(button.position), true);
+			EngineHost.Run(0.1f);
+		}
+	}
+
 	static bool Shown(string path)
 	{
 		GameObject go = Host.Find(path);
@@ -70,11 +81,14 @@ public class PlayTests
 	{
 		LocalData save = StartLevel(1);
 		int pantao = save.getPantaoNum(), chuizi = save.getChuiziNum();
+		// more moves left at the end than the board holds elements: each element is pointed at and explodes
+		Panel.getInstance().Moves_n = 60;
 		while (Panel.getInstance().Goal1_n > 0 && Panel.getInstance().Moves_n > 0)
 			Drag(Chain(n => n.colorType == Red) ?? Chain(n => true));
 		int movesLeft = Panel.getInstance().Moves_n;
 		Assert.True(movesLeft > 0);
 		Assert.True(TestGame.RunUntil(() => Shown("Panel/UISuccess/Success"), 2 + 0.6f * movesLeft + 1));
+		Assert.NotEmpty(GameConst.nodeArr);
 		Assert.Equal(movesLeft.ToString(), TestGame.Label("Panel/UISuccess/Success/jiangli/jiangli/pantao"));
 		Assert.Equal("2", TestGame.Label("Panel/UISuccess/Success/jiangli/jiangli/chuizi"));
 		Assert.Equal(pantao + movesLeft, save.getPantaoNum());
@@ -90,6 +104,8 @@ public class PlayTests
 	{
 		// level 4: clear the mud (6) and 15 yellow; no chain here touches the mud
 		StartLevel(4);
+		DataWeight weight = DataSource.weightMap[4];   // purple refills: a chain off the mud is always left
+		weight.redweight = weight.blueweight = weight.yellowweight = weight.greenweight = weight.goldweight = 0;
 		// the fail screen and its restart stay hidden during play
 		Assert.False(Host.Click("Panel/UIFail/Fail/XYButtonRestart"));
 		for (int round = 0; round < 2; round++)
@@ -167,6 +183,25 @@ public class PlayTests
 		Assert.Same(first, Scene.nodeDatas[two[0].x, two[0].y].node);
 		Assert.False(Scene.nodeDatas[two[0].x, two[0].y].isSelected);
 		Assert.Equal(0, Scene.ClickRecordTop);
+	}
+
+	[Fact]
+	public void AHeldChainOfTwoCollectsNoDiamondAndAChangeBallTurnsOnlyItsRow()
+	{
+		// level 6 past its tutorial: the blue change-skill ball 10142 (a row, one cell each way) at (3,3), a diamond by (2,3)
+		StartLevel(6, save => { for (int i = 0; i < 6; i++) save.addCurrentGuideStage(); });
+		Node first = Scene.nodeDatas[2, 3], below = Scene.nodeDatas[1, 3];
+		Monster diamond = new Monster();
+		diamond.initWithData(below.node.transform.parent, 20004, 1, 3);
+		Scene.nodeDatas[1, 3] = diamond;
+		long[] before = Scene.nodeDatas.Cast<Node>().Select(n => n.id).ToArray();
+		Hold(first, Scene.nodeDatas[3, 3]);
+		Assert.Empty(GameConst.diamondArr);
+		Assert.False(diamond.isInDiamondArr);
+		long[] after = Scene.nodeDatas.Cast<Node>().Select(n => n.id).ToArray();
+		int[] changed = Enumerable.Range(0, after.Length).Where(i => after[i] != before[i]).ToArray();
+		Assert.All(changed, i => Assert.Equal(3, i / Scene.nodeDatas.GetLength(1)));
+		Assert.Equal(10001, Scene.nodeDatas[3, 2].id);
 	}
 
 	[Fact]
@@ -294,6 +329,9 @@ public class PlayTests
 			Drag(Chain(n => n.colorType == Purple) ?? Chain(n => true));
 		Node ball = Scene.nodeDatas.Cast<Node>().Single(isBall);
 		Assert.Equal(10162, ball.id);
+		// the hero's avatar flew to the cell it turned into the ball
+		FinishAnim anim = Scene.getInstance().skillArray.Where(s => s != null && s.usSkillObj != null).Select(s => s.usSkillObj.GetComponent<FinishAnim>()).Single(f => (object)f.skillAvatar != null);
+		Assert.Equal(ball.node.transform.position, anim.skillAvatar.transform.position);
 		Assert.Equal(6, ball.x);
 		Assert.StartsWith("skilld", Host.Board().Split('\n')[0].Substring(2 + 10 * ball.y));
 		Assert.Equal(1f, Host.Find("Panel/SkillTrayPurple/SkillTrayPurple/SkillBG1").GetComponent<UI2DSprite>().fillAmount);
