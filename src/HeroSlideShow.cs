@@ -121,7 +121,8 @@ public class HeroSlideShow : MonoBehaviour {
                     {
                         // nameColor is declared inside the loop, so each closure captures its own
                         // colour.
-                        clickDelegate(obj, nameColor);
+                        if (isPressed)
+                            clickDelegate(obj, nameColor);
                     };
                 }
             }
@@ -196,7 +197,7 @@ public class HeroSlideShow : MonoBehaviour {
 				if(heroObjectPos[_heroIndexPos].x - slideObject.localPosition.x >= heroSlideDistance)
                 {
 					Debug.Log(_heroIndexPos+"OnMouseClick"+isPress);
-					_heroIndexPos = _heroIndexPos+1;
+					_heroIndexPos = _heroIndexPos+change;
 					slideObject.localPosition = heroObjectPos[_heroIndexPos];
 					// Tint index runs opposite to slot index: slot 1 shows Yellow, slot 5 Purple.
 					gradientColor((Color)(6 - _heroIndexPos));

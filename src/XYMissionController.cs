@@ -116,9 +116,9 @@ public class XYMissionController : MonoBehaviour {
 			if(GameConst.missionidWithType.ContainsKey(id)){
 				continue;
 			}
-			if (!trunkTypes.Contains (missionData.missionType)) {
+			if (!trunkTypes.Contains (id)) {
 				Debug.Log("missionId:" + missionData.missionId);
-				trunkTypes.Add(missionData.missionType);
+				trunkTypes.Add(id);
 				trunksDefine.Add(missionData.missionId);
 			} else {
 				continue;

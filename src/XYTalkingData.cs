@@ -79,17 +79,17 @@ public class XYTalkingData : MonoBehaviour
         TalkingDataGA.OnEnd();
     }
 
-    void OnApplicationPause()
+    void OnApplicationPause(bool pause)
     {
-        if (startOver)
+        if (startOver && pause)
         {
             TalkingDataGA.OnEnd();
         }
     }
 
-    void OnApplicationFocus()
+    void OnApplicationFocus(bool focus)
     {
-        if (startOver)
+        if (startOver && focus)
         {
             TalkingDataGA.OnStart(appId, chanelId);
         }

@@ -6,7 +6,7 @@ public class XYUIBuyPrefabControler : MonoBehaviour {
 
     public void init(string num, DataShop data){
         gameObject.SetActive(true);
-        ldata = new DataShop();
+        ldata = data;
         transform.FindChild ("Tips").GetComponent<UILabel> ().text = data.description;
         transform.FindChild ("Tips").GetComponent<UI2DSprite> ().sprite2D = ResControler.getInstance ().getSprite ("UI/" + data.icon, data.icon);
     }

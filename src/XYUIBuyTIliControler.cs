@@ -32,7 +32,7 @@ public class XYUIBuyTIliControler : MonoBehaviour {
         if(needAnimation)
         {
             Transform animation = GameObject.Find("UPNGUILayer").transform.FindChild("SpineAnimation");
-            needAnimation = true;
+            needAnimation = false;
             for (int i = 0; i < animation.childCount; i++)
             {
                 animation.GetChild(i).gameObject.SetActive(true);
@@ -46,7 +46,7 @@ public class XYUIBuyTIliControler : MonoBehaviour {
         if (needAnimation)
         {
             Transform animation = GameObject.Find("UPNGUILayer").transform.FindChild("SpineAnimation");
-            needAnimation = true;
+            needAnimation = false;
             for (int i = 0; i < animation.childCount; i++)
             {
                 animation.GetChild(i).gameObject.SetActive(true);

@@ -30,6 +30,10 @@ public class XYUILevelCheckControler : MonoBehaviour {
 		List<long> skillList = LocalData.getInstance().getUnlockedSkillsWithLevel();
 		int skillLevel2Num=0;
 		int unlockSkillNum=0;
+		checkValue.FindChild("Tips1").FindChild("check_ok").gameObject.SetActive(false);
+		checkValue.FindChild("Tips1").FindChild("check").gameObject.SetActive(true);
+		checkValue.FindChild("Tips2").FindChild("check_ok").gameObject.SetActive(false);
+		checkValue.FindChild("Tips2").FindChild("check").gameObject.SetActive(true);
 				// First rule: enough unlocked skills; if not, the button leads to the lottery
 				// instead.
 				if(skillList.ToArray().Length >= limit1){

@@ -246,10 +246,11 @@ public class XYUILottery : MonoBehaviour {
                         {
                             LocalData.getInstance().addLotteryOnce();
                             // On this guide stage the reward is fixed: this skill id is shown and
-                            // levelled up instead of a random draw, and the return skips eggNum++,
-                            // so this egg does not count toward the nine that trigger a reset.
+                            // levelled up instead of a random draw; the egg still counts toward the
+                            // nine that trigger a reset.
                             clickObj.GetComponent<XYUIEasterEgg>().onResultSkill(10142);
                             LocalData.getInstance().skillLevelUp(10142L,1);
+                            eggNum++;
                             return;
                         }
                     }

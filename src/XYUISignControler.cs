@@ -43,7 +43,7 @@ public class XYUISignControler : MonoBehaviour
         {
             num1 = 0;
         }
-        int num2 = num1 % 7;
+        int num2 = flag ? (num1 - 1) % 7 + 1 : num1 % 7;
         for (int index = 1; index <= 7; ++index)
         {
             bool flag1 = false;

@@ -251,6 +251,16 @@ public class MenuTests
 		Assert.Equal(5, save.getYuanbaoNum());
 		Assert.Equal(3, save.getMissionsId()[4]);   // the finished one stays, the others start again
 		Assert.Equal(3, save.getMissionsId().Values.Sum());
+
+		// the new ones differ by kind (the target, else the type), so two item missions may come together
+		save.addYuanbaoNum(400);
+		bool twoItems = false;
+		for (int i = 0; i < 40 && !twoItems; i++)
+		{
+			Host.Click(Panel + "UIMission/B_refresh");
+			twoItems = save.getMissionsId().Keys.Count(id => DataSource.mapMission[id].missionType == (int)MissionType.UseHulu) >= 2;
+		}
+		Assert.True(twoItems);
 	}
 
 	const string Shop = Panel + "UIShop/";
