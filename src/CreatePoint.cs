@@ -279,9 +279,12 @@ public class CreatePoint : MonoBehaviour
                     string jsonData = JsonMapper.ToJson(t);
                     sw.WriteLine(jsonData);
                     Destroy(hit.transform.gameObject);
-                    // The count goes down on removal, so the next new marker can reuse a name that
-                    // was already written.
-                    numOfPoints--;
+                    // The count goes down only when the newest marker is removed, so a new marker never
+                    // takes the name of one that still stands.
+                    if (t.name == "MyNode_" + numOfPoints)
+                    {
+                        numOfPoints--;
+                    }
                     Debug.Log(jsonData);
                 }
                 else

@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.IO;
+using System.Globalization;
 using LitJson;
 
 /// <summary>
@@ -41,11 +42,11 @@ public class SaveCurrentUpScene : MonoBehaviour
             Transform trans = transform.FindChild(layersName[i]);
             // One record per line: a depth prefix, then name, position xyz, rotation xyz, scale
             // xyz, and optionally "SpriteRenderer:<name>". Every field ends with a comma, which is
-            // what getCurrentElement relies on. Floats use the current culture's formatting, and
-            // any comma in a name shifts the fields that follow it.
-            string str2 = "," + trans.name + "," + trans.localPosition.x + "," + trans.localPosition.y + "," + trans.localPosition.z + "," + trans.localEulerAngles.x + "," + trans.localEulerAngles.y + "," + trans.localEulerAngles.z + "," + trans.localScale.x + "," + trans.localScale.y + "," + trans.localScale.z + ",";
-            // A SpriteRenderer with no sprite assigned makes .sprite.name throw here.
-            if(trans.gameObject.GetComponent(typeof(SpriteRenderer)) != null)
+            // what getCurrentElement relies on. Floats are written and read in the invariant culture,
+            // and any comma in a name shifts the fields that follow it.
+            string str2 = "," + trans.name + "," + trans.localPosition.x.ToString(CultureInfo.InvariantCulture) + "," + trans.localPosition.y.ToString(CultureInfo.InvariantCulture) + "," + trans.localPosition.z.ToString(CultureInfo.InvariantCulture) + "," + trans.localEulerAngles.x.ToString(CultureInfo.InvariantCulture) + "," + trans.localEulerAngles.y.ToString(CultureInfo.InvariantCulture) + "," + trans.localEulerAngles.z.ToString(CultureInfo.InvariantCulture) + "," + trans.localScale.x.ToString(CultureInfo.InvariantCulture) + "," + trans.localScale.y.ToString(CultureInfo.InvariantCulture) + "," + trans.localScale.z.ToString(CultureInfo.InvariantCulture) + ",";
+            // A SpriteRenderer with no sprite assigned writes no sprite field.
+            if(trans.gameObject.GetComponent(typeof(SpriteRenderer)) != null && trans.gameObject.GetComponent<SpriteRenderer>().sprite != null)
             {
                 str2 = str2 + "SpriteRenderer:" + trans.gameObject.GetComponent<SpriteRenderer>().sprite.name + ",";
             }
@@ -55,8 +56,8 @@ public class SaveCurrentUpScene : MonoBehaviour
             for(int j = 0; j < trans.childCount; j++)
             {
                 Transform trans1 = trans.GetChild(j);
-                str2 = "-," + trans1.name + "," + trans1.localPosition.x + "," + trans1.localPosition.y + "," + trans1.localPosition.z + "," + trans1.localEulerAngles.x + "," + trans1.localEulerAngles.y + "," + trans1.localEulerAngles.z + "," + trans1.localScale.x + "," + trans1.localScale.y + "," + trans1.localScale.z + ",";
-                if (trans1.gameObject.GetComponent(typeof(SpriteRenderer)) != null)
+                str2 = "-," + trans1.name + "," + trans1.localPosition.x.ToString(CultureInfo.InvariantCulture) + "," + trans1.localPosition.y.ToString(CultureInfo.InvariantCulture) + "," + trans1.localPosition.z.ToString(CultureInfo.InvariantCulture) + "," + trans1.localEulerAngles.x.ToString(CultureInfo.InvariantCulture) + "," + trans1.localEulerAngles.y.ToString(CultureInfo.InvariantCulture) + "," + trans1.localEulerAngles.z.ToString(CultureInfo.InvariantCulture) + "," + trans1.localScale.x.ToString(CultureInfo.InvariantCulture) + "," + trans1.localScale.y.ToString(CultureInfo.InvariantCulture) + "," + trans1.localScale.z.ToString(CultureInfo.InvariantCulture) + ",";
+                if (trans1.gameObject.GetComponent(typeof(SpriteRenderer)) != null && trans1.gameObject.GetComponent<SpriteRenderer>().sprite != null)
                 {
                     str2 = str2 + "SpriteRenderer:" + trans1.gameObject.GetComponent<SpriteRenderer>().sprite.name + ",";
                 }
@@ -65,8 +66,8 @@ public class SaveCurrentUpScene : MonoBehaviour
                 for (int k = 0; k < trans1.childCount; k++)
                 {
                     Transform trans2 = trans1.GetChild(k);
-                    str2 = "--," + trans2.name + "," + trans2.localPosition.x + "," + trans2.localPosition.y + "," + trans2.localPosition.z + "," + trans2.localEulerAngles.x + "," + trans2.localEulerAngles.y + "," + trans2.localEulerAngles.z + "," + trans2.localScale.x + "," + trans2.localScale.y + "," + trans2.localScale.z + ",";
-                    if (trans2.gameObject.GetComponent(typeof(SpriteRenderer)) != null)
+                    str2 = "--," + trans2.name + "," + trans2.localPosition.x.ToString(CultureInfo.InvariantCulture) + "," + trans2.localPosition.y.ToString(CultureInfo.InvariantCulture) + "," + trans2.localPosition.z.ToString(CultureInfo.InvariantCulture) + "," + trans2.localEulerAngles.x.ToString(CultureInfo.InvariantCulture) + "," + trans2.localEulerAngles.y.ToString(CultureInfo.InvariantCulture) + "," + trans2.localEulerAngles.z.ToString(CultureInfo.InvariantCulture) + "," + trans2.localScale.x.ToString(CultureInfo.InvariantCulture) + "," + trans2.localScale.y.ToString(CultureInfo.InvariantCulture) + "," + trans2.localScale.z.ToString(CultureInfo.InvariantCulture) + ",";
+                    if (trans2.gameObject.GetComponent(typeof(SpriteRenderer)) != null && trans2.gameObject.GetComponent<SpriteRenderer>().sprite != null)
                     {
                         str2 = str2 + "SpriteRenderer:" + trans2.gameObject.GetComponent<SpriteRenderer>().sprite.name + ",";
                     }
@@ -75,8 +76,8 @@ public class SaveCurrentUpScene : MonoBehaviour
                     for (int m = 0; m < trans2.childCount; m++)
                     {
                         Transform trans3 = trans2.GetChild(m);
-                        str2 = "---," + trans3.name + "," + trans3.localPosition.x + "," + trans3.localPosition.y + "," + trans3.localPosition.z + "," + trans3.localEulerAngles.x + "," + trans3.localEulerAngles.y + "," + trans3.localEulerAngles.z + "," + trans3.localScale.x + "," + trans3.localScale.y + "," + trans3.localScale.z + ",";
-                        if (trans3.gameObject.GetComponent(typeof(SpriteRenderer)) != null)
+                        str2 = "---," + trans3.name + "," + trans3.localPosition.x.ToString(CultureInfo.InvariantCulture) + "," + trans3.localPosition.y.ToString(CultureInfo.InvariantCulture) + "," + trans3.localPosition.z.ToString(CultureInfo.InvariantCulture) + "," + trans3.localEulerAngles.x.ToString(CultureInfo.InvariantCulture) + "," + trans3.localEulerAngles.y.ToString(CultureInfo.InvariantCulture) + "," + trans3.localEulerAngles.z.ToString(CultureInfo.InvariantCulture) + "," + trans3.localScale.x.ToString(CultureInfo.InvariantCulture) + "," + trans3.localScale.y.ToString(CultureInfo.InvariantCulture) + "," + trans3.localScale.z.ToString(CultureInfo.InvariantCulture) + ",";
+                        if (trans3.gameObject.GetComponent(typeof(SpriteRenderer)) != null && trans3.gameObject.GetComponent<SpriteRenderer>().sprite != null)
                         {
                             str2 = str2 + "SpriteRenderer:" + trans3.gameObject.GetComponent<SpriteRenderer>().sprite.name + ",";
                         }
@@ -136,9 +137,9 @@ public class SaveCurrentUpScene : MonoBehaviour
                     parent1 = go.transform;
                     parent1.parent = transform;
                     parent1.name = getCurrentElement(line, out line);
-                    parent1.localPosition = new Vector3(float.Parse(getCurrentElement(line, out line)), float.Parse(getCurrentElement(line, out line)), float.Parse(getCurrentElement(line, out line)));
-                    parent1.localEulerAngles = new Vector3(float.Parse(getCurrentElement(line, out line)), float.Parse(getCurrentElement(line, out line)), float.Parse(getCurrentElement(line, out line)));
-                    parent1.localScale = new Vector3(float.Parse(getCurrentElement(line, out line)), float.Parse(getCurrentElement(line, out line)), float.Parse(getCurrentElement(line, out line)));
+                    parent1.localPosition = new Vector3(float.Parse(getCurrentElement(line, out line), CultureInfo.InvariantCulture), float.Parse(getCurrentElement(line, out line), CultureInfo.InvariantCulture), float.Parse(getCurrentElement(line, out line), CultureInfo.InvariantCulture));
+                    parent1.localEulerAngles = new Vector3(float.Parse(getCurrentElement(line, out line), CultureInfo.InvariantCulture), float.Parse(getCurrentElement(line, out line), CultureInfo.InvariantCulture), float.Parse(getCurrentElement(line, out line), CultureInfo.InvariantCulture));
+                    parent1.localScale = new Vector3(float.Parse(getCurrentElement(line, out line), CultureInfo.InvariantCulture), float.Parse(getCurrentElement(line, out line), CultureInfo.InvariantCulture), float.Parse(getCurrentElement(line, out line), CultureInfo.InvariantCulture));
                     // Every top-level line except LayerBackground gets a SwitchLeftRight
                     // component.
                     if(parent1.name != "LayerBackground")
@@ -162,9 +163,9 @@ public class SaveCurrentUpScene : MonoBehaviour
                     // before any "," line therefore attaches to this object itself.
                     parent2.parent = parent1;
                     parent2.name = getCurrentElement(line, out line);
-                    parent2.localPosition = new Vector3(float.Parse(getCurrentElement(line, out line)), float.Parse(getCurrentElement(line, out line)), float.Parse(getCurrentElement(line, out line)));
-                    parent2.localEulerAngles = new Vector3(float.Parse(getCurrentElement(line, out line)), float.Parse(getCurrentElement(line, out line)), float.Parse(getCurrentElement(line, out line)));
-                    parent2.localScale = new Vector3(float.Parse(getCurrentElement(line, out line)), float.Parse(getCurrentElement(line, out line)), float.Parse(getCurrentElement(line, out line)));
+                    parent2.localPosition = new Vector3(float.Parse(getCurrentElement(line, out line), CultureInfo.InvariantCulture), float.Parse(getCurrentElement(line, out line), CultureInfo.InvariantCulture), float.Parse(getCurrentElement(line, out line), CultureInfo.InvariantCulture));
+                    parent2.localEulerAngles = new Vector3(float.Parse(getCurrentElement(line, out line), CultureInfo.InvariantCulture), float.Parse(getCurrentElement(line, out line), CultureInfo.InvariantCulture), float.Parse(getCurrentElement(line, out line), CultureInfo.InvariantCulture));
+                    parent2.localScale = new Vector3(float.Parse(getCurrentElement(line, out line), CultureInfo.InvariantCulture), float.Parse(getCurrentElement(line, out line), CultureInfo.InvariantCulture), float.Parse(getCurrentElement(line, out line), CultureInfo.InvariantCulture));
                     if (line.Contains("SpriteRenderer:"))
                     {
                         parent2.gameObject.AddComponent("SpriteRenderer");
@@ -177,9 +178,9 @@ public class SaveCurrentUpScene : MonoBehaviour
                     parent3 = go.transform;
                     parent3.parent = parent2;
                     parent3.name = getCurrentElement(line, out line);
-                    parent3.localPosition = new Vector3(float.Parse(getCurrentElement(line, out line)), float.Parse(getCurrentElement(line, out line)), float.Parse(getCurrentElement(line, out line)));
-                    parent3.localEulerAngles = new Vector3(float.Parse(getCurrentElement(line, out line)), float.Parse(getCurrentElement(line, out line)), float.Parse(getCurrentElement(line, out line)));
-                    parent3.localScale = new Vector3(float.Parse(getCurrentElement(line, out line)), float.Parse(getCurrentElement(line, out line)), float.Parse(getCurrentElement(line, out line)));
+                    parent3.localPosition = new Vector3(float.Parse(getCurrentElement(line, out line), CultureInfo.InvariantCulture), float.Parse(getCurrentElement(line, out line), CultureInfo.InvariantCulture), float.Parse(getCurrentElement(line, out line), CultureInfo.InvariantCulture));
+                    parent3.localEulerAngles = new Vector3(float.Parse(getCurrentElement(line, out line), CultureInfo.InvariantCulture), float.Parse(getCurrentElement(line, out line), CultureInfo.InvariantCulture), float.Parse(getCurrentElement(line, out line), CultureInfo.InvariantCulture));
+                    parent3.localScale = new Vector3(float.Parse(getCurrentElement(line, out line), CultureInfo.InvariantCulture), float.Parse(getCurrentElement(line, out line), CultureInfo.InvariantCulture), float.Parse(getCurrentElement(line, out line), CultureInfo.InvariantCulture));
                     if (line.Contains("SpriteRenderer:"))
                     {
                         parent3.gameObject.AddComponent("SpriteRenderer");
@@ -193,9 +194,9 @@ public class SaveCurrentUpScene : MonoBehaviour
                     temp = go.transform;
                     temp.parent = parent3;
                     temp.name = getCurrentElement(line, out line);
-                    temp.localPosition = new Vector3(float.Parse(getCurrentElement(line, out line)), float.Parse(getCurrentElement(line, out line)), float.Parse(getCurrentElement(line, out line)));
-                    temp.localEulerAngles = new Vector3(float.Parse(getCurrentElement(line, out line)), float.Parse(getCurrentElement(line, out line)), float.Parse(getCurrentElement(line, out line)));
-                    temp.localScale = new Vector3(float.Parse(getCurrentElement(line, out line)), float.Parse(getCurrentElement(line, out line)), float.Parse(getCurrentElement(line, out line)));
+                    temp.localPosition = new Vector3(float.Parse(getCurrentElement(line, out line), CultureInfo.InvariantCulture), float.Parse(getCurrentElement(line, out line), CultureInfo.InvariantCulture), float.Parse(getCurrentElement(line, out line), CultureInfo.InvariantCulture));
+                    temp.localEulerAngles = new Vector3(float.Parse(getCurrentElement(line, out line), CultureInfo.InvariantCulture), float.Parse(getCurrentElement(line, out line), CultureInfo.InvariantCulture), float.Parse(getCurrentElement(line, out line), CultureInfo.InvariantCulture));
+                    temp.localScale = new Vector3(float.Parse(getCurrentElement(line, out line), CultureInfo.InvariantCulture), float.Parse(getCurrentElement(line, out line), CultureInfo.InvariantCulture), float.Parse(getCurrentElement(line, out line), CultureInfo.InvariantCulture));
                     if (line.Contains("SpriteRenderer:"))
                     {
                         temp.gameObject.AddComponent("SpriteRenderer");
@@ -228,9 +229,9 @@ public class SaveCurrentUpScene : MonoBehaviour
                     parent1 = go.transform;
                     parent1.parent = transform;
                     parent1.name = getCurrentElement(line, out line);
-                    parent1.localPosition = new Vector3(float.Parse(getCurrentElement(line, out line)), float.Parse(getCurrentElement(line, out line)), float.Parse(getCurrentElement(line, out line)));
-                    parent1.localEulerAngles = new Vector3(float.Parse(getCurrentElement(line, out line)), float.Parse(getCurrentElement(line, out line)), float.Parse(getCurrentElement(line, out line)));
-                    parent1.localScale = new Vector3(float.Parse(getCurrentElement(line, out line)), float.Parse(getCurrentElement(line, out line)), float.Parse(getCurrentElement(line, out line)));
+                    parent1.localPosition = new Vector3(float.Parse(getCurrentElement(line, out line), CultureInfo.InvariantCulture), float.Parse(getCurrentElement(line, out line), CultureInfo.InvariantCulture), float.Parse(getCurrentElement(line, out line), CultureInfo.InvariantCulture));
+                    parent1.localEulerAngles = new Vector3(float.Parse(getCurrentElement(line, out line), CultureInfo.InvariantCulture), float.Parse(getCurrentElement(line, out line), CultureInfo.InvariantCulture), float.Parse(getCurrentElement(line, out line), CultureInfo.InvariantCulture));
+                    parent1.localScale = new Vector3(float.Parse(getCurrentElement(line, out line), CultureInfo.InvariantCulture), float.Parse(getCurrentElement(line, out line), CultureInfo.InvariantCulture), float.Parse(getCurrentElement(line, out line), CultureInfo.InvariantCulture));
                     if (parent1.name != "LayerBackground")
                     {
                         parent1.gameObject.AddComponent("SwitchLeftRight");
@@ -248,9 +249,9 @@ public class SaveCurrentUpScene : MonoBehaviour
                     parent2 = go.transform;
                     parent2.parent = parent1;
                     parent2.name = getCurrentElement(line, out line);
-                    parent2.localPosition = new Vector3(float.Parse(getCurrentElement(line, out line)), float.Parse(getCurrentElement(line, out line)), float.Parse(getCurrentElement(line, out line)));
-                    parent2.localEulerAngles = new Vector3(float.Parse(getCurrentElement(line, out line)), float.Parse(getCurrentElement(line, out line)), float.Parse(getCurrentElement(line, out line)));
-                    parent2.localScale = new Vector3(float.Parse(getCurrentElement(line, out line)), float.Parse(getCurrentElement(line, out line)), float.Parse(getCurrentElement(line, out line)));
+                    parent2.localPosition = new Vector3(float.Parse(getCurrentElement(line, out line), CultureInfo.InvariantCulture), float.Parse(getCurrentElement(line, out line), CultureInfo.InvariantCulture), float.Parse(getCurrentElement(line, out line), CultureInfo.InvariantCulture));
+                    parent2.localEulerAngles = new Vector3(float.Parse(getCurrentElement(line, out line), CultureInfo.InvariantCulture), float.Parse(getCurrentElement(line, out line), CultureInfo.InvariantCulture), float.Parse(getCurrentElement(line, out line), CultureInfo.InvariantCulture));
+                    parent2.localScale = new Vector3(float.Parse(getCurrentElement(line, out line), CultureInfo.InvariantCulture), float.Parse(getCurrentElement(line, out line), CultureInfo.InvariantCulture), float.Parse(getCurrentElement(line, out line), CultureInfo.InvariantCulture));
                     if (line.Contains("SpriteRenderer:"))
                     {
                         parent2.gameObject.AddComponent("SpriteRenderer");
@@ -264,9 +265,9 @@ public class SaveCurrentUpScene : MonoBehaviour
                     parent3 = go.transform;
                     parent3.parent = parent2;
                     parent3.name = getCurrentElement(line, out line);
-                    parent3.localPosition = new Vector3(float.Parse(getCurrentElement(line, out line)), float.Parse(getCurrentElement(line, out line)), float.Parse(getCurrentElement(line, out line)));
-                    parent3.localEulerAngles = new Vector3(float.Parse(getCurrentElement(line, out line)), float.Parse(getCurrentElement(line, out line)), float.Parse(getCurrentElement(line, out line)));
-                    parent3.localScale = new Vector3(float.Parse(getCurrentElement(line, out line)), float.Parse(getCurrentElement(line, out line)), float.Parse(getCurrentElement(line, out line)));
+                    parent3.localPosition = new Vector3(float.Parse(getCurrentElement(line, out line), CultureInfo.InvariantCulture), float.Parse(getCurrentElement(line, out line), CultureInfo.InvariantCulture), float.Parse(getCurrentElement(line, out line), CultureInfo.InvariantCulture));
+                    parent3.localEulerAngles = new Vector3(float.Parse(getCurrentElement(line, out line), CultureInfo.InvariantCulture), float.Parse(getCurrentElement(line, out line), CultureInfo.InvariantCulture), float.Parse(getCurrentElement(line, out line), CultureInfo.InvariantCulture));
+                    parent3.localScale = new Vector3(float.Parse(getCurrentElement(line, out line), CultureInfo.InvariantCulture), float.Parse(getCurrentElement(line, out line), CultureInfo.InvariantCulture), float.Parse(getCurrentElement(line, out line), CultureInfo.InvariantCulture));
                     if (line.Contains("SpriteRenderer:"))
                     {
                         parent3.gameObject.AddComponent("SpriteRenderer");
@@ -281,9 +282,9 @@ public class SaveCurrentUpScene : MonoBehaviour
                     temp = go.transform;
                     temp.parent = parent3;
                     temp.name = getCurrentElement(line, out line);
-                    temp.localPosition = new Vector3(float.Parse(getCurrentElement(line, out line)), float.Parse(getCurrentElement(line, out line)), float.Parse(getCurrentElement(line, out line)));
-                    temp.localEulerAngles = new Vector3(float.Parse(getCurrentElement(line, out line)), float.Parse(getCurrentElement(line, out line)), float.Parse(getCurrentElement(line, out line)));
-                    temp.localScale = new Vector3(float.Parse(getCurrentElement(line, out line)), float.Parse(getCurrentElement(line, out line)), float.Parse(getCurrentElement(line, out line)));
+                    temp.localPosition = new Vector3(float.Parse(getCurrentElement(line, out line), CultureInfo.InvariantCulture), float.Parse(getCurrentElement(line, out line), CultureInfo.InvariantCulture), float.Parse(getCurrentElement(line, out line), CultureInfo.InvariantCulture));
+                    temp.localEulerAngles = new Vector3(float.Parse(getCurrentElement(line, out line), CultureInfo.InvariantCulture), float.Parse(getCurrentElement(line, out line), CultureInfo.InvariantCulture), float.Parse(getCurrentElement(line, out line), CultureInfo.InvariantCulture));
+                    temp.localScale = new Vector3(float.Parse(getCurrentElement(line, out line), CultureInfo.InvariantCulture), float.Parse(getCurrentElement(line, out line), CultureInfo.InvariantCulture), float.Parse(getCurrentElement(line, out line), CultureInfo.InvariantCulture));
                     if (line.Contains("SpriteRenderer:"))
                     {
                         temp.gameObject.AddComponent("SpriteRenderer");

@@ -51,9 +51,8 @@ public class Tools : MonoBehaviour
     static void CreateFile(string path ,string  name , byte[]  info , int length){
         Debug.Log("localPath"+path +name);
         System.IO.Stream sw;
-        // Checks a fixed path rather than path and name, so any call returns early once that one
-        // file exists.
-        System.IO.FileInfo t =  new  System.IO.FileInfo("sdcard/bestfriend/Map.json");
+        // Returns early when the file at path and name already exists.
+        System.IO.FileInfo t =  new  System.IO.FileInfo(path + name);
 
     if(!t.Exists)
      {

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
@@ -58,9 +59,12 @@ public class ToolTests
 		Assert.NotNull(Host.Find("3DGround/Ground0/Nation0/ground0/MyNode_2"));
 		run("mouse 3DGround/Ground0/Nation0/ground0/MyNode_1");
 		Assert.Null(Host.Find("3DGround/Ground0/Nation0/ground0/MyNode_1"));
+		// a marker placed while MyNode_2 stands takes a number of its own
+		run("mouse 500 300");
+		Assert.NotNull(Host.Find("3DGround/Ground0/Nation0/ground0/MyNode_3"));
 		run("stop");
 		string[] lines = File.ReadAllLines(Path.Combine(assets, "point2.json"));
-		Assert.Equal(3, lines.Length);
+		Assert.Equal(4, lines.Length);
 		Assert.StartsWith("{\"name\":\"MyNode_1\",\"isShow\":true,\"mPosX\":0.0,\"mPosY\":0.0,\"mPosZ\":-0.5,", lines[0]);
 		Assert.EndsWith("\"parentName\":\"ground0\"}", lines[1]);
 		Assert.StartsWith("{\"name\":\"MyNode_1\",\"isShow\":false,", lines[2]);
@@ -111,12 +115,16 @@ public class ToolTests
 	public void TheUpperSceneIsSavedByLayersAndImportedBack()
 	{
 		string assets = bootForTool();
-		run("tool upscene", "call UpScene import scene01.txt", "set UpScene UpScene edited", "call UpScene save");
+		run("tool upscene", "call UpScene import scene01.txt", "set UpScene UpScene edited");
+		// a sprite renderer with no sprite yet is saved without one
+		Host.Find("UpScene/LayerForeground/Left").GetComponent<SpriteRenderer>().sprite = null;
+		run("call UpScene save");
 		string file = Path.Combine(assets, "edited.txt");
 		string[] lines = File.ReadAllLines(file);
 		Assert.Equal(14, lines.Length);
 		Assert.Equal(",LayerBackground,0,0,0,0,0,0,1,1,1,", lines[0]);
 		Assert.Equal("-,BG,0,0,0,0,0,0,1,1,1,SpriteRenderer:scene01_bg,", lines[1]);
+		Assert.Equal("-,Left,0,0,0,0,0,0,1,1,1,", lines[3]);
 		File.WriteAllText(file, File.ReadAllText(file).Replace("-,BG,0,", "-,BG,5,"));
 		run("call UpScene import");
 		Assert.Equal(5f, Host.Find("UpScene/LayerBackground/BG").transform.localPosition.x);
@@ -126,6 +134,28 @@ public class ToolTests
 		run("tool upscene", "call UpScene import edited.txt");
 		Assert.Equal(5f, Host.Find("UpScene/LayerBackground/BG").transform.localPosition.x);
 		Assert.NotNull(Host.Find("UpScene/LayerFourthground/Right"));
+	}
+
+	[Fact]
+	public void AnUpperSceneWithFractionsIsSavedAndImportedBackUnderACommaDecimalCulture()
+	{
+		bootForTool();
+		CultureInfo culture = CultureInfo.CurrentCulture;
+		CultureInfo comma = (CultureInfo)CultureInfo.InvariantCulture.Clone();
+		comma.NumberFormat.NumberDecimalSeparator = ",";
+		comma.NumberFormat.NumberGroupSeparator = ".";
+		CultureInfo.CurrentCulture = comma;
+		try
+		{
+			run("tool upscene", "call UpScene import scene01.txt", "set UpScene UpScene edited");
+			Host.Find("UpScene/LayerBackground/BG").transform.localPosition = new Vector3(0.5f, 0, 0);
+			run("call UpScene save", "call UpScene import");
+			Assert.Equal(new Vector3(0.5f, 0, 0), Host.Find("UpScene/LayerBackground/BG").transform.localPosition);
+		}
+		finally
+		{
+			CultureInfo.CurrentCulture = culture;
+		}
 	}
 
 	[Fact]
