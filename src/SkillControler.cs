@@ -474,7 +474,8 @@ public class SkillControler : MonoBehaviour
                                     tempNodeDatas[x + i, y + j].isCurrent = true;
                                 }
                                 else if (tempNodeDatas[x + i, y + j].aNode == firstNode) {
-                                    // Undo rebuilds only the cells this centre claimed from sId and then sets sId to -1.
+                                    // Undo rebuilds only the cells this centre claimed from sId and then
+                                    // sets sId to -1.
                                     // This keeps the saved id from being used twice.
                                     long tempId = tempNodeDatas[x + i, y + j].sId;
                                         ChangeElementForSkill(tempNodeDatas[x + i, y + j], tempId, ReplaceSkillState.elementState, hero, heroSkill);
