@@ -116,14 +116,15 @@ public static class Host
 		return true;
 	}
 
-	/// <summary>Press on the first object, move over the others, release on the last, through the mouse.</summary>
-	public static bool Drag(params string[] paths)
+	/// <summary>Press on the first object and move over the others, holding, through the mouse; the screen points, or null
+	/// when an object is not there.</summary>
+	public static List<Vector3> Hold(params string[] paths)
 	{
 		List<Vector3> points = new List<Vector3>();
 		foreach (string p in paths)
 		{
 			GameObject go = Find(p);
-			if (go == null) return false;
+			if (go == null) return null;
 			Transform root = go.transform.root;
 			Camera cam = null;
 			for (int i = 0; i < root.childCount && cam == null; i++)
@@ -136,6 +137,14 @@ public static class Host
 			EngineHost.SetMouse(points[i], true);
 			EngineHost.Run(0.1f);
 		}
+		return points;
+	}
+
+	/// <summary>Press on the first object, move over the others, release on the last, through the mouse.</summary>
+	public static bool Drag(params string[] paths)
+	{
+		List<Vector3> points = Hold(paths);
+		if (points == null) return false;
 		EngineHost.SetMouse(points[points.Count - 1], false);
 		EngineHost.Run(0.1f);
 		return true;

@@ -52,17 +52,6 @@ public class PlayTests
 				|| Panel.getInstance().Goal1_n <= 0 && Panel.getInstance().Goal2_n <= 0 && Panel.getInstance().Goal3_n <= 0), 15));
 	}
 
-	/// <summary>Presses on the first cell and moves over the others, holding the chain without releasing it.</summary>
-	static void Hold(params Node[] cells)
-	{
-		foreach (Node n in cells)
-		{
-			Transform button = Host.Find("Panel/PlayField/LayerButton/Button" + n.x + "_" + n.y).transform;
-			EngineHost.SetMouse(Host.Find("Panel/Camera").GetComponent<Camera>().WorldToScreenPoint(button.position), true);
-			EngineHost.Run(0.1f);
-		}
-	}
-
 	static bool Shown(string path)
 	{
 		GameObject go = Host.Find(path);
@@ -190,12 +179,12 @@ public class PlayTests
 	{
 		// level 6 past its tutorial: the blue change-skill ball 10142 (a row, one cell each way) at (3,3), a diamond by (2,3)
 		StartLevel(6, save => { for (int i = 0; i < 6; i++) save.addCurrentGuideStage(); });
-		Node first = Scene.nodeDatas[2, 3], below = Scene.nodeDatas[1, 3];
+		Node below = Scene.nodeDatas[1, 3];
 		Monster diamond = new Monster();
 		diamond.initWithData(below.node.transform.parent, 20004, 1, 3);
 		Scene.nodeDatas[1, 3] = diamond;
 		long[] before = Scene.nodeDatas.Cast<Node>().Select(n => n.id).ToArray();
-		Hold(first, Scene.nodeDatas[3, 3]);
+		Assert.NotNull(Host.Hold("Panel/PlayField/LayerButton/Button2_3", "Panel/PlayField/LayerButton/Button3_3"));
 		Assert.Empty(GameConst.diamondArr);
 		Assert.False(diamond.isInDiamondArr);
 		long[] after = Scene.nodeDatas.Cast<Node>().Select(n => n.id).ToArray();
