@@ -12,7 +12,6 @@ public class MapTests
 		EngineHost.Run(10);
 		if (prepare != null) prepare(LocalData.getInstance());
 		LocalData.getInstance().saveArchive();
-		XYParameterControler.isFB = false;
 		TestGame.Boot(TestGame.SaveFolder);
 		XYParameterControler.showedSignPanel = true;
 		EngineHost.Run(0.1f);
@@ -146,11 +145,14 @@ public class MapTests
 	[Fact]
 	public void StartWithTooFewStaminaOrKeysSpendsNothing()
 	{
+		// 3 stamina, or 4 where the second start's catch-up crossed a six-minute cycle: fewer than level 1's 5
 		MapBoot(save => save.addBaoziNum(-17));
+		int baozi = LocalData.getInstance().getBaoziNum();
+		Assert.True(baozi < DataSource.levelMap[1].energy);
 		Host.Drag("3DGround/Ground1/MyNode_1");
 		Host.Click("UIRoot/UILevelSelectPanel/ButtonStart");
 		Assert.Equal("MainScene", EngineHost.LoadedScene);
-		Assert.Equal(3, LocalData.getInstance().getBaoziNum());
+		Assert.Equal(baozi, LocalData.getInstance().getBaoziNum());
 		Assert.True(Host.Find("UIRoot/UIPanel/UIPowerStore").activeSelf);
 		Assert.Equal("体力不足，请补充", TestGame.Label("UIRoot/GuidePanel/PopFrame"));
 

@@ -91,10 +91,12 @@ public class PlayTests
 	[Fact]
 	public void OutOfMovesOffersFiveFreeMovesThenGivingUpOpensTheFailScreen()
 	{
-		// level 4: clear the mud (6) and 15 yellow; no chain here touches the mud
+		// level 4: clear the mud (6) and 15 yellow; no chain here touches the mud, and the board's 9 yellows with purple
+		// refills can't meet the yellow goal: the level can't be won
 		StartLevel(4);
 		DataWeight weight = DataSource.weightMap[4];   // purple refills: a chain off the mud is always left
 		weight.redweight = weight.blueweight = weight.yellowweight = weight.greenweight = weight.goldweight = 0;
+		DataSource.mapGoldBoxDrop[4].probability = 0;   // no gold box: its 8 s opening holds back the out-of-moves screen
 		// the fail screen and its restart stay hidden during play
 		Assert.False(Host.Click("Panel/UIFail/Fail/XYButtonRestart"));
 		for (int round = 0; round < 2; round++)

@@ -12,7 +12,7 @@ public static class TestGame
 {
 	public static string SaveFolder;
 
-	/// <summary>Forgets what a previous boot left in the game's statics (loaded tables, the save, the last scene's sound controller), as a new process.</summary>
+	/// <summary>Forgets what a previous boot left in the game's statics (loaded tables, the save, the last scene's sound controller, an FB level being played), as a new process.</summary>
 	public static void ResetStatics()
 	{
 		foreach (FieldInfo f in typeof(DataSource).GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
@@ -24,6 +24,8 @@ public static class TestGame
 		typeof(LocalData).GetField("_instance", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
 		typeof(XYSoundEffectControler).GetField("_instance", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
 		XYParameterControler.uiType = UITypes.None;
+		XYParameterControler.isFB = false;
+		XYParameterControler.fbLevel = 0;
 		XYParameterControler.showedSignPanel = XYParameterControler.showedGiftPanel = XYParameterControler.hasNewAtlas = false;
 		typeof(GiftController).GetField("giftViewCount", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, 0);
 	}
