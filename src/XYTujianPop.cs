@@ -50,7 +50,7 @@ public class XYTujianPop : MonoBehaviour {
         }
         else if (data.style == 2)
         {//技能
-            DataElement dataElement = DataSource.elementMap[(long)data.atlasID];
+            DataElement dataElement = DataSource.elementMap[data.atlasID];
 
             atlasName = dataElement.atlas;
             iconSpriteName = dataElement.icon;
@@ -66,7 +66,7 @@ public class XYTujianPop : MonoBehaviour {
         }
         else if (data.style == 4)
         {
-            DataMonster daggerDataMonster = DataSource.monsterMap[(long)data.atlasID];
+            DataMonster daggerDataMonster = DataSource.monsterMap[data.atlasID];
 
             atlasName = daggerDataMonster.atlas;
             iconSpriteName = daggerDataMonster.icon;

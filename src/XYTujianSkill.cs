@@ -16,7 +16,7 @@ public class XYTujianSkill : MonoBehaviour {
         {
             if (data.style == 2)
             {
-                DataElement dataElement = DataSource.elementMap[(long)data.atlasID];
+                DataElement dataElement = DataSource.elementMap[data.atlasID];
 
                 initSkill(dataElement, data.innerOrder, data.qualityD, data);
                 

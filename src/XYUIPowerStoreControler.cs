@@ -22,8 +22,8 @@ public class XYUIPowerStoreControler : MonoBehaviour
         DataCharging dataCharging2 = DataSource.mapCharging[103];
         this.transform.FindChild("AddAll").FindChild("Tips").GetComponent<UILabel>().text = dataCharging1.contents;
         this.transform.FindChild("AddMax").FindChild("Tips").GetComponent<UILabel>().text = dataCharging2.contents;
-        this.transform.FindChild("AddMax").FindChild("Money").FindChild("Label").GetComponent<UILabel>().text = "￥" + (object) (dataCharging2.price / 100) + ".00";
-        this.transform.FindChild("AddAll").FindChild("Money").FindChild("Label").GetComponent<UILabel>().text = "￥" + (object) (dataCharging1.price / 100) + ".00";
+        this.transform.FindChild("AddMax").FindChild("Money").FindChild("Label").GetComponent<UILabel>().text = "￥" + (dataCharging2.price / 100) + ".00";
+        this.transform.FindChild("AddAll").FindChild("Money").FindChild("Label").GetComponent<UILabel>().text = "￥" + (dataCharging1.price / 100) + ".00";
         this.time = this.transform.FindChild("Power").FindChild("PowerNum").FindChild("Time").GetComponent(typeof (UILabel)) as UILabel;
         this.power = this.transform.FindChild("Power").FindChild("PowerNum").GetComponent(typeof (UILabel)) as UILabel;
         switch (closeType)
@@ -53,7 +53,7 @@ public class XYUIPowerStoreControler : MonoBehaviour
     public void justClose(GameObject obj)
     {
         int lvl = LocalData.getInstance().getCurrentLevel(false);
-        DataLevel dataLevel = DataSource.levelMap[(long) lvl];
+        DataLevel dataLevel = DataSource.levelMap[lvl];
         InitUIPrefab.getInstance().mInstantiate("UILevelSelectPanel").GetComponent<XYUILevelSelectControler>().showLevelSelectPanel(lvl, dataLevel);
         this.gameObject.SetActive(false);
     }
@@ -94,7 +94,7 @@ public class XYUIPowerStoreControler : MonoBehaviour
 
     private void Update()
     {
-        this.power.text = LocalData.getInstance().getBaoziNum().ToString() + "/" + (object) LocalData.getInstance().getBaoziMaxNum();
+        this.power.text = LocalData.getInstance().getBaoziNum().ToString() + "/" + LocalData.getInstance().getBaoziMaxNum();
         this.time.text = this.transform.root.FindChild("baozi").FindChild("time").GetComponent<UILabel>().text;
     }
 }

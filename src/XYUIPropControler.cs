@@ -12,14 +12,14 @@ public class XYUIPropControler : MonoBehaviour
         this.transform.FindChild("Prop").GetComponent<UI2DSprite>().sprite2D = ResControler.getInstance().getSprite("UI/" + data.icon, data.icon);
         if (data.moneyStyle == 1)
         {
-            this.transform.FindChild("Price").GetComponent<UILabel>().text = "￥" + (object) data.totalprice;
+            this.transform.FindChild("Price").GetComponent<UILabel>().text = "￥" + data.totalprice;
             if (data.shopID == 3)
                 this.transform.FindChild("Num").GetComponent<UILabel>().text = "+5";
         }
         else if (data.moneyStyle == 2)
         {
-            this.transform.FindChild("Price").GetComponent<UILabel>().text = " " + (object) data.totalprice;
-            this.transform.FindChild("Num").GetComponent<UILabel>().text = "X" + (object) data.saleNum;
+            this.transform.FindChild("Price").GetComponent<UILabel>().text = " " + data.totalprice;
+            this.transform.FindChild("Num").GetComponent<UILabel>().text = "X" + data.saleNum;
             this.transform.FindChild("Price").FindChild("Ingot").gameObject.SetActive(true);
         }
         UIEventListener.Get(this.gameObject).onClick = new UIEventListener.VoidDelegate(this.onClick);
@@ -98,7 +98,7 @@ public class XYUIPropControler : MonoBehaviour
                 int goodsNum = int.Parse(strArray2[index]);
                 LocalData.getInstance().addGoods(Id, goodsNum);
             }
-            this.onBuy((GameObject) null);
+            this.onBuy(null);
             XYAnimationControler.getInstance().showPopAnimation("恭喜您，购买成功！");
         }
         else

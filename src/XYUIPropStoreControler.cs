@@ -15,10 +15,10 @@ public class XYUIPropStoreControler : MonoBehaviour
             int shopID = dataShop.shopID;
             int num1 = (shopID - 1) % 3;
             int num2 = (shopID - 1) / 3;
-            GameObject gameObject = Object.Instantiate((Object) original) as GameObject;
+            GameObject gameObject = Object.Instantiate(original) as GameObject;
             gameObject.transform.parent = this.transform;
             gameObject.transform.localScale = Vector3.one;
-            gameObject.transform.localPosition = this.baseCoor + new Vector3((float) num1 * this.space.x, (float) num2 * this.space.y, 0.0f);
+            gameObject.transform.localPosition = this.baseCoor + new Vector3(num1 * this.space.x, num2 * this.space.y, 0.0f);
             gameObject.layer = this.gameObject.layer;
             if (num2 == 2)
                 gameObject.transform.FindChild("Sale").gameObject.SetActive(true);

@@ -42,7 +42,7 @@ public class XYUISetting : MonoBehaviour
         UIEventListener.Get(this.bgm.parent.gameObject).onClick = new UIEventListener.VoidDelegate(this.BGMOn);
         UIEventListener.Get(this.sound.parent.gameObject).onClick = new UIEventListener.VoidDelegate(this.soundOn);
         MsgNotifyMgr.getMobileCode();
-        Debug.Log((object) ("mobileType:" + (object) XYParameterControler.dnoType));
+        Debug.Log("mobileType:" + XYParameterControler.dnoType);
         if (XYParameterControler.dnoType == DNOType.ct)
         {
             this.transform.FindChild("ButtonAbout").gameObject.SetActive(true);

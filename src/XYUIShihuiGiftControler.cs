@@ -32,7 +32,7 @@ public class XYUIShihuiGiftControler : MonoBehaviour
     {
         if (!isSuccess)
             return;
-        Debug.Log((object) "get shihui gift");
+        Debug.Log("get shihui gift");
         LocalData.getInstance().trigerHammerGift();
         LocalData.getInstance().addGoods(501, 3000);
         LocalData.getInstance().addGoods(502, 3000);

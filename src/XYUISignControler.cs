@@ -57,7 +57,7 @@ public class XYUISignControler : MonoBehaviour
                 flag1 = true;
             if (num2 < index)
                 flag2 = true;
-            this.transform.FindChild("SignItem" + (object) index).GetComponent<XYSignItem>().init(index, flag2, flag1, this.isValidTime);
+            this.transform.FindChild("SignItem" + index).GetComponent<XYSignItem>().init(index, flag2, flag1, this.isValidTime);
         }
     }
 
