@@ -16,7 +16,7 @@ public class XYUIBuyTIliControler : MonoBehaviour {
 					animation.GetChild(i).gameObject.SetActive(false);
 				}
 			}
-            transform.FindChild("Tips").GetComponent<UILabel>().text = DataSource.mapCharging[102].contents;
+            transform.FindChild("Tips").GetComponent<UILabel>().text = DataSource.mapCharging[(int)PayImmediateType.Tili_All].contents;
             Tools.setTipsColor(transform.FindChild("Tips").GetComponent<UILabel>());
             UIEventListener.Get(transform.FindChild("Sure").gameObject).onClick = Sure;
             UIEventListener.Get(transform.FindChild("close").gameObject).onClick = close;

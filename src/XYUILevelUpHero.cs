@@ -95,7 +95,7 @@ public class XYUILevelUpHero : MonoBehaviour {
 						up.FindChild ("ButtonUp").gameObject.SetActive (true);
 						up.FindChild ("ButtonUpOnce").gameObject.SetActive (true);
 						UILabel tipsLabel = up.FindChild ("ButtonUpOnce").FindChild ("tips").GetComponent<UILabel>();
-						tipsLabel.text = DataSource.mapCharging[114].contents;
+						tipsLabel.text = DataSource.mapCharging[(int)PayImmediateType.OneKeyUp].contents;
 						Tools.setTipsColor(tipsLabel);
 				}
 				up.gameObject.SetActive (true);

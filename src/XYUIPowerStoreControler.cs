@@ -18,8 +18,8 @@ public class XYUIPowerStoreControler : MonoBehaviour
         XYTalkingData.getInstance().XYCustomEvent("UI_Tili_Show", dictionary);
         Tools.setTipsColor(this.transform.FindChild("AddAll").FindChild("Tips").GetComponent(typeof (UILabel)) as UILabel);
         Tools.setTipsColor(this.transform.FindChild("AddMax").FindChild("Tips").GetComponent(typeof (UILabel)) as UILabel);
-        DataCharging dataCharging1 = DataSource.mapCharging[102];
-        DataCharging dataCharging2 = DataSource.mapCharging[103];
+        DataCharging dataCharging1 = DataSource.mapCharging[(int)PayImmediateType.Tili_All];
+        DataCharging dataCharging2 = DataSource.mapCharging[(int)PayImmediateType.Tili_Max];
         this.transform.FindChild("AddAll").FindChild("Tips").GetComponent<UILabel>().text = dataCharging1.contents;
         this.transform.FindChild("AddMax").FindChild("Tips").GetComponent<UILabel>().text = dataCharging2.contents;
         this.transform.FindChild("AddMax").FindChild("Money").FindChild("Label").GetComponent<UILabel>().text = "￥" + (dataCharging2.price / 100) + ".00";

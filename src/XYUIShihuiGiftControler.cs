@@ -8,7 +8,7 @@ public class XYUIShihuiGiftControler : MonoBehaviour
         Tools.setTipsColor(this.transform.FindChild("BuyTips").GetComponent(typeof (UILabel)) as UILabel);
         UIEventListener.Get(this.transform.FindChild("Buy").gameObject).onClick = new UIEventListener.VoidDelegate(this.buy);
         UIEventListener.Get(this.transform.FindChild("close").gameObject).onClick = new UIEventListener.VoidDelegate(this.onClose);
-        this.transform.FindChild("BuyTips").GetComponent<UILabel>().text = DataSource.mapCharging[116].contents;
+        this.transform.FindChild("BuyTips").GetComponent<UILabel>().text = DataSource.mapCharging[(int)PayImmediateType.Gift_Youhui].contents;
     }
 
     public void close(GameObject obj)
