@@ -35,10 +35,10 @@ public class XYTujianObstacle : MonoBehaviour {
             obj.GetComponent<UI2DSprite>().sprite2D = ResControler.getInstance().getSprite("UI/" + data.qualityD, data.qualityD);
 
             // atlasID must be a key in monsterMap or this throws.
-            DataMonster daggerDataMonster = DataSource.monsterMap[data.atlasID];
+            DataMonster dataMonster = DataSource.monsterMap[data.atlasID];
 
             obj.FindChild("item").GetComponent<UI2DSprite>().SetDimensions(104, 104);
-            obj.FindChild("item").GetComponent<UI2DSprite>().sprite2D = ResControler.getInstance().getSprite(daggerDataMonster.atlas, daggerDataMonster.icon);
+            obj.FindChild("item").GetComponent<UI2DSprite>().sprite2D = ResControler.getInstance().getSprite(dataMonster.atlas, dataMonster.icon);
 
 
         }

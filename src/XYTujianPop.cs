@@ -66,10 +66,10 @@ public class XYTujianPop : MonoBehaviour {
         }
         else if (data.style == 4)
         {
-            DataMonster daggerDataMonster = DataSource.monsterMap[data.atlasID];
+            DataMonster dataMonster = DataSource.monsterMap[data.atlasID];
 
-            atlasName = daggerDataMonster.atlas;
-            iconSpriteName = daggerDataMonster.icon;
+            atlasName = dataMonster.atlas;
+            iconSpriteName = dataMonster.icon;
         }
 
         // For style 1 or any other unlisted style both names stay empty when this lookup runs.

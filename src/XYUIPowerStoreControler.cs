@@ -8,22 +8,22 @@ public class XYUIPowerStoreControler : MonoBehaviour
 
     public void init(int closeType = 0)
     {
-        TweenScale component = base.GetComponent<TweenScale>();
+        TweenScale tween = base.GetComponent<TweenScale>();
         this.transform.localScale = Vector3.zero;
-        component.ResetToBeginning();
-        component.PlayForward();
+        tween.ResetToBeginning();
+        tween.PlayForward();
         this.gameObject.SetActive(true);
         Dictionary<string, object> dictionary = new Dictionary<string, object>();
         dictionary.Add("maxTili", LocalData.getInstance().getBaoziMaxNum().ToString());
         XYTalkingData.getInstance().XYCustomEvent("UI_Tili_Show", dictionary);
         Tools.setTipsColor(this.transform.FindChild("AddAll").FindChild("Tips").GetComponent(typeof (UILabel)) as UILabel);
         Tools.setTipsColor(this.transform.FindChild("AddMax").FindChild("Tips").GetComponent(typeof (UILabel)) as UILabel);
-        DataCharging dataCharging1 = DataSource.mapCharging[(int)PayImmediateType.Tili_All];
-        DataCharging dataCharging2 = DataSource.mapCharging[(int)PayImmediateType.Tili_Max];
-        this.transform.FindChild("AddAll").FindChild("Tips").GetComponent<UILabel>().text = dataCharging1.contents;
-        this.transform.FindChild("AddMax").FindChild("Tips").GetComponent<UILabel>().text = dataCharging2.contents;
-        this.transform.FindChild("AddMax").FindChild("Money").FindChild("Label").GetComponent<UILabel>().text = "￥" + (dataCharging2.price / 100) + ".00";
-        this.transform.FindChild("AddAll").FindChild("Money").FindChild("Label").GetComponent<UILabel>().text = "￥" + (dataCharging1.price / 100) + ".00";
+        DataCharging addAllCharging = DataSource.mapCharging[(int)PayImmediateType.Tili_All];
+        DataCharging addMaxCharging = DataSource.mapCharging[(int)PayImmediateType.Tili_Max];
+        this.transform.FindChild("AddAll").FindChild("Tips").GetComponent<UILabel>().text = addAllCharging.contents;
+        this.transform.FindChild("AddMax").FindChild("Tips").GetComponent<UILabel>().text = addMaxCharging.contents;
+        this.transform.FindChild("AddMax").FindChild("Money").FindChild("Label").GetComponent<UILabel>().text = "￥" + (addMaxCharging.price / 100) + ".00";
+        this.transform.FindChild("AddAll").FindChild("Money").FindChild("Label").GetComponent<UILabel>().text = "￥" + (addAllCharging.price / 100) + ".00";
         this.time = this.transform.FindChild("Power").FindChild("PowerNum").FindChild("Time").GetComponent(typeof (UILabel)) as UILabel;
         this.power = this.transform.FindChild("Power").FindChild("PowerNum").GetComponent(typeof (UILabel)) as UILabel;
         switch (closeType)

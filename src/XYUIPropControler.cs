@@ -64,12 +64,12 @@ public class XYUIPropControler : MonoBehaviour
         {
             Tools.fulfilMission(MissionType.PurchaItem, 1);
             TDGAItem.OnPurchase(this.ldata.editName, this.ldata.saleNum, this.ldata.unitprice);
-            string[] strArray = Tools.splitString(this.ldata.rewardId);
-            if (strArray.Length > 1)
+            string[] rewardIds = Tools.splitString(this.ldata.rewardId);
+            if (rewardIds.Length > 1)
             {
-                string[] arr = Tools.splitString(this.ldata.rewardNum);
-                for (int index = 0; index < strArray.Length; ++index)
-                    Tools.addRewardWithId(int.Parse(strArray[index]), int.Parse(arr[index]));
+                string[] rewardNums = Tools.splitString(this.ldata.rewardNum);
+                for (int index = 0; index < rewardIds.Length; ++index)
+                    Tools.addRewardWithId(int.Parse(rewardIds[index]), int.Parse(rewardNums[index]));
             }
             else
                 Tools.addRewardWithId(this.ldata.editId, this.ldata.saleNum);
@@ -90,13 +90,13 @@ public class XYUIPropControler : MonoBehaviour
         {
             XYTalkingData.getInstance().payRMBSuccess(payCode, false);
             this.DiffYuanbao = 0;
-            string[] strArray1 = Tools.splitString(this.dataCharge.rewardId);
-            string[] strArray2 = Tools.splitString(this.dataCharge.rewardNum);
-            for (int index = 0; index < strArray1.Length; ++index)
+            string[] rewardIds = Tools.splitString(this.dataCharge.rewardId);
+            string[] rewardNums = Tools.splitString(this.dataCharge.rewardNum);
+            for (int index = 0; index < rewardIds.Length; ++index)
             {
-                int Id = int.Parse(strArray1[index]);
-                int goodsNum = int.Parse(strArray2[index]);
-                LocalData.getInstance().addGoods(Id, goodsNum);
+                int goodsId = int.Parse(rewardIds[index]);
+                int goodsNum = int.Parse(rewardNums[index]);
+                LocalData.getInstance().addGoods(goodsId, goodsNum);
             }
             this.onBuy(null);
             XYAnimationControler.getInstance().showPopAnimation("恭喜您，购买成功！");

@@ -13,16 +13,16 @@ public class XYUIPropStoreControler : MonoBehaviour
         foreach (DataShop dataShop in DataSource.mapShop.Values)
         {
             int shopID = dataShop.shopID;
-            int num1 = (shopID - 1) % 3;
-            int num2 = (shopID - 1) / 3;
-            GameObject gameObject = Object.Instantiate(original) as GameObject;
-            gameObject.transform.parent = this.transform;
-            gameObject.transform.localScale = Vector3.one;
-            gameObject.transform.localPosition = this.baseCoor + new Vector3(num1 * this.space.x, num2 * this.space.y, 0.0f);
-            gameObject.layer = this.gameObject.layer;
-            if (num2 == 2)
-                gameObject.transform.FindChild("Sale").gameObject.SetActive(true);
-            gameObject.GetComponent<XYUIPropControler>().init(this.transform, dataShop);
+            int column = (shopID - 1) % 3;
+            int row = (shopID - 1) / 3;
+            GameObject prop = Object.Instantiate(original) as GameObject;
+            prop.transform.parent = this.transform;
+            prop.transform.localScale = Vector3.one;
+            prop.transform.localPosition = this.baseCoor + new Vector3(column * this.space.x, row * this.space.y, 0.0f);
+            prop.layer = this.gameObject.layer;
+            if (row == 2)
+                prop.transform.FindChild("Sale").gameObject.SetActive(true);
+            prop.GetComponent<XYUIPropControler>().init(this.transform, dataShop);
         }
         this.gameObject.SetActive(true);
         this.currentIngot = this.transform.FindChild("BG").FindChild("Label").GetComponent(typeof (UILabel)) as UILabel;

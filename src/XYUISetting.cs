@@ -11,10 +11,10 @@ public class XYUISetting : MonoBehaviour
 
     public void init()
     {
-        TweenScale component = this.GetComponent<TweenScale>();
+        TweenScale tween = this.GetComponent<TweenScale>();
         this.transform.localScale = Vector3.zero;
-        component.ResetToBeginning();
-        component.PlayForward();
+        tween.ResetToBeginning();
+        tween.PlayForward();
         this.gameObject.SetActive(true);
         UIEventListener.Get(this.transform.FindChild("close").gameObject).onClick = new UIEventListener.VoidDelegate(this.onClose);
         this.bgm = this.transform.FindChild("ButtonBGM").FindChild("Overlay");

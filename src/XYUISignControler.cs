@@ -22,42 +22,42 @@ public class XYUISignControler : MonoBehaviour
     public void initThePanel()
     {
         this.playTween();
-        int num1 = LocalData.getInstance().getNumOfSignDays();
+        int signDays = LocalData.getInstance().getNumOfSignDays();
         this.transform.FindChild("GuideCover0").gameObject.SetActive(false);
         int lastSignDate = LocalData.getInstance().getLastSignDate();
         int xyDate = Tools.getXYDate();
-        bool flag = false;
+        bool signedToday = false;
         if (xyDate == lastSignDate + 1)
         {
         }
         else if (xyDate == lastSignDate)
         {
-            flag = true;
+            signedToday = true;
         }
         else if (xyDate > lastSignDate + 1)
         {
             LocalData.getInstance().clearNumOfSignDays();
-            num1 = 0;
+            signDays = 0;
         }
         else if (xyDate < lastSignDate)
         {
-            num1 = 0;
+            signDays = 0;
         }
-        int num2 = flag ? (num1 - 1) % 7 + 1 : num1 % 7;
+        int signedInWeek = signedToday ? (signDays - 1) % 7 + 1 : signDays % 7;
         for (int index = 1; index <= 7; ++index)
         {
-            bool flag1 = false;
-            bool flag2 = false;
-            if (flag)
+            bool isToday = false;
+            bool signable = false;
+            if (signedToday)
             {
-                if (index == num2)
-                    flag1 = true;
+                if (index == signedInWeek)
+                    isToday = true;
             }
-            else if (index == num2 + 1)
-                flag1 = true;
-            if (num2 < index)
-                flag2 = true;
-            this.transform.FindChild("SignItem" + index).GetComponent<XYSignItem>().init(index, flag2, flag1, this.isValidTime);
+            else if (index == signedInWeek + 1)
+                isToday = true;
+            if (signedInWeek < index)
+                signable = true;
+            this.transform.FindChild("SignItem" + index).GetComponent<XYSignItem>().init(index, signable, isToday, this.isValidTime);
         }
     }
 
