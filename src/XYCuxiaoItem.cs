@@ -23,8 +23,8 @@ public class XYCuxiaoItem : MonoBehaviour {
 	void buy(GameObject sender){
 		// Subtracting 7 recovers the digit from the name, so the event name matches the object
 		// name.
-		string treFilter = "UI_Cuxiao_" + (this.index-7).ToString();
-		XYTalkingData.getInstance ().XYCustomEvent (treFilter);
+		string eventId = "UI_Cuxiao_" + (this.index-7).ToString();
+		XYTalkingData.getInstance ().XYCustomEvent (eventId);
 		this.transform.parent.parent.FindChild ("XYUI_BuyProp").GetComponent<XYPopController> ().initYuanbao (this.data.totalprice,
 		                          data.icon, this.data.saleNum, this.data.editName, this.data.description, "促销宝箱", callback);
 	}

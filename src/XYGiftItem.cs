@@ -62,9 +62,8 @@ public class XYGiftItem : MonoBehaviour {
 
 	void onOperation(GameObject obj){
 		XYSoundEffectControler.getInstance ().playSound ("button");
-		string treFilter = string.Empty;
-		treFilter = "UI_Fuli_" + index.ToString();
-		XYTalkingData.getInstance ().XYCustomEvent(treFilter);
+		string eventId = "UI_Fuli_" + index.ToString();
+		XYTalkingData.getInstance ().XYCustomEvent(eventId);
 		switch (this.index) {
 		case 1:
 			XYPayControler.payRMB(PayImmediateType.Gift_New,callBack,false);

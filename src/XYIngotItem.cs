@@ -49,8 +49,8 @@ public class XYIngotItem : MonoBehaviour {
 	}
 
 	void onBuy(GameObject obj){
-		string treFilter = "UI_chongzhi_B" + index.ToString();
-		XYTalkingData.getInstance ().XYCustomEvent (treFilter);
+		string eventId = "UI_chongzhi_B" + index.ToString();
+		XYTalkingData.getInstance ().XYCustomEvent (eventId);
 		XYPayControler.payRMB (this.payCode, null,is360);
 	}
 }
