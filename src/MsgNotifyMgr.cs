@@ -53,9 +53,9 @@ using LitJson;
 
 		
 		public void login_cb(string result){				
-			bool boo = result == "true" ? true : false;
-			Debug.Log("login result:" + boo);//在unity中接收java的信息
-			XYParameterControler.isLogin = boo;
+			bool loggedIn = result == "true" ? true : false;
+			Debug.Log("login result:" + loggedIn);//在unity中接收java的信息
+			XYParameterControler.isLogin = loggedIn;
 		}
 		
 		public static void isLuckShow(){

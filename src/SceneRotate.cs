@@ -632,8 +632,8 @@ public class SceneRotate : MonoBehaviour
             hasFocus = true;
 
             LocalData.getInstance().trigeFirstGame();
-            GameObject obj1 = GameObject.Find("GiveUp").transform.FindChild("RotateCover").gameObject;
-            obj1.SetActive(false);
+            GameObject cover = GameObject.Find("GiveUp").transform.FindChild("RotateCover").gameObject;
+            cover.SetActive(false);
 	        XYParameterControler.showedSignPanel = true;
 			XYUIMainPanelControler.getInstance().showUI(UITypes.Sign);
         }

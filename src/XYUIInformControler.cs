@@ -148,19 +148,19 @@ public class XYUIInformControler : MonoBehaviour {
 				yuanbaoNum = 0;
 				DiffYuanbao =0;
 				Object myPrefab2=Resources.Load("Prefab/XYUIPropPrefab",typeof(GameObject));
-				GameObject prop2 = myPrefab2 as GameObject;
+				GameObject propPrefab = myPrefab2 as GameObject;
 				int pID2 = int.Parse (propIds [0]);
 				
 				int pNum2 = int.Parse (propNums [0]);
 				// This case counts the item amount itself as the cost, not amount times price.
 				yuanbaoNum = yuanbaoNum + pNum2;
-				DataProps prop3 = DataSource.propMap [pID2];
+				DataProps propData = DataSource.propMap [pID2];
 				
-				GameObject newProp2 = (GameObject)Instantiate (prop2);
+				GameObject newProp2 = (GameObject)Instantiate (propPrefab);
 				newProp2.transform.parent = transform;
 				newProp2.transform.localPosition = propBaseCoor;
 				newProp2.transform.localScale = Vector3.one;
-				newProp2.GetComponent<UI2DSprite>().sprite2D = ResControler.getInstance().getSprite("UI/"+prop3.icon,prop3.icon);
+				newProp2.GetComponent<UI2DSprite>().sprite2D = ResControler.getInstance().getSprite("UI/"+propData.icon,propData.icon);
 				newProp2.transform.FindChild ("Num").GetComponent<UILabel>().text = "X" + propNums [0];
 				yuanbaoNum = (yuanbaoNum / 100) + (yuanbaoNum % 100 > 0 ? 1 : 0);
 				DiffYuanbao = yuanbaoNum - LocalData.getInstance().getYuanbaoNum();
@@ -176,19 +176,19 @@ if (DiffYuanbao > 0) {
 			yuanbaoNum = 0;
 			DiffYuanbao =0;
 			Object myPrefab4=Resources.Load("Prefab/XYUIPropPrefab",typeof(GameObject));
-			GameObject prop4 = myPrefab4 as GameObject;
+			GameObject daojuPrefab = myPrefab4 as GameObject;
 			int pID4 = int.Parse (propIds [0]);
 			
 			int pNum4 = int.Parse (propNums [0]);
-			DataProps prop5 = DataSource.propMap [pID4];
+			DataProps daojuData = DataSource.propMap [pID4];
 			// Costs amount times price of the first item only; further entries are ignored.
-			yuanbaoNum = yuanbaoNum + pNum4 * prop5.price;
+			yuanbaoNum = yuanbaoNum + pNum4 * daojuData.price;
 			
-			GameObject newProp4 = (GameObject)Instantiate (prop4);
+			GameObject newProp4 = (GameObject)Instantiate (daojuPrefab);
 			newProp4.transform.parent = transform;
 			newProp4.transform.localPosition = propBaseCoor;
 			newProp4.transform.localScale = Vector3.one;
-			newProp4.GetComponent<UI2DSprite>().sprite2D = ResControler.getInstance().getSprite("UI/"+prop5.icon, prop5.icon);
+			newProp4.GetComponent<UI2DSprite>().sprite2D = ResControler.getInstance().getSprite("UI/"+daojuData.icon, daojuData.icon);
 			newProp4.transform.FindChild ("Num").GetComponent<UILabel>().text = "X" + propNums [0];
 			yuanbaoNum = (yuanbaoNum / 100) + (yuanbaoNum % 100 > 0 ? 1 : 0);
 			DiffYuanbao = yuanbaoNum - LocalData.getInstance().getYuanbaoNum();

@@ -73,41 +73,41 @@ public class XYUILevelUpControler : MonoBehaviour
 
                     // FindChild on the page itself is not null-checked, so a missing colour page
                     // throws here, while a missing slot is only logged by initOneHero.
-                    Transform hero = grid.FindChild("BlueHeros").FindChild("Hero_" + h.innerIndex);
-                    if (initOneHero(hero, h, isGuider))
+                    Transform blueHero = grid.FindChild("BlueHeros").FindChild("Hero_" + h.innerIndex);
+                    if (initOneHero(blueHero, h, isGuider))
                     {
                         blueNum++;
                     }
                     break;
                 case ColorType.Red:
 
-                    Transform hero1 = grid.FindChild("RedHeros").FindChild("Hero_" + h.innerIndex);
+                    Transform redHero = grid.FindChild("RedHeros").FindChild("Hero_" + h.innerIndex);
 
-                    if (initOneHero(hero1, h, isGuider))
+                    if (initOneHero(redHero, h, isGuider))
                     {
                         redNum++;
                     }
                     break;
                 case ColorType.Yellow:
-                    Transform hero2 = grid.FindChild("YellowHeros").FindChild("Hero_" + h.innerIndex);
+                    Transform yellowHero = grid.FindChild("YellowHeros").FindChild("Hero_" + h.innerIndex);
 
-                    if (initOneHero(hero2, h, isGuider))
+                    if (initOneHero(yellowHero, h, isGuider))
                     {
                         yellowNum++;
                     }
                     break;
                 case ColorType.Purple:
-                    Transform hero3 = grid.FindChild("PurpleHeros").FindChild("Hero_" + h.innerIndex);
+                    Transform purpleHero = grid.FindChild("PurpleHeros").FindChild("Hero_" + h.innerIndex);
 
-                    if (initOneHero(hero3, h, isGuider))
+                    if (initOneHero(purpleHero, h, isGuider))
                     {
                         purpleNum++;
                     }
                     break;
                 case ColorType.Green:
-                    Transform hero4 = grid.FindChild("GreenHeros").FindChild("Hero_" + h.innerIndex);
+                    Transform greenHero = grid.FindChild("GreenHeros").FindChild("Hero_" + h.innerIndex);
 
-                    if (initOneHero(hero4, h, isGuider))
+                    if (initOneHero(greenHero, h, isGuider))
                     {
                         greenNum++;
                     }

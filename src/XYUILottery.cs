@@ -70,8 +70,8 @@ public class XYUILottery : MonoBehaviour {
             egg.FindChild("Inner").localPosition = Vector3.zero + new Vector3(0, 90f, 0f);
 
             //手指动画
-            GameObject o = Resources.Load("Prefab/XYUI_Guider2", typeof(GameObject)) as GameObject;
-            guider = Instantiate(o) as GameObject;
+            GameObject guiderPrefab = Resources.Load("Prefab/XYUI_Guider2", typeof(GameObject)) as GameObject;
+            guider = Instantiate(guiderPrefab) as GameObject;
             guider.transform.parent = transform.root.FindChild("GuidePanel");
             guider.transform.localScale = Vector3.one;
             guider.transform.position = egg.FindChild("egg5").position;
@@ -336,11 +336,11 @@ public class XYUILottery : MonoBehaviour {
             PayImmediateType type = XYPayControler.getPayImmediateType(n);
             payType = type;
 
-            DataCharging a = DataSource.mapCharging[(int)type];
+            DataCharging charging = DataSource.mapCharging[(int)type];
 
             UI_BUY.FindChild("RmbTips").gameObject.SetActive(true);
             Tools.setTipsColor(UI_BUY.FindChild("RmbTips").GetComponent(typeof(UILabel)) as UILabel);
-            UI_BUY.FindChild("RmbTips").GetComponent<UILabel>().text = a.contents;
+            UI_BUY.FindChild("RmbTips").GetComponent<UILabel>().text = charging.contents;
 
             UIEventListener.Get(UI_BUY.FindChild("Buy").gameObject).onClick = (buyChuizi);            
             UIEventListener.Get(UI_BUY.FindChild("close").gameObject).onClick = UIPayClose;

@@ -113,28 +113,28 @@ public class XYUIMainPanelControler : MonoBehaviour {
 			return 3;
 		}
 
-		int num = data.openlimit1;
+		int needSkillNum = data.openlimit1;
 		string[] skillinfo = Tools.splitString(data.openlimit2);
-		int num2 =int.Parse(skillinfo[0]);
+		int needLevelNum =int.Parse(skillinfo[0]);
 		int skillLevel=int.Parse(skillinfo[1]);
 
 
 		List<long> list = LocalData.getInstance().getUnlockedSkillsWithLevel();
 
-		if(list.ToArray().Length >= num)
+		if(list.ToArray().Length >= needSkillNum)
 		{
 			int checkCount =0;
 
 			// Each entry of the list is cast to int and compared with the required skill level.
-			foreach(int id in list.ToArray())
+			foreach(int level in list.ToArray())
 			{
-				if(id >= skillLevel)
+				if(level >= skillLevel)
 				{
 					checkCount++;
 				}
 			}
 
-			if(checkCount >= num2)
+			if(checkCount >= needLevelNum)
 			{
 				return 3;
 			}

@@ -7,7 +7,7 @@ using System.Collections;
 public class XYUITipsControler : MonoBehaviour {
 	
 	private AsyncOperation asyncOpe;
-	private string[] tipTmp=new string[]{
+	private string[] generalTips=new string[]{
 		"抽奖：可迅速获得技能球、大量升级材料、各种极品道具！",
 		"技能球升级后可增加元素球的伤害，扩大技能球的作用范围！",
 		"技能球升级到10级后主角的外形及攻击特效会变得更加绚丽！",
@@ -48,8 +48,8 @@ public class XYUITipsControler : MonoBehaviour {
 				System.Collections.Generic.List<DataTips> mTipslist=DataSource.mapTips[currentlevel];
 				// Subtracts one to make the index zero-based, so Tools.getRandom(n) is taken to
 				// return 1..n.
-				int tmpRan=Tools.getRandom(mTipslist.Count)-1;
-				string tipsContents=mTipslist[tmpRan].tipsContents;
+				int tipIndex=Tools.getRandom(mTipslist.Count)-1;
+				string tipsContents=mTipslist[tipIndex].tipsContents;
 				transform.FindChild("tips").GetComponent<UILabel>().text=tipsContents;
 			}
 			else
@@ -80,7 +80,7 @@ public class XYUITipsControler : MonoBehaviour {
 			// Uses Length-1 as the bound, matching this offset only if getRandom returns 0..n-1
 			// here.
 			transform.FindChild("tips").GetComponent<UILabel>().text=
-				tipTmp[Tools.getRandom(tipTmp.Length-1)];
+				generalTips[Tools.getRandom(generalTips.Length-1)];
 		}
 	}
 	/// <summary>
