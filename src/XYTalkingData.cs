@@ -65,8 +65,7 @@ public class XYTalkingData : MonoBehaviour
     {
         if (LocalData.getInstance().getCurrentMaxLevel() > 1)
         {
-            int level1 = LocalData.getInstance().getCurrentMaxLevel() + 5;
-            account.SetLevel(level1);
+            account.SetLevel(LocalData.getInstance().getCurrentMaxLevel() + 5);
         }
         else
         {

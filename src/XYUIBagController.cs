@@ -41,8 +41,7 @@ public class XYUIBagController : MonoBehaviour {
                 item.gameObject.SetActive(true);
                 item.GetComponent<UI2DSprite>().sprite2D = ResControler.getInstance().getSprite("UI/" + item_str, item_str);
 				UILabel num = item.FindChild("Num").GetComponent<UILabel>();
-                int ni = LocalData.getInstance().getGoodsNum(item_id);
-                num.text = ni.ToString();
+                num.text = LocalData.getInstance().getGoodsNum(item_id).ToString();
                 index++;
             }
         }
@@ -50,8 +49,8 @@ public class XYUIBagController : MonoBehaviour {
         // The layout has nine slots Item1..Item9; unused ones are hidden so earlier contents do
         // not show.
         for (int i = index; i <= 9; i++) {
-			Transform item1 =itemList.FindChild("Item" + i.ToString());
-            item1.gameObject.SetActive(false);
+			Transform item =itemList.FindChild("Item" + i.ToString());
+            item.gameObject.SetActive(false);
         }
 	}
 
