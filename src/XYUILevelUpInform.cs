@@ -160,12 +160,12 @@ public class XYUILevelUpInform : MonoBehaviour
                 int propId = int.Parse(propIds[0]);
                 int propNum = int.Parse(propNums[0]);
                 yuanbaoNum += propNum;
-                DataProps p = DataSource.propMap[propId];
+                DataProps propData = DataSource.propMap[propId];
                 GameObject pGameObj = (GameObject)GameObject.Instantiate(propPrefab);
                 pGameObj.transform.parent = this.transform;
                 pGameObj.transform.localPosition = propBaseCoor;
                 pGameObj.transform.localScale = Vector3.one;
-                pGameObj.GetComponent<UI2DSprite>().sprite2D = ResControler.getInstance().getSprite("UI/" + p.icon, p.icon);
+                pGameObj.GetComponent<UI2DSprite>().sprite2D = ResControler.getInstance().getSprite("UI/" + propData.icon, propData.icon);
                 pGameObj.transform.FindChild("Num").GetComponent<UILabel>().text = "X" + propNums[0];
                 yuanbaoNum = yuanbaoNum / 100 + ((yuanbaoNum % 100 > 0) ? 1 : 0);
                 DiffYuanbao = yuanbaoNum - LocalData.getInstance().getYuanbaoNum();
