@@ -50,7 +50,7 @@ public class XYTujianPop : MonoBehaviour {
         }
         else if (data.style == 2)
         {//技能
-            DataElement dataElement = DataSource.elementMap[(long)data.atlasID];
+            DataElement dataElement = DataSource.elementMap[data.atlasID];
 
             atlasName = dataElement.atlas;
             iconSpriteName = dataElement.icon;
@@ -66,10 +66,10 @@ public class XYTujianPop : MonoBehaviour {
         }
         else if (data.style == 4)
         {
-            DataMonster daggerDataMonster = DataSource.monsterMap[(long)data.atlasID];
+            DataMonster dataMonster = DataSource.monsterMap[data.atlasID];
 
-            atlasName = daggerDataMonster.atlas;
-            iconSpriteName = daggerDataMonster.icon;
+            atlasName = dataMonster.atlas;
+            iconSpriteName = dataMonster.icon;
         }
 
         // For style 1 or any other unlisted style both names stay empty when this lookup runs.

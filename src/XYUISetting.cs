@@ -11,10 +11,10 @@ public class XYUISetting : MonoBehaviour
 
     public void init()
     {
-        TweenScale component = this.GetComponent<TweenScale>();
+        TweenScale tween = this.GetComponent<TweenScale>();
         this.transform.localScale = Vector3.zero;
-        component.ResetToBeginning();
-        component.PlayForward();
+        tween.ResetToBeginning();
+        tween.PlayForward();
         this.gameObject.SetActive(true);
         UIEventListener.Get(this.transform.FindChild("close").gameObject).onClick = new UIEventListener.VoidDelegate(this.onClose);
         this.bgm = this.transform.FindChild("ButtonBGM").FindChild("Overlay");
@@ -42,7 +42,7 @@ public class XYUISetting : MonoBehaviour
         UIEventListener.Get(this.bgm.parent.gameObject).onClick = new UIEventListener.VoidDelegate(this.BGMOn);
         UIEventListener.Get(this.sound.parent.gameObject).onClick = new UIEventListener.VoidDelegate(this.soundOn);
         MsgNotifyMgr.getMobileCode();
-        Debug.Log((object) ("mobileType:" + (object) XYParameterControler.dnoType));
+        Debug.Log("mobileType:" + XYParameterControler.dnoType);
         if (XYParameterControler.dnoType == DNOType.ct)
         {
             this.transform.FindChild("ButtonAbout").gameObject.SetActive(true);
