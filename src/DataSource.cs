@@ -148,33 +148,33 @@ public class DataSource : MonoBehaviour
     {
         // res.db holds every table's gzip bytes back to back, and res1.db holds the JSON index
         // that locates each table inside it.
-        FileStream fs0 = new FileStream(Tools.getFilePath("res.db", true), FileMode.Open, FileAccess.Read);
-        byte[] b0 = new byte[fs0.Length];
+        FileStream dataFile = new FileStream(Tools.getFilePath("res.db", true), FileMode.Open, FileAccess.Read);
+        byte[] dataBytes = new byte[dataFile.Length];
         // A single Read is assumed to fill the whole buffer, so a short read would leave the tail
         // zeroed and the gzip step would fail.
-        fs0.Read(b0, 0, b0.Length);
-        fs0.Close();
-        FileStream fs = new FileStream(Tools.getFilePath("res1.db", true), FileMode.Open, FileAccess.Read);
-        byte[] b = new byte[fs.Length];
-        fs.Read(b, 0, b.Length);
-        fs.Close();
+        dataFile.Read(dataBytes, 0, dataBytes.Length);
+        dataFile.Close();
+        FileStream indexFile = new FileStream(Tools.getFilePath("res1.db", true), FileMode.Open, FileAccess.Read);
+        byte[] indexBytes = new byte[indexFile.Length];
+        indexFile.Read(indexBytes, 0, indexBytes.Length);
+        indexFile.Close();
 
 
-        string s = Encoding.UTF8.GetString(b);
+        string indexJson = Encoding.UTF8.GetString(indexBytes);
         // Index entries come from zipAllData: n is the bare file name, o is the byte offset into
         // res.db, and l is the compressed length.
-        var a = JsonConvert.DeserializeObject<IList<virtualFile>>(s);
-        for (int i = 0; i < a.Count; i++)
+        var entries = JsonConvert.DeserializeObject<IList<virtualFile>>(indexJson);
+        for (int i = 0; i < entries.Count; i++)
         {
             // Each slice must lie inside res.db. For example, an entry with o = 1200 and l = 300
             // copies bytes 1200 to 1499, and Array.Copy throws if that runs past the end.
-            byte[] b2 = new byte[a[i].l];
-            Array.Copy(b0, a[i].o, b2, 0, a[i].l);
+            byte[] slice = new byte[entries[i].l];
+            Array.Copy(dataBytes, entries[i].o, slice, 0, entries[i].l);
 
-            string s2 = unzipBytes(b2);
+            string text = unzipBytes(slice);
             // Add throws on a duplicate name, and readAllVf never clears vfMap, so a second call
             // fails on the first entry it tries to add again.
-            vfMap.Add(a[i].n, s2);
+            vfMap.Add(entries[i].n, text);
         }
 
     }
@@ -443,14 +443,14 @@ public class DataSource : MonoBehaviour
         propList.Clear();
         foreach (var item in lotteryGoodsList)
         {
-            List<DataLotteryGoods> a = null;
-            lotteryGoodsMap.TryGetValue(item.lotteryNum, out a);
-            if (a == null)
+            List<DataLotteryGoods> goods = null;
+            lotteryGoodsMap.TryGetValue(item.lotteryNum, out goods);
+            if (goods == null)
             {
-                a = new List<DataLotteryGoods>();
-                lotteryGoodsMap.Add(item.lotteryNum, a);
+                goods = new List<DataLotteryGoods>();
+                lotteryGoodsMap.Add(item.lotteryNum, goods);
             }
-            a.Add(item);
+            goods.Add(item);
         }
         lotteryGoodsList.Clear();
         foreach (var item in lotterySkillList)
@@ -530,14 +530,14 @@ public class DataSource : MonoBehaviour
         chargeList.Clear();
         foreach (var item in DramaList)
         {
-            List<DramaData> a = null;
-            mapDramas.TryGetValue(item.levelId, out a);
-            if (a == null)
+            List<DramaData> dramas = null;
+            mapDramas.TryGetValue(item.levelId, out dramas);
+            if (dramas == null)
             {
-                a = new List<DramaData>();
-                mapDramas.Add(item.levelId, a);
+                dramas = new List<DramaData>();
+                mapDramas.Add(item.levelId, dramas);
             }
-            a.Add(item);
+            dramas.Add(item);
         }
         DramaList.Clear();
         foreach (var item in FbLevelList)
