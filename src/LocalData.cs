@@ -452,7 +452,7 @@ public class LocalData
         {
             if (hero.herostyle == (int)heroStyle && checkSkillLock(hero.id) == bLock)
             {
-                retList.Add((long)hero.id);
+                retList.Add(hero.id);
             }
         }
         return retList;
@@ -533,25 +533,25 @@ public class LocalData
         {
             this.mt = mt;
             this.version = VERSION;
-            this.currentStage = (int)0;
-            this.currentLevel = (int)0;
-            this.currentMaxFBLevel = (int)0;
-            this.currentMaxFB2Level = (int)0;
-            this.currentMaxLevel = (int)1;
-            this.currentGuideStage = (int)1;
+            this.currentStage = 0;
+            this.currentLevel = 0;
+            this.currentMaxFBLevel = 0;
+            this.currentMaxFB2Level = 0;
+            this.currentMaxLevel = 1;
+            this.currentGuideStage = 1;
             this.account = string.Empty;
             this.skillLevel = new int[15];
             this.curSkills = new long[(int)HEROSTYLE.MAX];
             this.others = new int[(int)OTHERSENUM.MAX];
             this.missionProcess = new Dictionary<int,int>();
-            this.skillLevel[12] = (int)1;
-            this.others[(int)OTHERSENUM.BAOZI] = (int)20;
-            this.others[(int)OTHERSENUM.BAOZIMAX] = (int)20;
-            this.others[(int)OTHERSENUM.LASTGETPOWERTIME] = (int)0;
-            this.others[(int)OTHERSENUM.LASTSIGNDATE] = (int)0;
-            this.others[(int)OTHERSENUM.MAXSIGNDAY] = (int)0;
-            this.others[(int)OTHERSENUM.SIGNDAY] = (int)0;
-            this.others[(int)OTHERSENUM.FIRSTTIME] = (int)0;
+            this.skillLevel[12] = 1;
+            this.others[(int)OTHERSENUM.BAOZI] = 20;
+            this.others[(int)OTHERSENUM.BAOZIMAX] = 20;
+            this.others[(int)OTHERSENUM.LASTGETPOWERTIME] = 0;
+            this.others[(int)OTHERSENUM.LASTSIGNDATE] = 0;
+            this.others[(int)OTHERSENUM.MAXSIGNDAY] = 0;
+            this.others[(int)OTHERSENUM.SIGNDAY] = 0;
+            this.others[(int)OTHERSENUM.FIRSTTIME] = 0;
         }
     }
 
@@ -902,7 +902,7 @@ public class LocalData
         {
             if (curArc.skillLevel[i] > 0) 
             {
-                retList.Add((long)curArc.skillLevel[i]);
+                retList.Add(curArc.skillLevel[i]);
             }
         }
         return retList;
@@ -1044,7 +1044,7 @@ public class LocalData
 
     public void addBaoziNum(int num)
     {
-        int num2 = (int)curArc.others[(int)OTHERSENUM.BAOZI] + num;
+        int num2 = curArc.others[(int)OTHERSENUM.BAOZI] + num;
         if (num2 < 0) {
             num2 = 0;
         }
