@@ -428,9 +428,9 @@ public class LocalData
                 }
             }
         }
-        catch (System.Exception he)
+        catch (System.Exception ex)
         {
-            UnityEngine.Debug.LogError(he.StackTrace);
+            UnityEngine.Debug.LogError(ex.StackTrace);
             formatAndCreartArchive();
         }
     }
@@ -1044,13 +1044,13 @@ public class LocalData
 
     public void addBaoziNum(int num)
     {
-        int num2 = curArc.others[(int)OTHERSENUM.BAOZI] + num;
-        if (num2 < 0) {
-            num2 = 0;
+        int count = curArc.others[(int)OTHERSENUM.BAOZI] + num;
+        if (count < 0) {
+            count = 0;
         }
-        if (num2 < curArc.others[(int)OTHERSENUM.BAOZIMAX])
+        if (count < curArc.others[(int)OTHERSENUM.BAOZIMAX])
         {
-            curArc.others[(int)OTHERSENUM.BAOZI] = num2;
+            curArc.others[(int)OTHERSENUM.BAOZI] = count;
         }
         else
         {
