@@ -44,44 +44,44 @@ public class SaveCurrentUpScene : MonoBehaviour
             // xyz, and optionally "SpriteRenderer:<name>". Every field ends with a comma, which is
             // what getCurrentElement relies on. Floats are written and read in the invariant culture,
             // and any comma in a name shifts the fields that follow it.
-            string str2 = "," + trans.name + "," + trans.localPosition.x.ToString(CultureInfo.InvariantCulture) + "," + trans.localPosition.y.ToString(CultureInfo.InvariantCulture) + "," + trans.localPosition.z.ToString(CultureInfo.InvariantCulture) + "," + trans.localEulerAngles.x.ToString(CultureInfo.InvariantCulture) + "," + trans.localEulerAngles.y.ToString(CultureInfo.InvariantCulture) + "," + trans.localEulerAngles.z.ToString(CultureInfo.InvariantCulture) + "," + trans.localScale.x.ToString(CultureInfo.InvariantCulture) + "," + trans.localScale.y.ToString(CultureInfo.InvariantCulture) + "," + trans.localScale.z.ToString(CultureInfo.InvariantCulture) + ",";
+            string record = "," + trans.name + "," + trans.localPosition.x.ToString(CultureInfo.InvariantCulture) + "," + trans.localPosition.y.ToString(CultureInfo.InvariantCulture) + "," + trans.localPosition.z.ToString(CultureInfo.InvariantCulture) + "," + trans.localEulerAngles.x.ToString(CultureInfo.InvariantCulture) + "," + trans.localEulerAngles.y.ToString(CultureInfo.InvariantCulture) + "," + trans.localEulerAngles.z.ToString(CultureInfo.InvariantCulture) + "," + trans.localScale.x.ToString(CultureInfo.InvariantCulture) + "," + trans.localScale.y.ToString(CultureInfo.InvariantCulture) + "," + trans.localScale.z.ToString(CultureInfo.InvariantCulture) + ",";
             // A SpriteRenderer with no sprite assigned writes no sprite field.
             if(trans.gameObject.GetComponent(typeof(SpriteRenderer)) != null && trans.gameObject.GetComponent<SpriteRenderer>().sprite != null)
             {
-                str2 = str2 + "SpriteRenderer:" + trans.gameObject.GetComponent<SpriteRenderer>().sprite.name + ",";
+                record = record + "SpriteRenderer:" + trans.gameObject.GetComponent<SpriteRenderer>().sprite.name + ",";
             }
-            fw.WriteLine(str2);//第一層
+            fw.WriteLine(record);//第一層
 
             // Only three levels below each layer are written. Anything deeper is not saved.
             for(int j = 0; j < trans.childCount; j++)
             {
                 Transform trans1 = trans.GetChild(j);
-                str2 = "-," + trans1.name + "," + trans1.localPosition.x.ToString(CultureInfo.InvariantCulture) + "," + trans1.localPosition.y.ToString(CultureInfo.InvariantCulture) + "," + trans1.localPosition.z.ToString(CultureInfo.InvariantCulture) + "," + trans1.localEulerAngles.x.ToString(CultureInfo.InvariantCulture) + "," + trans1.localEulerAngles.y.ToString(CultureInfo.InvariantCulture) + "," + trans1.localEulerAngles.z.ToString(CultureInfo.InvariantCulture) + "," + trans1.localScale.x.ToString(CultureInfo.InvariantCulture) + "," + trans1.localScale.y.ToString(CultureInfo.InvariantCulture) + "," + trans1.localScale.z.ToString(CultureInfo.InvariantCulture) + ",";
+                record = "-," + trans1.name + "," + trans1.localPosition.x.ToString(CultureInfo.InvariantCulture) + "," + trans1.localPosition.y.ToString(CultureInfo.InvariantCulture) + "," + trans1.localPosition.z.ToString(CultureInfo.InvariantCulture) + "," + trans1.localEulerAngles.x.ToString(CultureInfo.InvariantCulture) + "," + trans1.localEulerAngles.y.ToString(CultureInfo.InvariantCulture) + "," + trans1.localEulerAngles.z.ToString(CultureInfo.InvariantCulture) + "," + trans1.localScale.x.ToString(CultureInfo.InvariantCulture) + "," + trans1.localScale.y.ToString(CultureInfo.InvariantCulture) + "," + trans1.localScale.z.ToString(CultureInfo.InvariantCulture) + ",";
                 if (trans1.gameObject.GetComponent(typeof(SpriteRenderer)) != null && trans1.gameObject.GetComponent<SpriteRenderer>().sprite != null)
                 {
-                    str2 = str2 + "SpriteRenderer:" + trans1.gameObject.GetComponent<SpriteRenderer>().sprite.name + ",";
+                    record = record + "SpriteRenderer:" + trans1.gameObject.GetComponent<SpriteRenderer>().sprite.name + ",";
                 }
-                fw.WriteLine(str2);
+                fw.WriteLine(record);
 
                 for (int k = 0; k < trans1.childCount; k++)
                 {
                     Transform trans2 = trans1.GetChild(k);
-                    str2 = "--," + trans2.name + "," + trans2.localPosition.x.ToString(CultureInfo.InvariantCulture) + "," + trans2.localPosition.y.ToString(CultureInfo.InvariantCulture) + "," + trans2.localPosition.z.ToString(CultureInfo.InvariantCulture) + "," + trans2.localEulerAngles.x.ToString(CultureInfo.InvariantCulture) + "," + trans2.localEulerAngles.y.ToString(CultureInfo.InvariantCulture) + "," + trans2.localEulerAngles.z.ToString(CultureInfo.InvariantCulture) + "," + trans2.localScale.x.ToString(CultureInfo.InvariantCulture) + "," + trans2.localScale.y.ToString(CultureInfo.InvariantCulture) + "," + trans2.localScale.z.ToString(CultureInfo.InvariantCulture) + ",";
+                    record = "--," + trans2.name + "," + trans2.localPosition.x.ToString(CultureInfo.InvariantCulture) + "," + trans2.localPosition.y.ToString(CultureInfo.InvariantCulture) + "," + trans2.localPosition.z.ToString(CultureInfo.InvariantCulture) + "," + trans2.localEulerAngles.x.ToString(CultureInfo.InvariantCulture) + "," + trans2.localEulerAngles.y.ToString(CultureInfo.InvariantCulture) + "," + trans2.localEulerAngles.z.ToString(CultureInfo.InvariantCulture) + "," + trans2.localScale.x.ToString(CultureInfo.InvariantCulture) + "," + trans2.localScale.y.ToString(CultureInfo.InvariantCulture) + "," + trans2.localScale.z.ToString(CultureInfo.InvariantCulture) + ",";
                     if (trans2.gameObject.GetComponent(typeof(SpriteRenderer)) != null && trans2.gameObject.GetComponent<SpriteRenderer>().sprite != null)
                     {
-                        str2 = str2 + "SpriteRenderer:" + trans2.gameObject.GetComponent<SpriteRenderer>().sprite.name + ",";
+                        record = record + "SpriteRenderer:" + trans2.gameObject.GetComponent<SpriteRenderer>().sprite.name + ",";
                     }
-                    fw.WriteLine(str2);
+                    fw.WriteLine(record);
 
                     for (int m = 0; m < trans2.childCount; m++)
                     {
                         Transform trans3 = trans2.GetChild(m);
-                        str2 = "---," + trans3.name + "," + trans3.localPosition.x.ToString(CultureInfo.InvariantCulture) + "," + trans3.localPosition.y.ToString(CultureInfo.InvariantCulture) + "," + trans3.localPosition.z.ToString(CultureInfo.InvariantCulture) + "," + trans3.localEulerAngles.x.ToString(CultureInfo.InvariantCulture) + "," + trans3.localEulerAngles.y.ToString(CultureInfo.InvariantCulture) + "," + trans3.localEulerAngles.z.ToString(CultureInfo.InvariantCulture) + "," + trans3.localScale.x.ToString(CultureInfo.InvariantCulture) + "," + trans3.localScale.y.ToString(CultureInfo.InvariantCulture) + "," + trans3.localScale.z.ToString(CultureInfo.InvariantCulture) + ",";
+                        record = "---," + trans3.name + "," + trans3.localPosition.x.ToString(CultureInfo.InvariantCulture) + "," + trans3.localPosition.y.ToString(CultureInfo.InvariantCulture) + "," + trans3.localPosition.z.ToString(CultureInfo.InvariantCulture) + "," + trans3.localEulerAngles.x.ToString(CultureInfo.InvariantCulture) + "," + trans3.localEulerAngles.y.ToString(CultureInfo.InvariantCulture) + "," + trans3.localEulerAngles.z.ToString(CultureInfo.InvariantCulture) + "," + trans3.localScale.x.ToString(CultureInfo.InvariantCulture) + "," + trans3.localScale.y.ToString(CultureInfo.InvariantCulture) + "," + trans3.localScale.z.ToString(CultureInfo.InvariantCulture) + ",";
                         if (trans3.gameObject.GetComponent(typeof(SpriteRenderer)) != null && trans3.gameObject.GetComponent<SpriteRenderer>().sprite != null)
                         {
-                            str2 = str2 + "SpriteRenderer:" + trans3.gameObject.GetComponent<SpriteRenderer>().sprite.name + ",";
+                            record = record + "SpriteRenderer:" + trans3.gameObject.GetComponent<SpriteRenderer>().sprite.name + ",";
                         }
-                        fw.WriteLine(str2);
+                        fw.WriteLine(record);
                     }
                 }
             }
