@@ -307,12 +307,12 @@ public class Element : Node {
         scaleHashtable.Add("looptype", "none");
         scaleHashtable.Add("easetype", iTween.EaseType.easeInOutExpo);
         scaleHashtable["scale"] = Vector3.zero;
-        scaleHashtable["time"] = (float)2;
-        scaleHashtable["delay"] = (float)0.5;
+        scaleHashtable["time"] = 2f;
+        scaleHashtable["delay"] = 0.5f;
         Hashtable moveHashtable = new Hashtable();
         moveHashtable.Add("looptype", iTween.LoopType.none);
-        moveHashtable["time"] = (float)2;
-        moveHashtable["delay"] = (float)0.3;
+        moveHashtable["time"] = 2f;
+        moveHashtable["delay"] = 0.3f;
         moveHashtable.Add("easetype", iTween.EaseType.easeInOutExpo);
         moveHashtable.Add("position", new Vector3(580, 630, 0));
         moveHashtable.Add("islocal", true);

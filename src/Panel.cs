@@ -628,7 +628,7 @@ public class Panel : MonoBehaviour
         }
         else
         {
-            DataLevel _dlevel = DataSource.levelMap[(long)LocalData.getInstance().getCurrentLevel(XYParameterControler.isFB)];
+            DataLevel _dlevel = DataSource.levelMap[LocalData.getInstance().getCurrentLevel(XYParameterControler.isFB)];
             _goal1 = _dlevel.goal1;
             _goal2 = _dlevel.goal2;
             _goal3 = _dlevel.goal3;

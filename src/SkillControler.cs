@@ -354,7 +354,7 @@ public class SkillControler : MonoBehaviour
                 HeroColor heroColorType = Tools.getHeroColor(bNode.colorType);
                 int index = (int)heroColorType - 1;
                 GameConst.expDictpos.Add(index);
-                GameConst.expArr.Add((float)bNode.oneExp);
+                GameConst.expArr.Add(bNode.oneExp);
                 Scene.getInstance().skillArray[index].skillUndoCold(1, true, bNode.oneExp);
                 GameConst.bombArr.Add(bNode);
             }

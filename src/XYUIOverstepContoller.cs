@@ -12,7 +12,7 @@ public class XYUIOverstepContoller : MonoBehaviour
   {
     this.panel = this.transform.FindChild("OverStep");
     this.panel.gameObject.SetActive(true);
-    XYTalkingData.getInstance().XYCustomEvent("UI_NoStep", (Dictionary<string, object>) null);
+    XYTalkingData.getInstance().XYCustomEvent("UI_NoStep", null);
     this.times = _times;
     int currentLevel = LocalData.getInstance().getCurrentLevel(XYParameterControler.isFB);
     if (XYParameterControler.isFB)
@@ -43,7 +43,7 @@ public class XYUIOverstepContoller : MonoBehaviour
     }
     else
     {
-      DataLevel dataLevel = DataSource.levelMap[(long) currentLevel];
+      DataLevel dataLevel = DataSource.levelMap[currentLevel];
       Transform child = this.panel.FindChild("LastGoal");
       if (dataLevel.goal1_num > 0)
       {
@@ -67,7 +67,7 @@ public class XYUIOverstepContoller : MonoBehaviour
       else
         child.FindChild("goal3").gameObject.SetActive(false);
     }
-    this.panel.FindChild("XYButtonAdd5Step").FindChild("Label").GetComponent<UILabel>().text = "(" + (object) this.times + "/3)";
+    this.panel.FindChild("XYButtonAdd5Step").FindChild("Label").GetComponent<UILabel>().text = "(" + this.times + "/3)";
     this.money = 10 + 10 * (this.times + 1 > 3 ? 3 : this.times + 1);
     if (LocalData.getInstance().isTrigerTimerGift())
       this.money = (int) ((double) this.money * 0.800000011920929);
