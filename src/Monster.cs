@@ -28,8 +28,7 @@ public class Monster : Node
 		// keeps its own icon for the next monster and the atlas.
 		string icon = data.icon;
 		if (icon.Contains ("grass")) {
-			string str = Tools.produceRandomGressName (LocalData.getInstance ().getCurrentGress ());
-			icon = str;
+			icon = Tools.produceRandomGressName (LocalData.getInstance ().getCurrentGress ());
 		}
 		mAtlas = data.atlas;
 		mSprite = icon;	
