@@ -212,7 +212,7 @@ public class HeroSkill
 	{
 		Node[,] nodeArr = Scene.nodeDatas;
 		List<Node> list = new List<Node>();
-		List<Node> list1 = new List<Node>();
+		List<Node> topRowList = new List<Node>();
 		int row = 6;
 
 		for (int i = 0; i < 7; i++)
@@ -224,7 +224,7 @@ public class HeroSkill
 				{
 					list.Add(nodeArr[row, i]);
 				}
-				list1.Add(nodeArr[row, i]);
+				topRowList.Add(nodeArr[row, i]);
 			}
 		}
 		int len = list.Count;
@@ -240,16 +240,16 @@ public class HeroSkill
 		{
 			return list[0];
 		}
-		len = list1.Count;
+		len = topRowList.Count;
 		if (len >= 2)
 		{
 			System.Random rd = new System.Random(Guid.NewGuid().GetHashCode());
 			len = rd.Next(len);
-			return list1[len];
+			return topRowList[len];
 		}
 		else if (len == 1)
 		{
-			return list1[0];
+			return topRowList[0];
 		}
 		// list is empty at this point (the first tier returned otherwise), so it is reused for the
 		// fallback tier.
@@ -319,17 +319,17 @@ public class HeroSkill
     /// </summary>
     public static void getFirstSkillChildShow(GameObject pObj,long id)
     {
-        DataElement ybtData = DataSource.elementMap[id];
-        GameObject ybt1 = UnityEngine.Object.Instantiate(Scene.nodePrefab) as GameObject;
-        UnityEngine.Object.Destroy(ybt1.GetComponent(typeof(UI2DSpriteAnimation)));
-        ybt1.transform.parent = pObj.transform;
-        ybt1.tag = "SkillSprite";
-        ybt1.name = ybt1.tag;
-        ybt1.transform.localPosition = Vector3.zero;
-        ybt1.transform.localScale = Vector3.one * 0.85f;
-        ybt1.transform.eulerAngles = Vector3.zero;
-        ybt1.GetComponent<UI2DSprite>().sprite2D = ResControler.getInstance().getSprite(ybtData.atlas, ybtData.skillDistValue.ToString());
-        ybt1.GetComponent<UI2DSprite>().depth = pObj.GetComponent<UI2DSprite>().depth + 1;
+        DataElement elementData = DataSource.elementMap[id];
+        GameObject skillchild = UnityEngine.Object.Instantiate(Scene.nodePrefab) as GameObject;
+        UnityEngine.Object.Destroy(skillchild.GetComponent(typeof(UI2DSpriteAnimation)));
+        skillchild.transform.parent = pObj.transform;
+        skillchild.tag = "SkillSprite";
+        skillchild.name = skillchild.tag;
+        skillchild.transform.localPosition = Vector3.zero;
+        skillchild.transform.localScale = Vector3.one * 0.85f;
+        skillchild.transform.eulerAngles = Vector3.zero;
+        skillchild.GetComponent<UI2DSprite>().sprite2D = ResControler.getInstance().getSprite(elementData.atlas, elementData.skillDistValue.ToString());
+        skillchild.GetComponent<UI2DSprite>().depth = pObj.GetComponent<UI2DSprite>().depth + 1;
     }
     public void ReplaceRectBombNodeType(Node node, long repalceId, ReplaceSkillState changeId)
 	{
