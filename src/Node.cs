@@ -111,8 +111,8 @@ public class Node {
 			return id;
 		}
 		if(this.GetType()==typeof(Monster) ){
-			Monster m_nd = (Monster)this;
-			if(m_nd.aiType == AIType.surround.ToString()){
+			Monster monster = (Monster)this;
+			if(monster.aiType == AIType.surround.ToString()){
 				return innerNode.id;
 			}
 		}
@@ -447,12 +447,12 @@ public class Node {
 	/// root's units.
 	/// </summary>
 	public void explosionGameOver(){
-		GameObject element = Resources.Load("Prefab/XYEffect_chuxian_pantao",typeof(GameObject)) as GameObject;
-		GameObject _node = Object.Instantiate(element) as GameObject;
-		_node.transform.parent = Scene.buttons[x,y].transform;
-		_node.transform.localPosition = Vector3.zero + new Vector3(0,45,0);
-		_node.transform.localScale = Vector3.one * 640;
-		_node.GetComponent<XYParticleAnimationEditor>().play(this,3500,true);
+		GameObject prefab = Resources.Load("Prefab/XYEffect_chuxian_pantao",typeof(GameObject)) as GameObject;
+		GameObject effectNode = Object.Instantiate(prefab) as GameObject;
+		effectNode.transform.parent = Scene.buttons[x,y].transform;
+		effectNode.transform.localPosition = Vector3.zero + new Vector3(0,45,0);
+		effectNode.transform.localScale = Vector3.one * 640;
+		effectNode.GetComponent<XYParticleAnimationEditor>().play(this,3500,true);
 	}
 	
 	/// <summary>
