@@ -96,8 +96,8 @@ public class XYAnimationControler : MonoBehaviour
         throwMonster.name = "objAiAvatar";
         UI2DSprite sprite = throwMonster.GetComponent<UI2DSprite>();
 
-        DataMonster heroData = DataSource.monsterMap[20009];
-        sprite.sprite2D = ResControler.getInstance().getSprite(heroData.atlas, heroData.icon);
+        DataMonster monsterData = DataSource.monsterMap[20009];
+        sprite.sprite2D = ResControler.getInstance().getSprite(monsterData.atlas, monsterData.icon);
         sprite.depth = 4;
 
         // The flying sprite is found again by the name "objAiAvatar" in the callback, so only one
@@ -182,8 +182,8 @@ public class XYAnimationControler : MonoBehaviour
         throwMonster.name = "objAiAvatar";
         UI2DSprite sprite = throwMonster.GetComponent<UI2DSprite>();
 
-        DataMonster heroData = DataSource.monsterMap[Scene.getInstance().currentBoss.monsterId];
-        sprite.sprite2D = ResControler.getInstance().getSprite(heroData.atlas, heroData.icon);
+        DataMonster monsterData = DataSource.monsterMap[Scene.getInstance().currentBoss.monsterId];
+        sprite.sprite2D = ResControler.getInstance().getSprite(monsterData.atlas, monsterData.icon);
 		sprite.depth = 4;
         throwMonster.transform.parent = transform.FindChild("PlayField").FindChild("LayerNode");
         throwMonster.transform.localPosition = GameConst.monsterPosition;
