@@ -44,8 +44,8 @@ public class FinishAnim : MonoBehaviour {
 				if(tmpNode.node==null || tmpNode.isEmpty){
 					continue;
 				}
-				UI2DSprite rate = tmpNode.node.GetComponent<UI2DSprite> ();
-				rate.color=new Color(1,1,1,1);
+				UI2DSprite sprite = tmpNode.node.GetComponent<UI2DSprite> ();
+				sprite.color=new Color(1,1,1,1);
 			}
 			
 			
@@ -57,8 +57,8 @@ public class FinishAnim : MonoBehaviour {
 				if(tmpNode.node==null || tmpNode.isEmpty){
 					continue;
 				}
-				UI2DSprite rate = tmpNode.node.GetComponent<UI2DSprite> ();
-				rate.color=new Color(1,1,1,1);
+				UI2DSprite sprite = tmpNode.node.GetComponent<UI2DSprite> ();
+				sprite.color=new Color(1,1,1,1);
 			}
 		}
 	}

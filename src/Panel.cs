@@ -685,7 +685,7 @@ public class Panel : MonoBehaviour
         Dictionary<string, System.Object> _map = new Dictionary<string, System.Object>();
         string _level = LocalData.getInstance().getCurrentLevel(XYParameterControler.isFB).ToString();
 
-        int _noe = 0;
+        int _extraChuizi = 0;
         if (XYParameterControler.isFB)
         {
         	// The current FB level is reduced with modulo 200 and then offset by 10 per fbLevel
@@ -693,7 +693,7 @@ public class Panel : MonoBehaviour
         	// gives 15 − 10 = 5. A match adds one hammer.
         	if (LocalData.getInstance().getCurrentFBLevel() % 200 - (XYParameterControler.fbLevel - 1) * 10 == LocalData.getInstance().getCurrentMaxFBLevel())
             {
-                _noe++;
+                _extraChuizi++;
             }
         }
         else
@@ -701,7 +701,7 @@ public class Panel : MonoBehaviour
         	// Clearing the highest unlocked normal level adds two hammers to the reported count.
         	if(LocalData.getInstance().getCurrentMaxLevel() == LocalData.getInstance().getCurrentLevel(false))
         	{
-        		_noe += 2;
+        		_extraChuizi += 2;
         	}
         }
 
@@ -709,7 +709,7 @@ public class Panel : MonoBehaviour
 		// The reported peach reward includes one extra for each move left.
 		_map.Add("rewardPantao", Scene.getInstance().currentRewardPantao + Moves_n);
 		_map.Add("rewardRenshenguo", Scene.getInstance().currentRewardXiandan);
-		_map.Add("rewardChuizi", (Scene.getInstance().currentRewardChuizi + _noe).ToString());
+		_map.Add("rewardChuizi", (Scene.getInstance().currentRewardChuizi + _extraChuizi).ToString());
         _map.Add("rewardYuanbao", Scene.getInstance().currentRewardYuanbao);
         _map.Add("rewardKey", Scene.getInstance().currentRewardKey);
         _map.Add("noSteps", Scene.getInstance().overStepTimes.ToString());
