@@ -1923,13 +1923,13 @@ public class Scene : MonoBehaviour
     /// <returns>返回能否向下掉落</returns>
     private bool checkCanMove(int startx, int starty, _Direct direct)
     {
-        bool r = false;
+        bool canMove = false;
         // Row 0 is the bottom row, so nothing there can fall. Returning early also keeps x - 1
         // from indexing below 0.
         if (startx == 0)
         {
             //必须判断下掉值是否越界
-            return r;
+            return canMove;
         }
         int x, y;
         x = startx;
@@ -2035,7 +2035,7 @@ public class Scene : MonoBehaviour
             default:
                 break;
         }
-        return r;
+        return canMove;
     }
 
     /// <summary>
@@ -2059,7 +2059,7 @@ public class Scene : MonoBehaviour
     /// <returns>返回是否完成</returns>
     public bool checkMoveOver()
     {
-        bool a = false;
+        bool isMoveOver = false;
         int i = 0, j = 0;
         // The board has settled only when no cell is locked and no empty cell could still receive
         // a node from above, above-left or above-right. Row 7 is skipped because it is the spawn
@@ -2092,9 +2092,9 @@ public class Scene : MonoBehaviour
         // Reached only when no early return fired, so i is -1 and j equals the column count.
         if (i == -1 && j == nodeDatas.GetLength(1))
         {
-            a = true;
+            isMoveOver = true;
         }
-        return a;
+        return isMoveOver;
     }
     /// <summary>
     /// editor事件设置
@@ -2110,8 +2110,8 @@ public class Scene : MonoBehaviour
             // A new raycast is made only after the pointer has moved more than 10 pixels (x plus y
             // distance) or at the start of a chain. This stops one cell from being hit again and
             // again.
-            float temp = Mathf.Abs(now_posx - last_posx) + Mathf.Abs(now_posy - last_posy);
-            if (temp > 10 || ClickRecordTop == 0)
+            float moveDistance = Mathf.Abs(now_posx - last_posx) + Mathf.Abs(now_posy - last_posy);
+            if (moveDistance > 10 || ClickRecordTop == 0)
             {
                 Ray ray = m2DCamera.ScreenPointToRay(Input.mousePosition); // 屏幕坐标转换到射线
                 RaycastHit hitinfo;
@@ -2402,11 +2402,11 @@ public class Scene : MonoBehaviour
                     ClickRecordTop--;
                     if (ClickRecordTop > 0)
                     {
-                        int ercomX = clickRecord[ClickRecordTop - 1].x;
-                        int ercomY = clickRecord[ClickRecordTop - 1].y;
-                        currentId = nodeDatas[ercomX, ercomY].id;
+                        int lastX = clickRecord[ClickRecordTop - 1].x;
+                        int lastY = clickRecord[ClickRecordTop - 1].y;
+                        currentId = nodeDatas[lastX, lastY].id;
 
-                        buttons[ercomX, ercomY].GetComponent<MyButton>().HideConnectLine();
+                        buttons[lastX, lastY].GetComponent<MyButton>().HideConnectLine();
 
                     }
                     for (int i = 0; i < nodeDatas.GetLength(0); i++)
@@ -3782,7 +3782,7 @@ public class Scene : MonoBehaviour
         List<Node> cellList = new List<Node>();
         //inner
         List<Node> tempList = new List<Node>();
-        int[] heroArray = new int[5];
+        int[] colorCounts = new int[5];
         int tempColorType = 0;
         int selectedColor = 0;
 
@@ -3794,35 +3794,35 @@ public class Scene : MonoBehaviour
                 if (!nodeDatas[i, j].isEmpty && nodeDatas[i, j].isElement() && nodeDatas[i, j].GetType() == typeof(Element))
                 {
                     cellList.Insert(cellList.Count, nodeDatas[i, j]);
-                    heroArray[nodeDatas[i, j].colorType - 1]++;
+                    colorCounts[nodeDatas[i, j].colorType - 1]++;
                 }
             }
         }
-        int isNoSelect = 0;
+        int selectableColorCount = 0;
         // The extra pass with i == length is where "no colour has 3 or more elements" is detected,
         // which means the board cannot be shuffled.
-        for (int i = 0; i < heroArray.Length + 1; i++)
+        for (int i = 0; i < colorCounts.Length + 1; i++)
         {
-            if (i == heroArray.Length)
+            if (i == colorCounts.Length)
             {
-                if (isNoSelect == 0)
+                if (selectableColorCount == 0)
                 {
                     return false;
                 }
                 break;
             }
-            if (heroArray[i] >= 3)
+            if (colorCounts[i] >= 3)
             {
-                isNoSelect++;
+                selectableColorCount++;
             }
         }
         tempColorType = 0;
         // Picks one of the colours that have at least 3 elements at random. Tools.getRandom is
         // used here as giving 1 to n.
-        int currentRandom = Tools.getRandom(isNoSelect);
-        for (int i = 0; i < heroArray.Length; i++)
+        int currentRandom = Tools.getRandom(selectableColorCount);
+        for (int i = 0; i < colorCounts.Length; i++)
         {
-            if (heroArray[i] >= 3)
+            if (colorCounts[i] >= 3)
             {
                 tempColorType++;
                 if (tempColorType == currentRandom)
@@ -4183,12 +4183,12 @@ public class Scene : MonoBehaviour
                     unlightThePanel();
                     if (LocalData.getInstance().getDaojuLinglongta() > 0)
                     {
-                        bool flag = false;
+                        bool isGuide = false;
                         if (isGuider)
                         {
                             if (LocalData.getInstance().getCurrentGuideStage() == 9 && currentLevel == 18 && guideStage == 0)
                             {
-                                flag = true;
+                                isGuide = true;
                                 guideStage++;
                                 hideGuide();
                                 initGuide();
@@ -4198,7 +4198,7 @@ public class Scene : MonoBehaviour
                                 return;
                             }
                         }
-                        layerDaoju.FindChild("XYUIDaojuTips").GetComponent<XYUIDaojuTips>().showTips(DaojuID.Linglongta, flag);
+                        layerDaoju.FindChild("XYUIDaojuTips").GetComponent<XYUIDaojuTips>().showTips(DaojuID.Linglongta, isGuide);
                         changeState(STAGE.DAOJU_STAGE);
                         particle.transform.localPosition = layerDaoju.FindChild("linglongta").localPosition;
                         particle.SetActive(true);
