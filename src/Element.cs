@@ -146,7 +146,7 @@ public class Element : Node {
             return;
         }
         // Color 6 matches every color in both directions.
-        if (colorType == _colorType || _colorType==6 || colorType==6)
+        if (colorType == _colorType || _colorType==(int)ColorType.Universal || colorType==(int)ColorType.Universal)
         {
             node.GetComponent<UI2DSprite>().color = new Color(1, 1, 1, 1);
             isCurrent = true;

@@ -1354,7 +1354,7 @@ public class Scene : MonoBehaviour
             Debug.LogError("wrong boss rewardData,at level:" + currentLevel + ",bossId:" + currentBoss.id);
         }
         //显示boss名字
-        objectDestroyCallback(20015,false);
+        objectDestroyCallback(GameConst.IDFORBOSS,false);
 
         //让boss隐藏到最基层，避免干扰视线
         currentBossTrans.transform.localPosition = new Vector3(3f, 0, 0);
@@ -3533,11 +3533,11 @@ public class Scene : MonoBehaviour
                     //战斗回调修改
                     if (!_node.isSelected)
                     {
-                        if (_node.skillDistValue == 2) //选中边块不播放divo与div1动画
+                        if (_node.skillDistValue == (int)SkillDistValue.BombCol) //选中边块不播放divo与div1动画
                         {
                             _node.changeBombSkillCover(SkillDistValue.BombCol);
                         }
-                        else if (_node.skillDistValue == 1)//选中边块不播放div0与div1动画
+                        else if (_node.skillDistValue == (int)SkillDistValue.BombRow)//选中边块不播放div0与div1动画
                         {
                             _node.changeBombSkillCover(SkillDistValue.BombRow);
                         }
