@@ -7,7 +7,7 @@ using Xunit;
 /// <summary>Playing a level (PlayScene) through its board: the drags a player makes, and the rules they rest on.</summary>
 public class PlayTests
 {
-	const int Red = 3, Purple = 2, Green = 4;
+	const int Red = 3, Purple = 2;
 
 	/// <summary>Boots on a new save past the first level's tutorial, with the red hero 13 in the team, and starts the level.</summary>
 	static LocalData StartLevel(int level, Action<LocalData> prepare = null)
@@ -130,9 +130,10 @@ public class PlayTests
 		LocalData save = StartLevel(1, s => { XYParameterControler.isFB = true; XYParameterControler.fbLevel = 1; s.setCurrentFBLevel(203); });
 		try
 		{
+			// its board deals 10 green and none is refilled: the goal can't be met, so any chain will do
 			DataSource.weightMap[203].greenweight = 0;
 			while (Panel.getInstance().Moves_n > 0)
-				Drag(Chain(n => n.colorType != Green));
+				Drag(Chain(n => true));
 			Assert.True(TestGame.RunUntil(() => Shown("Panel/UIOverStep/OverStep"), 1));
 			Assert.Equal("20", TestGame.Label("Panel/UIOverStep/OverStep/Money/Label"));
 
